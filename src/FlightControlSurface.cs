@@ -1,0 +1,51 @@
+using DG.Tweening;
+using UnityEngine;
+
+public class FlightControlSurface : MonoBehaviour {
+    [SerializeField] private Vector3 ratio = Vector3.zero;
+    [SerializeField] private Vector3 rotationAxis = Vector3.zero;
+
+    private Quaternion startRotation;
+    private Vector3 lastVel = Vector3.zero;
+
+    #region Monobehaviour
+
+    public void Init(){
+        startRotation = transform.localRotation;
+    }
+
+    float v1;
+    float v2;
+    float v3;
+
+    /// <summary>
+    /// Each axis is scaled by its own ratio, then x and y both feed pitch and z feeds roll; the y
+    /// euler component is always zero.
+    /// </summary>
+    public void UpdateRotation(Vector3 rotation){
+        var velocity = rotation;
+        velocity.Scale(ratio);
+        velocity = SmoothAngleVec3(lastVel, velocity, 0.01f);
+        var euler = new Vector3(rotationAxis.x * velocity.x + rotationAxis.y * velocity.y, 
+                                0,
+                                rotationAxis.z * velocity.z);
+        // The raw, unscaled rotation becomes the next smoothing start point, not the smoothed
+        // result.
+        lastVel = rotation;
+        transform.localRotation = startRotation * Quaternion.Euler(euler);
+    }
+
+    /// <summary>
+    /// The v1 to v3 fields carry SmoothDampAngle velocity state between frames, one per axis.
+    /// </summary>
+    private Vector3 SmoothAngleVec3(Vector3 currentValue, Vector3 target, float smoothTime) {
+        target.x = Mathf.SmoothDampAngle(currentValue.x, target.x, ref v1, smoothTime);
+        target.y = Mathf.SmoothDampAngle(currentValue.y, target.y, ref v2, smoothTime);
+        target.z = Mathf.SmoothDampAngle(currentValue.z, target.z, ref v3, smoothTime);
+
+        return target;
+    }
+
+
+    #endregion
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace Map
+{
+    public class SkyDomeController : MonoBehaviour
+    {
+    }
+}

@@ -1,0 +1,15 @@
+using System.Collections;
+
+namespace Modules.UI
+{
+	public class SprintZeroScreenView : ScreenView, ISprintZeroScreenView
+	{
+		/// <summary>
+		/// Waits one frame, nothing else to set up.
+		/// </summary>
+		protected override IEnumerator Initialize_Internal()
+		{
+			yield return null;
+		}
+	}
+}

@@ -1,0 +1,33 @@
+using System.Collections;
+using Core;
+using Core.Interface;
+using Modules.Analytics;
+
+namespace Modules.UI
+{
+	/// <summary>
+	/// Page-view tracking only; the takeoff screen cannot be left with Back.
+	/// </summary>
+	public class TakeOffScreenController : ScreenController, ITakeOffScreenController
+	{
+		private ITakeOffScreenView screen;
+
+		protected override IEnumerator Initialize_Internal()
+		{
+			screen = view as ITakeOffScreenView;
+
+			// With no matching view nothing is tracked.
+			if (screen == null)
+			{
+				yield break;
+			}
+			
+			GameEngine.Module<IAnalyticsModule>().TrackEvent(new AnalyticPageViewEvent("PV_Take_Off_Screen"));
+		}
+
+		protected override void OnBack()
+		{
+			// Don't do anything, Don't go back
+		}
+	}
+}

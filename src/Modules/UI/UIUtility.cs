@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace Modules.UI
+{
+	/// <summary>
+	/// Empty class with no members.
+	/// </summary>
+	public class UIUtility
+	{
+    }
+}

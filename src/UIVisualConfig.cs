@@ -1,0 +1,7 @@
+using UnityEngine;
+using UnityEngine.Serialization;
+
+/// <summary>
+/// Empty config asset type.
+/// </summary>
+public class UIVisualConfig : ScriptableObject {}
