@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using Torrotor.Unity.AssetBundle;
 using Core.Interface;
 using Modules.AssetBundle;
+using IAssetBundleModule = Modules.AssetBundle.IAssetBundleModule;
 using UnityEngine;
 
 /// <summary>

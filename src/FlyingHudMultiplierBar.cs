@@ -1,7 +1,6 @@
 using System;
 using DG.Tweening;
 using Modules.GameLoop;
-using Modules.Score;
 using Scoring;
 using TMPro;
 using UnityEngine;

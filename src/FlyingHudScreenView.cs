@@ -3,7 +3,6 @@ using System.Collections;
 using DG.Tweening;
 using Modules.Aircraft;
 using Modules.GameLoop;
-using Modules.Score;
 using Modules.UI;
 using Networking;
 using Scoring;

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-namespace Clouds
+namespace Modules.Map.Clouds
 {
     /// <summary>
     /// Spawns rows of cloud clusters ahead of a moving position along +z, and reuses clusters that

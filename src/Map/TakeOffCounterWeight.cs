@@ -1,6 +1,4 @@
-using Gameplay.InGame;
 using Modules.GameLoop;
-using Modules.GameLoop.CameraHandling;
 using UnityEngine;
 using Util;
 

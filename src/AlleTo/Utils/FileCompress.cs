@@ -1,7 +1,9 @@
+using System.IO;
+using System.IO.Compression;
+
 namespace AlleTo.Utils {
     /// <summary>
-    /// Both methods have empty bodies: they return at once, reading or writing no file and raising
-    /// no error.
+    /// Zip archives through System.IO.Compression; existing files are overwritten.
     /// </summary>
     public class FileCompress {
 
@@ -9,12 +11,20 @@ namespace AlleTo.Utils {
         ///<param name="zipFilePath">Full path of the zip/ archive file.</param>
         ///<param name="location">Full path of the location where to extract the file to.</param>
         public static void Unzip(string zipFilePath, string location) {
+            ZipFile.ExtractToDirectory(zipFilePath, location, true);
         }
 
         ///<summary>Zips a set of files.</summary>
         ///<param name="zipFileName">Filename to give the zip file.</param>
         ///<param name="files">Paths of the files to zip.</param>
         public static void Zip(string zipFileName, params string[] files) {
+            // Each file is stored under its own name, at the archive's root.
+            if (File.Exists(zipFileName)) File.Delete(zipFileName);
+            using (ZipArchive archive = ZipFile.Open(zipFileName, ZipArchiveMode.Create)) {
+                foreach (string file in files) {
+                    archive.CreateEntryFromFile(file, Path.GetFileName(file));
+                }
+            }
         }
 
     }

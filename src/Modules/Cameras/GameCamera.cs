@@ -10,6 +10,7 @@ namespace Modules.Cameras
     public interface IGameCamera
     {
         void ChangeProfile(PostProcessProfile profile);
+        void ChangeCamera(CameraController cameraController);
 
         Coroutine Transition(ECameraTransition transition);
         void SetGameStatus(IGameStatus gameStatus);

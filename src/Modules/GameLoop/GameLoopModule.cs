@@ -10,9 +10,8 @@ using Core.DataTypes.Id;
 using Torrotor.Unity.AssetBundle;
 using Modules.StuntControls;
 using Players;
-using Modules.Networking;
+using Networking;
 using Modules.Sound;
-using Modules.Sound.Presets;
 
 namespace Modules.GameLoop
 {

@@ -3,11 +3,12 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using Core.DataTypes.Id;
-using Modules.Networking;
+using Networking;
 using Scoring;
 using TimeManagement;
 using UnityEngine;
 using UnityEngine.Networking;
+using Util;
 using Visibility;
 
 namespace Modules.GameLoop

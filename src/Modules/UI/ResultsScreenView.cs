@@ -88,7 +88,7 @@ namespace Modules.UI
 
 		protected override IEnumerator Initialize_Internal()
 		{
-			soundModule = Core.GameEngine.Module<ISoundModule>();
+			soundModule = GameEngine.Module<ISoundModule>();
 			screenShowTime = UnityEngine.Time.timeSinceLevelLoad;
 			// Always the mobile layout; the desktop containers stay hidden.
 			ToggleContainers(true);

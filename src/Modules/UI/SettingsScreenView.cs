@@ -28,7 +28,7 @@ namespace Modules.UI
 		
 		protected override IEnumerator Initialize_Internal()
 		{
-			soundModule = Core.GameEngine.Module<ISoundModule>();
+			soundModule = GameEngine.Module<ISoundModule>();
 			// Any nonzero modifier counts as on, so the toggle matches the stored level.
 			musicOn = soundModule.GetVolumeModifier(ESoundType.Music) != 0;
 			sfxOn = soundModule.GetVolumeModifier(ESoundType.Sfx) != 0;

@@ -107,7 +107,7 @@ namespace Modules.UI
 			// starts.
 			if (canStart)
 			{
-				Core.GameEngine.Module<Analytics.IAnalyticsModule>().TrackEvent(new Analytics.AnalyticsStartEvent());
+				GameEngine.Module<Analytics.IAnalyticsModule>().TrackEvent(new Analytics.AnalyticsStartEvent());
 				started = true;
 				StartGameClick?.Invoke();
 				// true makes the how-to-play prompt start the run on any key instead of just

@@ -6,6 +6,7 @@ using Torrotor.Unity.AssetBundle;
 using Core.Interface;
 using DG.Tweening;
 using Modules.AssetBundle;
+using IAssetBundleModule = Modules.AssetBundle.IAssetBundleModule;
 using UnityEngine;
 using Util;
 

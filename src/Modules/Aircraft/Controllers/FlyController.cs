@@ -1,5 +1,3 @@
-using Modules.GameLoop.CutScene.Controllers.CameraController;
-using Core.Extensions;
 using UnityEngine;
 
 namespace Modules.Aircraft.Controllers

@@ -1,6 +1,7 @@
 using System.Collections;
 using Torrotor.Unity.AssetBundle;
 using Modules.AssetBundle;
+using IAssetBundleModule = Modules.AssetBundle.IAssetBundleModule;
 using UnityEngine;
 
 namespace Modules.Map.SkyDome

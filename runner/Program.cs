@@ -1,0 +1,73 @@
+// The start: plays the host's (Unity player's) part and nothing more. It loads the launcher's
+// objects, steps frames and reads one command a line from standard input:
+// wait SECONDS | click NAME | key KEY | hold KEY | release KEY | tilt X Y Z | show | quit
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using Object = UnityEngine.Object;
+
+public static class Program
+{
+	public static int Main(string[] args)
+	{
+		string home = Environment.GetFolderPath(Environment.SpecialFolder.UserProfile);
+		Host.Reset(Path.Combine(home, ".flightgame"));
+		// Loads the game's assembly, whose types the launcher's prefab names, as the player does.
+		System.Reflection.Assembly.Load(typeof(Core.AppLauncher).Assembly.GetName());
+		Object.Instantiate(Resources.Load<GameObject>("AppLauncher"));
+
+		string line;
+		while ((line = Console.ReadLine()) != null)
+		{
+			string[] words = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
+			if (words.Length == 0 || words[0].StartsWith("#")) continue;
+			Console.WriteLine($"> {line.Trim()}");
+			string rest = string.Join(" ", words.Skip(1));
+			switch (words[0])
+			{
+				case "wait": Host.Run(float.Parse(rest, System.Globalization.CultureInfo.InvariantCulture)); break;
+				case "click": Click(rest); break;
+				case "key": Input.SetKey(ParseKey(rest), true); Host.Step(); Input.SetKey(ParseKey(rest), false); Host.Step(); break;
+				case "hold": Input.SetKey(ParseKey(rest), true); Host.Step(); break;
+				case "release": Input.SetKey(ParseKey(rest), false); Host.Step(); break;
+				case "tilt":
+					float[] v = words.Skip(1).Select(w => float.Parse(w, System.Globalization.CultureInfo.InvariantCulture)).ToArray();
+					Input.SetAcceleration(new Vector3(v[0], v[1], v[2]));
+					break;
+				case "show": Show(); break;
+				case "quit": return 0;
+				default: Console.WriteLine($"unknown command: {words[0]}"); break;
+			}
+		}
+		return 0;
+	}
+
+	private static KeyCode ParseKey(string name) => (KeyCode)Enum.Parse(typeof(KeyCode), name, true);
+
+	private static void Click(string name)
+	{
+		GameObject target = GameObject.Find(name);
+		if (target == null || !PointerInput.Click(target))
+		{
+			Console.WriteLine($"nothing to click named {name}");
+		}
+		Host.Step();
+	}
+
+	/// <summary>Prints each enabled canvas with the texts it shows, the one on top last.</summary>
+	private static void Show()
+	{
+		foreach (Canvas canvas in Object.FindObjectsOfType<Canvas>().Where(c => c.enabled).OrderBy(c => c.sortingOrder))
+		{
+			Console.WriteLine($"[screen] {canvas.name} (order {canvas.sortingOrder})");
+			foreach (Component text in canvas.GetComponentsInChildren<Component>()
+				.Where(c => c is UnityEngine.UI.Text || c is TMPro.TMP_Text))
+			{
+				string shown = text is UnityEngine.UI.Text t ? t.text : ((TMPro.TMP_Text)text).text;
+				if (!string.IsNullOrEmpty(shown)) Console.WriteLine($"  {text.name}: {shown}");
+			}
+		}
+	}
+}

@@ -1,0 +1,9 @@
+namespace Core.Interface
+{
+	/// <summary>
+	/// Data handed to a screen controller when its screen is shown.
+	/// </summary>
+	public interface IScreenControllerInfo
+	{
+	}
+}

@@ -1,0 +1,10 @@
+namespace Modules.GameLoop
+{
+  /// <summary>
+  /// The running game session.
+  /// </summary>
+  public interface IGameLoopInstance
+  {
+    IGameStatus GameStatus { get; }
+  }
+}

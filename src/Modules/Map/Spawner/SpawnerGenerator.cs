@@ -1,0 +1,157 @@
+using System.Collections.Generic;
+using Modules.GameLoop;
+using Spawner;
+using UnityEngine;
+using Util;
+
+namespace Modules.Map.Spawner
+{
+    /// <summary>
+    /// While its map runs, places timer collectibles every spawnSpacing along z, up to
+    /// spawnAheadDistance ahead of the aircraft and not past the map end, at random points of the
+    /// corridor. A timer whose distance to the aircraft's path since the last frame is within
+    /// collectRadius is collected ("TimerCollected" with timerData); one the aircraft passes by more
+    /// than collectRadius is missed ("TimerMissed"). Timers are pooled under this transform.
+    /// </summary>
+    public class SpawnerGenerator : MonoBehaviour
+    {
+        [SerializeField] private GameObject timerPrefab;
+        [SerializeField] private TimerData timerData = new TimerData();
+        [SerializeField] private float spawnSpacing = 100f;
+        [SerializeField] private float spawnAheadDistance = 400f;
+        [SerializeField] private float collectRadius = 10f;
+
+        private IGameStatus GameStatus { get; set; }
+        private readonly List<GameObject> pool = new List<GameObject>();
+        private readonly List<GameObject> activeTimers = new List<GameObject>();
+        private bool isSpawning;
+        private float nextSpawnZ;
+        private Vector3 lastAircraftPosition;
+
+        private void Awake()
+        {
+            // Stays disabled until the map enables it after Init.
+            enabled = false;
+        }
+
+        public void Init(IGameStatus gameStatus)
+        {
+            GameStatus = gameStatus;
+            ClearTimers();
+            isSpawning = false;
+        }
+
+        private void Update()
+        {
+            if (GameStatus == null || GameStatus.Aircraft == null)
+                return;
+
+            // The map is done: what is left is neither collected nor missed.
+            if (GameStatus.MapState == EMapState.Complete)
+            {
+                ClearTimers();
+                enabled = false;
+                return;
+            }
+
+            if (GameStatus.MapState != EMapState.Running)
+                return;
+
+            Vector3 aircraftPosition = GameStatus.Aircraft.Position;
+            float spacing = Mathf.Max(1f, spawnSpacing);
+
+            // The aircraft is at its spawn point on the first running frame, so spawning starts
+            // one spacing ahead of it.
+            if (!isSpawning)
+            {
+                isSpawning = true;
+                nextSpawnZ = aircraftPosition.z + spacing;
+                lastAircraftPosition = aircraftPosition;
+            }
+
+            while (nextSpawnZ <= aircraftPosition.z + spawnAheadDistance && nextSpawnZ <= GameStatus.MapSize.z)
+            {
+                SpawnTimer(nextSpawnZ);
+                nextSpawnZ += spacing;
+            }
+
+            CheckTimers(lastAircraftPosition, aircraftPosition);
+            lastAircraftPosition = aircraftPosition;
+        }
+
+        private void SpawnTimer(float z)
+        {
+            // The corridor is looked up at the timer's z, as the fly controller does for its aim.
+            Rect corridor = GameStatus.CorridorBounds(z);
+            var position = new Vector3(
+                corridor.x + Random.Range(0f, corridor.width),
+                corridor.y + Random.Range(0f, corridor.height),
+                z);
+
+            GameObject timer;
+            if (pool.Count > 0)
+            {
+                timer = pool[pool.Count - 1];
+                pool.RemoveAt(pool.Count - 1);
+                timer.SetActive(true);
+            }
+            else
+            {
+                timer = Instantiate(timerPrefab, transform);
+            }
+
+            timer.transform.position = position;
+            activeTimers.Add(timer);
+        }
+
+        private void CheckTimers(Vector3 from, Vector3 to)
+        {
+            float radiusSqr = collectRadius * collectRadius;
+            for (var i = activeTimers.Count - 1; i >= 0; i--)
+            {
+                GameObject timer = activeTimers[i];
+                Vector3 timerPosition = timer.transform.position;
+
+                if (SqrDistanceToSegment(timerPosition, from, to) <= radiusSqr)
+                {
+                    Release(timer);
+                    GameStatus.Events.Trigger(new EventId("TimerCollected"), timerData);
+                }
+                else if (to.z > timerPosition.z + collectRadius)
+                {
+                    Release(timer);
+                    GameStatus.Events.Trigger(new EventId("TimerMissed"));
+                }
+            }
+        }
+
+        /// <summary>
+        /// Squared distance from point p to the segment a-b, so a fast aircraft cannot jump over
+        /// a timer between two frames.
+        /// </summary>
+        private static float SqrDistanceToSegment(Vector3 p, Vector3 a, Vector3 b)
+        {
+            float abX = b.x - a.x, abY = b.y - a.y, abZ = b.z - a.z;
+            float apX = p.x - a.x, apY = p.y - a.y, apZ = p.z - a.z;
+            float lengthSqr = abX * abX + abY * abY + abZ * abZ;
+            float t = lengthSqr > 0 ? Mathf.Clamp01((apX * abX + apY * abY + apZ * abZ) / lengthSqr) : 0;
+            float dX = apX - abX * t, dY = apY - abY * t, dZ = apZ - abZ * t;
+            return dX * dX + dY * dY + dZ * dZ;
+        }
+
+        private void Release(GameObject timer)
+        {
+            timer.SetActive(false);
+            activeTimers.Remove(timer);
+            pool.Add(timer);
+        }
+
+        private void ClearTimers()
+        {
+            for (var i = activeTimers.Count - 1; i >= 0; i--)
+            {
+                Release(activeTimers[i]);
+            }
+        }
+    }
+}

@@ -1,0 +1,12 @@
+using Core.Interface;
+
+namespace Modules.UI
+{
+	public interface ISprintZeroScreenView : IScreenView
+	{
+	}
+
+	public interface ISprintZeroScreenController : IScreenController
+	{
+	}
+}

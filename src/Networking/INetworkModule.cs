@@ -1,0 +1,11 @@
+using Core.Interface;
+
+namespace Networking
+{
+    /// <summary>
+    /// Sends web requests to the game's servers.
+    /// </summary>
+    public interface INetworkModule : IBaseModule
+    {
+    }
+}

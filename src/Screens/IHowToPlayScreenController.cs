@@ -1,0 +1,9 @@
+using Core.Interface;
+
+namespace Screens {
+    /// <summary>
+    /// Controller of the tutorial screen.
+    /// </summary>
+    public interface IHowToPlayScreenController : IScreenController {
+    }
+}

@@ -1,0 +1,221 @@
+// Stand-in for Unity's engine (UnityEngine): Component, Behaviour and MonoBehaviour (messages, coroutines, Invoke).
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Reflection;
+
+namespace UnityEngine
+{
+    public class Component : Object
+    {
+        [ThreadStatic] private static GameObject s_Constructing;
+
+        internal GameObject m_GameObject;
+
+        public Component()
+        {
+            m_GameObject = s_Constructing;
+            s_Constructing = null;
+        }
+
+        internal static Component Create(GameObject go, Type type, int insertAt = -1)
+        {
+            GameObject previous = s_Constructing;
+            s_Constructing = go;
+            Component c;
+            try
+            {
+                c = (Component)Activator.CreateInstance(type, true);
+            }
+            catch (TargetInvocationException e)
+            {
+                Debug.LogException(e.InnerException ?? e);
+                return null;
+            }
+            catch (Exception e)
+            {
+                Debug.LogException(e);
+                return null;
+            }
+            finally
+            {
+                s_Constructing = previous;
+            }
+            c.m_GameObject = go;
+            if (insertAt >= 0) go.m_Components.Insert(insertAt, c);
+            else go.m_Components.Add(c);
+            return c;
+        }
+
+        internal bool m_Live => m_GameObject != null && m_GameObject.m_Live;
+
+        public GameObject gameObject => m_GameObject;
+        public Transform transform => m_GameObject?.m_Transform;
+
+        internal override string GetNameInternal() => m_GameObject != null ? m_GameObject.name : base.GetNameInternal();
+
+        internal override void SetNameInternal(string value)
+        {
+            if (m_GameObject != null) m_GameObject.name = value;
+            else base.SetNameInternal(value);
+        }
+
+        public string tag
+        {
+            get => m_GameObject.tag;
+            set => m_GameObject.tag = value;
+        }
+
+        public bool CompareTag(string tag) => m_GameObject.CompareTag(tag);
+
+        public Component GetComponent(Type type) => m_GameObject.GetComponent(type);
+        public T GetComponent<T>() => m_GameObject.GetComponent<T>();
+        public bool TryGetComponent<T>(out T component) => m_GameObject.TryGetComponent(out component);
+        public Component[] GetComponents(Type type) => m_GameObject.GetComponents(type);
+        public T[] GetComponents<T>() => m_GameObject.GetComponents<T>();
+        public void GetComponents<T>(List<T> results) => m_GameObject.GetComponents(results);
+        public Component GetComponentInChildren(Type t) => m_GameObject.GetComponentInChildren(t);
+        public Component GetComponentInChildren(Type t, bool includeInactive) => m_GameObject.GetComponentInChildren(t, includeInactive);
+        public T GetComponentInChildren<T>() => m_GameObject.GetComponentInChildren<T>();
+        public T GetComponentInChildren<T>(bool includeInactive) => m_GameObject.GetComponentInChildren<T>(includeInactive);
+        public Component[] GetComponentsInChildren(Type t) => m_GameObject.GetComponentsInChildren(t);
+        public Component[] GetComponentsInChildren(Type t, bool includeInactive) => m_GameObject.GetComponentsInChildren(t, includeInactive);
+        public T[] GetComponentsInChildren<T>() => m_GameObject.GetComponentsInChildren<T>();
+        public T[] GetComponentsInChildren<T>(bool includeInactive) => m_GameObject.GetComponentsInChildren<T>(includeInactive);
+        public void GetComponentsInChildren<T>(List<T> results) => m_GameObject.GetComponentsInChildren(results);
+        public void GetComponentsInChildren<T>(bool includeInactive, List<T> results) => m_GameObject.GetComponentsInChildren(includeInactive, results);
+        public Component GetComponentInParent(Type t) => m_GameObject.GetComponentInParent(t);
+        public Component GetComponentInParent(Type t, bool includeInactive) => m_GameObject.GetComponentInParent(t, includeInactive);
+        public T GetComponentInParent<T>() => m_GameObject.GetComponentInParent<T>();
+        public T GetComponentInParent<T>(bool includeInactive) => m_GameObject.GetComponentInParent<T>(includeInactive);
+        public Component[] GetComponentsInParent(Type t) => m_GameObject.GetComponentsInParent(t);
+        public Component[] GetComponentsInParent(Type t, bool includeInactive) => m_GameObject.GetComponentsInParent(t, includeInactive);
+        public T[] GetComponentsInParent<T>() => m_GameObject.GetComponentsInParent<T>();
+        public T[] GetComponentsInParent<T>(bool includeInactive) => m_GameObject.GetComponentsInParent<T>(includeInactive);
+
+        public void SendMessage(string methodName) => m_GameObject.SendMessage(methodName);
+        public void SendMessage(string methodName, object value) => m_GameObject.SendMessage(methodName, value);
+        public void SendMessage(string methodName, SendMessageOptions options) => m_GameObject.SendMessage(methodName, options);
+        public void SendMessage(string methodName, object value, SendMessageOptions options) => m_GameObject.SendMessage(methodName, value, options);
+
+        internal override void DestroyNow() => DestroyComponent(fromGameObject: false);
+
+        // OnDisable (if enabled) and OnDestroy (if awoken), stops its coroutines, detaches it from its GameObject.
+        internal virtual void DestroyComponent(bool fromGameObject)
+        {
+            if (m_Destroyed) return;
+            if (this is Behaviour b)
+            {
+                if (b.m_EnableCalled) Host.CallOnDisable(b);
+                if (this is MonoBehaviour mb) Host.StopAllCoroutines(mb);
+                if (b.m_Awoken && m_Live) Messages.Send(b, "OnDestroy");
+            }
+            if (!fromGameObject && m_GameObject != null) m_GameObject.m_Components.Remove(this);
+            m_Destroyed = true;
+        }
+    }
+
+    public class Behaviour : Component
+    {
+        internal bool m_Enabled = true;
+        internal bool m_Awoken;
+        internal bool m_EnableCalled;
+        internal bool m_Started;
+
+        public bool enabled
+        {
+            get => m_Enabled;
+            set
+            {
+                if (m_Enabled == value) return;
+                m_Enabled = value;
+                if (m_Destroyed || !m_Live || !m_Awoken || !m_GameObject.activeInHierarchy) return;
+                if (value) Host.CallOnEnable(this);
+                else Host.CallOnDisable(this);
+            }
+        }
+
+        public bool isActiveAndEnabled => !m_Destroyed && m_EnableCalled;
+    }
+
+    public class MonoBehaviour : Behaviour
+    {
+        public bool useGUILayout { get; set; } = true;
+        public bool runInEditMode { get; set; }
+
+        public static void print(object message) => Debug.Log(message);
+
+        public Coroutine StartCoroutine(IEnumerator routine)
+        {
+            if (routine == null)
+            {
+                Debug.LogError("StartCoroutine: routine is null");
+                return null;
+            }
+            return Host.StartCoroutine(this, routine, null);
+        }
+
+        public Coroutine StartCoroutine(string methodName) => StartCoroutine(methodName, null, false);
+        public Coroutine StartCoroutine(string methodName, object value) => StartCoroutine(methodName, value, true);
+
+        private Coroutine StartCoroutine(string methodName, object value, bool hasArg)
+        {
+            MethodInfo m = Messages.FindForSend(GetType(), methodName);
+            if (m == null || !typeof(IEnumerator).IsAssignableFrom(m.ReturnType))
+            {
+                Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
+                return null;
+            }
+            object[] args = null;
+            if (m.GetParameters().Length == 1)
+            {
+                Type pt = m.GetParameters()[0].ParameterType;
+                args = new object[] { hasArg ? value : (pt.IsValueType ? Activator.CreateInstance(pt) : null) };
+            }
+            IEnumerator routine;
+            try
+            {
+                routine = (IEnumerator)m.Invoke(this, args);
+            }
+            catch (TargetInvocationException e)
+            {
+                Debug.LogException(e.InnerException ?? e, this);
+                return null;
+            }
+            if (routine == null) return null;
+            return Host.StartCoroutine(this, routine, methodName);
+        }
+
+        public void StopCoroutine(Coroutine routine)
+        {
+            if (routine == null) return;
+            if (routine.m_Owner == this) Host.StopCoroutine(routine);
+        }
+
+        public void StopCoroutine(IEnumerator routine)
+        {
+            if (routine == null) return;
+            foreach (Coroutine c in Host.CoroutinesOf(this))
+            {
+                if (ReferenceEquals(c.m_Root, routine)) Host.StopCoroutine(c);
+            }
+        }
+
+        public void StopCoroutine(string methodName)
+        {
+            foreach (Coroutine c in Host.CoroutinesOf(this))
+            {
+                if (c.m_MethodName == methodName) Host.StopCoroutine(c);
+            }
+        }
+
+        public void StopAllCoroutines() => Host.StopAllCoroutines(this);
+
+        public void Invoke(string methodName, float time) => Host.AddInvoke(this, methodName, time, -1f);
+        public void InvokeRepeating(string methodName, float time, float repeatRate) => Host.AddInvoke(this, methodName, time, repeatRate);
+        public void CancelInvoke() => Host.CancelInvoke(this, null);
+        public void CancelInvoke(string methodName) => Host.CancelInvoke(this, methodName);
+        public bool IsInvoking() => Host.IsInvoking(this, null);
+        public bool IsInvoking(string methodName) => Host.IsInvoking(this, methodName);
+    }
+}

@@ -1,0 +1,25 @@
+// Stand-in for Unity's engine (UnityEngine): Random, over System.Random.
+using System;
+
+namespace UnityEngine
+{
+    public static class Random
+    {
+        static System.Random rng = new System.Random();
+
+        public static void InitState(int seed) { rng = new System.Random(seed); }
+
+        public static float value => (float)rng.NextDouble();
+
+        // min and max inclusive, as in Unity.
+        public static float Range(float minInclusive, float maxInclusive) =>
+            minInclusive + (float)rng.NextDouble() * (maxInclusive - minInclusive);
+
+        // max exclusive; returns min when max <= min, as in Unity.
+        public static int Range(int minInclusive, int maxExclusive)
+        {
+            if (maxExclusive <= minInclusive) return minInclusive;
+            return rng.Next(minInclusive, maxExclusive);
+        }
+    }
+}

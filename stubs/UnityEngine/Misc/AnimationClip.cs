@@ -1,0 +1,17 @@
+// Stand-in for Unity's engine (UnityEngine): Motion and AnimationClip, blank animation placeholders (sampling changes nothing).
+namespace UnityEngine
+{
+    public class Motion : Object
+    {
+    }
+
+    public class AnimationClip : Motion
+    {
+        [SerializeField] private float m_Length;
+
+        public float length => m_Length;
+
+        // The clip is blank art: nothing to apply.
+        public void SampleAnimation(GameObject go, float time) { }
+    }
+}

@@ -1,0 +1,378 @@
+// Stand-in for Unity UI controls (UnityEngine.UI): Selectable, Button, Toggle, ToggleGroup, Dropdown; they react to pointer events, nothing is drawn.
+using System;
+using System.Collections.Generic;
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
+
+namespace UnityEngine.UI
+{
+    public class Selectable : UIBehaviour, IPointerDownHandler, IPointerUpHandler, IPointerEnterHandler, IPointerExitHandler, ISelectHandler, IDeselectHandler
+    {
+        [SerializeField] private bool m_Interactable = true;
+        [SerializeField] private Graphic m_TargetGraphic;
+
+        private bool isPointerInside;
+        private bool isPointerDown;
+        private bool hasSelection;
+
+        public bool interactable
+        {
+            get => m_Interactable;
+            set
+            {
+                if (m_Interactable == value) return;
+                m_Interactable = value;
+                EvaluateAndTransitionToSelectionState();
+            }
+        }
+
+        public Graphic targetGraphic { get => m_TargetGraphic; set => m_TargetGraphic = value; }
+
+        public Animator animator => GetComponent<Animator>();
+
+        /// <summary>Interactable, and no enabled CanvasGroup above with interactable off.</summary>
+        public virtual bool IsInteractable()
+        {
+            return ParentGroupAllowsInteraction() && m_Interactable;
+        }
+
+        private bool ParentGroupAllowsInteraction()
+        {
+            for (Transform t = transform; t != null; t = t.parent)
+            {
+                var group = t.GetComponent<CanvasGroup>();
+                if (group != null && group.enabled)
+                {
+                    if (!group.interactable) return false;
+                    if (group.ignoreParentGroups) return true;
+                }
+            }
+            return true;
+        }
+
+        protected bool IsPressed()
+        {
+            return IsActive() && isPointerInside && isPointerDown;
+        }
+
+        protected override void OnEnable()
+        {
+            base.OnEnable();
+            isPointerDown = false;
+            IsInteractable();
+        }
+
+        protected override void OnDisable()
+        {
+            isPointerInside = false;
+            isPointerDown = false;
+            hasSelection = false;
+            base.OnDisable();
+        }
+
+        private void EvaluateAndTransitionToSelectionState()
+        {
+            if (!IsActive()) return;
+            IsInteractable();
+        }
+
+        public virtual void Select() { }
+
+        public virtual void OnPointerDown(PointerEventData eventData)
+        {
+            if (eventData.button != PointerEventData.InputButton.Left) return;
+            isPointerDown = true;
+            EvaluateAndTransitionToSelectionState();
+        }
+
+        public virtual void OnPointerUp(PointerEventData eventData)
+        {
+            if (eventData.button != PointerEventData.InputButton.Left) return;
+            isPointerDown = false;
+            EvaluateAndTransitionToSelectionState();
+        }
+
+        public virtual void OnPointerEnter(PointerEventData eventData)
+        {
+            isPointerInside = true;
+            EvaluateAndTransitionToSelectionState();
+        }
+
+        public virtual void OnPointerExit(PointerEventData eventData)
+        {
+            isPointerInside = false;
+            EvaluateAndTransitionToSelectionState();
+        }
+
+        public virtual void OnSelect(BaseEventData eventData)
+        {
+            hasSelection = true;
+            EvaluateAndTransitionToSelectionState();
+        }
+
+        public virtual void OnDeselect(BaseEventData eventData)
+        {
+            hasSelection = false;
+            EvaluateAndTransitionToSelectionState();
+        }
+    }
+
+    public class Button : Selectable, IPointerClickHandler, ISubmitHandler
+    {
+        [Serializable]
+        public class ButtonClickedEvent : UnityEvent { }
+
+        /// <summary>Serialized as "onClick" (persistent calls in its "calls" array).</summary>
+        public ButtonClickedEvent onClick = new ButtonClickedEvent();
+
+        private void Press()
+        {
+            if (!IsActive() || !IsInteractable()) return;
+            onClick?.Invoke();
+        }
+
+        public virtual void OnPointerClick(PointerEventData eventData)
+        {
+            if (eventData.button != PointerEventData.InputButton.Left) return;
+            Press();
+        }
+
+        public virtual void OnSubmit(BaseEventData eventData)
+        {
+            Press();
+        }
+    }
+
+    public class Toggle : Selectable, IPointerClickHandler, ISubmitHandler
+    {
+        public enum ToggleTransition { None, Fade }
+
+        [Serializable]
+        public class ToggleEvent : UnityEvent<bool> { }
+
+        public ToggleTransition toggleTransition = ToggleTransition.Fade;
+        public Graphic graphic;
+        [SerializeField] private ToggleGroup m_Group;
+        /// <summary>Serialized as "onValueChanged".</summary>
+        public ToggleEvent onValueChanged = new ToggleEvent();
+        [SerializeField] private bool m_IsOn;
+
+        public ToggleGroup group
+        {
+            get => m_Group;
+            set => SetToggleGroup(value, true);
+        }
+
+        public bool isOn
+        {
+            get => m_IsOn;
+            set => Set(value, true);
+        }
+
+        public void SetIsOnWithoutNotify(bool value)
+        {
+            Set(value, false);
+        }
+
+        protected override void OnEnable()
+        {
+            base.OnEnable();
+            SetToggleGroup(m_Group, false);
+        }
+
+        protected override void OnDisable()
+        {
+            SetToggleGroup(null, false);
+            base.OnDisable();
+        }
+
+        private void SetToggleGroup(ToggleGroup newGroup, bool setMemberValue)
+        {
+            if (m_Group != null) m_Group.UnregisterToggle(this);
+            if (setMemberValue) m_Group = newGroup;
+            if (newGroup != null && IsActive()) newGroup.RegisterToggle(this);
+            if (newGroup != null && isOn && IsActive()) newGroup.NotifyToggleOn(this);
+        }
+
+        private void Set(bool value, bool sendCallback)
+        {
+            if (m_IsOn == value) return;
+            m_IsOn = value;
+            if (m_Group != null && m_Group.IsActive() && IsActive())
+            {
+                if (m_IsOn || (!m_Group.AnyTogglesOn() && !m_Group.allowSwitchOff))
+                {
+                    m_IsOn = true;
+                    m_Group.NotifyToggleOn(this, sendCallback);
+                }
+            }
+            if (sendCallback) onValueChanged?.Invoke(m_IsOn);
+        }
+
+        private void InternalToggle()
+        {
+            if (!IsActive() || !IsInteractable()) return;
+            isOn = !isOn;
+        }
+
+        public virtual void OnPointerClick(PointerEventData eventData)
+        {
+            if (eventData.button != PointerEventData.InputButton.Left) return;
+            InternalToggle();
+        }
+
+        public virtual void OnSubmit(BaseEventData eventData)
+        {
+            InternalToggle();
+        }
+    }
+
+    public class ToggleGroup : UIBehaviour
+    {
+        [SerializeField] private bool m_AllowSwitchOff;
+
+        [NonSerialized] private List<Toggle> m_Toggles;
+
+        private List<Toggle> Toggles => m_Toggles ??= new List<Toggle>();
+
+        public bool allowSwitchOff { get => m_AllowSwitchOff; set => m_AllowSwitchOff = value; }
+
+        public void NotifyToggleOn(Toggle toggle, bool sendCallback = true)
+        {
+            foreach (var t in Toggles.ToArray())
+            {
+                if (t == toggle) continue;
+                if (sendCallback) t.isOn = false;
+                else t.SetIsOnWithoutNotify(false);
+            }
+        }
+
+        public void RegisterToggle(Toggle toggle)
+        {
+            if (!Toggles.Contains(toggle)) Toggles.Add(toggle);
+        }
+
+        public void UnregisterToggle(Toggle toggle)
+        {
+            Toggles.Remove(toggle);
+        }
+
+        public bool AnyTogglesOn()
+        {
+            return Toggles.Find(t => t.isOn) != null;
+        }
+
+        public IEnumerable<Toggle> ActiveToggles()
+        {
+            return Toggles.FindAll(t => t.isOn);
+        }
+
+        public void SetAllTogglesOff(bool sendCallback = true)
+        {
+            bool oldAllowSwitchOff = m_AllowSwitchOff;
+            m_AllowSwitchOff = true;
+            foreach (var t in Toggles.ToArray())
+            {
+                if (sendCallback) t.isOn = false;
+                else t.SetIsOnWithoutNotify(false);
+            }
+            m_AllowSwitchOff = oldAllowSwitchOff;
+        }
+    }
+
+    public class Dropdown : Selectable, IPointerClickHandler, ISubmitHandler
+    {
+        [Serializable]
+        public class OptionData
+        {
+            [SerializeField] private string m_Text;
+
+            public OptionData() { }
+            public OptionData(string text) { m_Text = text; }
+
+            public string text { get => m_Text; set => m_Text = value; }
+        }
+
+        [Serializable]
+        public class DropdownEvent : UnityEvent<int> { }
+
+        [SerializeField] private Text m_CaptionText;
+        [SerializeField] private List<OptionData> m_Options = new List<OptionData>();
+        [SerializeField] private int m_Value;
+        /// <summary>Serialized as "onValueChanged".</summary>
+        public DropdownEvent onValueChanged = new DropdownEvent();
+
+        public Text captionText { get => m_CaptionText; set { m_CaptionText = value; RefreshShownValue(); } }
+
+        public List<OptionData> options
+        {
+            get => m_Options ??= new List<OptionData>();
+            set { m_Options = value; RefreshShownValue(); }
+        }
+
+        public int value
+        {
+            get => m_Value;
+            set => Set(value, true);
+        }
+
+        public void SetValueWithoutNotify(int input)
+        {
+            Set(input, false);
+        }
+
+        private void Set(int value, bool sendCallback)
+        {
+            if (value == m_Value || options.Count == 0) return;
+            m_Value = Math.Clamp(value, 0, options.Count - 1);
+            RefreshShownValue();
+            if (sendCallback) onValueChanged?.Invoke(m_Value);
+        }
+
+        protected override void Start()
+        {
+            base.Start();
+            RefreshShownValue();
+        }
+
+        public void RefreshShownValue()
+        {
+            if (m_CaptionText == null) return;
+            m_CaptionText.text = m_Value >= 0 && m_Value < options.Count ? options[m_Value]?.text ?? string.Empty : string.Empty;
+        }
+
+        public void AddOptions(List<OptionData> newOptions)
+        {
+            options.AddRange(newOptions);
+            RefreshShownValue();
+        }
+
+        public void AddOptions(List<string> newOptions)
+        {
+            foreach (var s in newOptions) options.Add(new OptionData(s));
+            RefreshShownValue();
+        }
+
+        public void ClearOptions()
+        {
+            options.Clear();
+            m_Value = 0;
+            RefreshShownValue();
+        }
+
+        /// <summary>Opens the option list in Unity; here there is no list to draw.</summary>
+        public void Show() { }
+
+        public void Hide() { }
+
+        public virtual void OnPointerClick(PointerEventData eventData)
+        {
+            Show();
+        }
+
+        public virtual void OnSubmit(BaseEventData eventData)
+        {
+            Show();
+        }
+    }
+}
