@@ -24,5 +24,18 @@ namespace Util
 				return instance;
 			}
 		}
+
+		/// <summary>
+		/// Runners bound to an instance that was since destroyed start on the current one.
+		/// </summary>
+		public new Coroutine StartCoroutine(System.Collections.IEnumerator routine)
+		{
+			return ((MonoBehaviour)Instance).StartCoroutine(routine);
+		}
+
+		public new void StopCoroutine(Coroutine routine)
+		{
+			((MonoBehaviour)Instance).StopCoroutine(routine);
+		}
 	}
 }

@@ -89,6 +89,7 @@ namespace Torrotor.Unity.AssetBundle
             var loadedObject = BundleAssets.Load(module.CacheRoot, key, typeof(T));
             assetKey = key;
             this.asset = loadedObject as T;
+            if (this.asset != null) Debug.Log($"[bundles] load {path} ({typeof(T).Name})");
             if (this.asset == null)
                 Debug.LogError($"[bundles] asset {path} could not be loaded as {typeof(T).Name}");
         }

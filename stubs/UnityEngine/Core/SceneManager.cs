@@ -137,6 +137,7 @@ namespace UnityEngine.SceneManagement
             op.m_BeforeComplete = () =>
             {
                 Scene scene = CreateScene(name);
+                Debug.Log($"[scene] loaded {name} ({roots.Length} root objects)");
                 if (mode == LoadSceneMode.Single)
                 {
                     foreach (SceneData other in s_Loaded.ToArray())
@@ -292,6 +293,7 @@ namespace UnityEngine.SceneManagement
                 return null;
             }
             data.unloading = true;
+            Debug.Log($"[scene] unloading {data.name}");
             foreach (GameObject root in data.roots.ToArray()) Object.Destroy(root);
             if (s_Active == data)
             {

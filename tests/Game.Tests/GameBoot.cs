@@ -1,0 +1,65 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Core.Interface;
+using Modules.UI;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using Xunit;
+using Object = UnityEngine.Object;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Game.Tests
+{
+	/// <summary>
+	/// Starts the game as the runner does (the launcher's prefab, in a fresh world with its own
+	/// persistentDataPath) and keeps every line the game logs.
+	/// </summary>
+	public sealed class GameBoot
+	{
+		public readonly List<string> Log = new List<string>();
+		public string DataPath { get; }
+
+		public GameBoot(string dataPath = null)
+		{
+			DataPath = dataPath ?? Directory.CreateTempSubdirectory().FullName;
+			Host.Reset(DataPath);
+			Application.logMessageReceived += (message, stack, type) => Log.Add(message);
+			Object.Instantiate(Resources.Load<GameObject>("AppLauncher"));
+		}
+
+		public static IUIModule UI => GameEngine.Module<IUIModule>();
+
+		public bool Logged(string text) => Log.Any(line => line.Contains(text));
+
+		public bool RunUntilLogged(string text, float maxSeconds = 30) => Host.RunUntil(() => Logged(text), maxSeconds);
+
+		public bool RunUntilRevealed(EScreen screen, float maxSeconds = 30) =>
+			Host.RunUntil(() => Logged("View::OnRevealed") && UI.IsViewRevealed(screen) && !UI.IsTransitioning(screen), maxSeconds);
+
+		public GameBoot ReachTitle()
+		{
+			Assert.True(RunUntilRevealed(EScreen.TitleScreenView), "the title screen is never revealed");
+			return this;
+		}
+
+		public void Click(string name)
+		{
+			GameObject target = GameObject.Find(name);
+			Assert.True(target != null, $"no active object named {name}");
+			Assert.True(PointerInput.Click(target), $"{name} takes no click");
+			Host.Step();
+		}
+
+		public void Key(KeyCode key)
+		{
+			Input.SetKey(key, true);
+			Host.Step();
+			Input.SetKey(key, false);
+			Host.Step();
+		}
+
+		public static string Text(string name) => GameObject.Find(name).GetComponent<TMPro.TMP_Text>().text;
+	}
+}
