@@ -36,7 +36,7 @@ namespace Game.Tests
 		public bool RunUntilLogged(string text, float maxSeconds = 30) => Host.RunUntil(() => Logged(text), maxSeconds);
 
 		public bool RunUntilRevealed(EScreen screen, float maxSeconds = 30) =>
-			Host.RunUntil(() => Logged("View::OnRevealed") && UI.IsViewRevealed(screen) && !UI.IsTransitioning(screen), maxSeconds);
+			Host.RunUntil(() => Logged("[sound] play music_menu") && UI.IsViewRevealed(screen) && !UI.IsTransitioning(), maxSeconds);
 
 		public GameBoot ReachTitle()
 		{
