@@ -10,16 +10,15 @@ using UnityEngine;
 namespace Scoring
 {
     /// <summary>
-    /// Keeps the scores of finished runs (best first, at most MaxStoredScores) and the full best run
-    /// (player, score, checkpoints, bonuses) in PlayerPrefs, as one JSON document under ScoresKey:
+    /// Keeps the scores of finished runs (best first) and the full best run (player, score,
+    /// checkpoints, bonuses) in PlayerPrefs, as one JSON document under ScoresKey:
     /// {"scores":[{"id":"1","name":"1","seat":1,"score":1520},...],
     ///  "best":{"id":"1","name":"1","seat":1,"score":1520,"checkpoints":[{"distance":0,"score":0},...],
     ///          "bonuses":[{"id":"takeoff","points":300},...]}}
     /// </summary>
     public class LocalScorePersistence : IScorePersistence
     {
-        public const string ScoresKey = "LocalScores";
-        public const int MaxStoredScores = 100;
+        private const string ScoresKey = "LocalScores";
 
         [Serializable]
         private class StoredScore
@@ -55,16 +54,13 @@ namespace Scoring
         public IEnumerator RegisterScore(GamePlayer player, Checkpoint[] checkpoints, BonusScore[] bonuses, Action<int> onLeaderboardPosition)
         {
             // The run's score is the sum of its bonuses (see ToPlayerDto).
-            Player run = (player ?? new GamePlayer()).ToPlayerDto(checkpoints ?? new Checkpoint[0], bonuses ?? new BonusScore[0]);
+            Player run = player.ToPlayerDto(checkpoints, bonuses);
 
             // Equal scores share a place: the place is one more than the number of better scores.
             int position = stored.scores.Count(a => a.score > run.score) + 1;
 
             stored.scores.Add(new StoredScore { id = run.id, name = run.name, seat = run.seat, score = run.score });
-            stored.scores = stored.scores
-                .OrderByDescending(a => a.score)
-                .Take(MaxStoredScores)
-                .ToList();
+            stored.scores = stored.scores.OrderByDescending(a => a.score).ToList();
 
             // A tie keeps the earlier best run.
             if (stored.best == null || run.score > stored.best.Value.score)
@@ -83,18 +79,7 @@ namespace Scoring
             if (string.IsNullOrEmpty(json))
                 return new StoredScores();
 
-            try
-            {
-                StoredScores scores = JsonConvert.DeserializeObject<StoredScores>(json) ?? new StoredScores();
-                scores.scores = scores.scores ?? new List<StoredScore>();
-                return scores;
-            }
-            catch (JsonException e)
-            {
-                // Unreadable data is replaced by the next registered score.
-                Debug.LogWarning("Stored scores could not be read, starting empty: " + e.Message);
-                return new StoredScores();
-            }
+            return JsonConvert.DeserializeObject<StoredScores>(json);
         }
 
         private static void Save(StoredScores scores)

@@ -1,12 +1,12 @@
-using System.Linq;
 using Networking;
 using UnityEngine;
 
 namespace Scoring
 {
     /// <summary>
-    /// Replays a stored run: the score it had at a distance, interpolated between its checkpoints.
-    /// Before its first checkpoint the score is 0, after its last it stays at the last score.
+    /// Replays a stored run: the score it had at a distance, interpolated between its checkpoints
+    /// (recorded in order of distance). Before its first checkpoint the score is 0, after its last
+    /// it stays at the last score.
     /// </summary>
     public class ScorePlayback
     {
@@ -14,10 +14,7 @@ namespace Scoring
 
         public ScorePlayback(Checkpoint[] checkpoints)
         {
-            this.checkpoints = (checkpoints ?? new Checkpoint[0])
-                .Where(a => a != null)
-                .OrderBy(a => a.distance)
-                .ToArray();
+            this.checkpoints = checkpoints;
         }
 
         public int GetScore(int distance)

@@ -17,12 +17,9 @@ namespace Scoring
 
         public ScoreRecorder(int recordStep, List<Checkpoint> checkpoints)
         {
-            // A step below one metre would record every update; one metre is the finest grid.
+            // A step of 0 (the field's default) would divide by zero; one metre is the finest grid.
             this.recordStep = Mathf.Max(1, recordStep);
             this.checkpoints = checkpoints;
-            nextRecordDistance = checkpoints.Count > 0
-                ? NextStep(checkpoints[checkpoints.Count - 1].distance)
-                : 0;
         }
 
         public void OnScoreUpdated(int distance, int score)

@@ -19,8 +19,7 @@ namespace AlleTo.Utils {
         ///<param name="files">Paths of the files to zip.</param>
         public static void Zip(string zipFileName, params string[] files) {
             // Each file is stored under its own name, at the archive's root.
-            if (File.Exists(zipFileName)) File.Delete(zipFileName);
-            using (ZipArchive archive = ZipFile.Open(zipFileName, ZipArchiveMode.Create)) {
+            using (ZipArchive archive = new ZipArchive(File.Create(zipFileName), ZipArchiveMode.Create)) {
                 foreach (string file in files) {
                     archive.CreateEntryFromFile(file, Path.GetFileName(file));
                 }

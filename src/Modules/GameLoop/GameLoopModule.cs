@@ -10,7 +10,6 @@ using Core.DataTypes.Id;
 using Torrotor.Unity.AssetBundle;
 using Modules.StuntControls;
 using Players;
-using Networking;
 using Modules.Sound;
 
 namespace Modules.GameLoop

@@ -7,6 +7,5 @@ namespace Modules.Sound
     {
         Single,
         Loop,
-        GaplessLoop,
     }
 }

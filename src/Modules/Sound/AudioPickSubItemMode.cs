@@ -5,7 +5,6 @@ namespace Modules.Sound
     /// </summary>
     public enum AudioPickSubItemMode
     {
-        Random,
         RandomNotSameTwice,
     }
 }

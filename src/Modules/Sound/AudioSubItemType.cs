@@ -1,10 +1,9 @@
 namespace Modules.Sound
 {
     /// <summary>
-    /// What a sound sub item plays: a clip, from its clip path.
+    /// What a sound sub item plays; SoundSubItem only stores it.
     /// </summary>
     public enum AudioSubItemType
     {
-        Clip,
     }
 }

@@ -5,6 +5,5 @@ namespace Modules.UI
 	/// </summary>
 	public enum EScreenVariant
 	{
-		Default,
 	}
 }

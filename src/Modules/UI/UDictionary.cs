@@ -10,15 +10,15 @@ namespace Modules.UI
 	/// values[i]. The lookup table is built from the lists on first use after loading.
 	/// </summary>
 	[Serializable]
-	public class UDictionary<TKey, TValue> : IEnumerable<KeyValuePair<TKey, TValue>>, ISerializationCallbackReceiver
+	public class UDictionary<TKey, TValue> : IEnumerable<KeyValuePair<TKey, TValue>>
 	{
 		[SerializeField] private List<TKey> keys = new List<TKey>();
 		[SerializeField] private List<TValue> values = new List<TValue>();
 
-		[NonSerialized] private Dictionary<TKey, TValue> dictionary;
+		private Dictionary<TKey, TValue> dictionary;
 
 		/// <summary>
-		/// A key listed twice keeps its last value; extra entries in the longer list are ignored.
+		/// A key listed twice keeps its last value.
 		/// </summary>
 		private Dictionary<TKey, TValue> Lookup
 		{
@@ -27,8 +27,7 @@ namespace Modules.UI
 				if (dictionary == null)
 				{
 					dictionary = new Dictionary<TKey, TValue>();
-					int count = Math.Min(keys?.Count ?? 0, values?.Count ?? 0);
-					for (int i = 0; i < count; i++)
+					for (int i = 0; i < keys.Count; i++)
 					{
 						dictionary[keys[i]] = values[i];
 					}
@@ -37,11 +36,7 @@ namespace Modules.UI
 			}
 		}
 
-		public TValue this[TKey key]
-		{
-			get { return Lookup[key]; }
-			set { Lookup[key] = value; }
-		}
+		public TValue this[TKey key] => Lookup[key];
 
 		public void Add(TKey key, TValue value)
 		{
@@ -56,25 +51,6 @@ namespace Modules.UI
 		IEnumerator IEnumerable.GetEnumerator()
 		{
 			return GetEnumerator();
-		}
-
-		/// <summary>
-		/// Writes the table back to the lists. Until the table is first used the lists are already
-		/// current, so they are left as they are.
-		/// </summary>
-		public void OnBeforeSerialize()
-		{
-			if (dictionary == null) return;
-			keys = new List<TKey>(dictionary.Keys);
-			values = new List<TValue>(dictionary.Values);
-		}
-
-		/// <summary>
-		/// The lists may have changed, so the table is rebuilt on next use.
-		/// </summary>
-		public void OnAfterDeserialize()
-		{
-			dictionary = null;
 		}
 	}
 }

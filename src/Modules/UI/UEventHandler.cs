@@ -15,7 +15,6 @@ namespace Modules.UI
 
 		public static UEventHandler operator +(UEventHandler handler, EventHandler listener)
 		{
-			handler = handler ?? new UEventHandler();
 			handler.AddListener(listener);
 			return handler;
 		}

@@ -3,9 +3,9 @@ using System.Text;
 
 namespace AlleTo.Utils.Encryption {
     /// <summary>
-    /// Managed MD5 (RFC 1321) that needs no platform crypto. The string overload hashes the UTF-8
-    /// bytes of its input and returns the digest as a hex string, two uppercase digits per byte
-    /// like ConversionUtils; "abc" gives "900150983CD24FB0D6963F7D28E17F72".
+    /// Managed MD5 (RFC 1321) that needs no platform crypto. ComputeHash hashes the UTF-8 bytes of
+    /// its input and returns the digest as a hex string, two uppercase digits per byte like
+    /// ConversionUtils; "abc" gives "900150983CD24FB0D6963F7D28E17F72".
     /// </summary>
     public class MD5 {
 
@@ -26,7 +26,7 @@ namespace AlleTo.Utils.Encryption {
 
         ///<summary>Returns the 16-byte digest of the data.</summary>
         ///<param name="data">Bytes to hash.</param>
-        public byte[] ComputeHash(byte[] data) {
+        private static byte[] ComputeHash(byte[] data) {
             // Padding: a 1 bit, zeros up to 56 mod 64 bytes, then the bit length, little-endian.
             int paddedLength = ((data.Length + 8) / 64 + 1) * 64;
             byte[] message = new byte[paddedLength];
@@ -42,9 +42,8 @@ namespace AlleTo.Utils.Encryption {
 
             for (int chunk = 0; chunk < paddedLength; chunk += 64) {
                 for (int i = 0; i < 16; i++) {
-                    words[i] = BitConverter.IsLittleEndian
-                        ? BitConverter.ToUInt32(message, chunk + i * 4)
-                        : (uint)(message[chunk + i * 4] | message[chunk + i * 4 + 1] << 8 | message[chunk + i * 4 + 2] << 16 | message[chunk + i * 4 + 3] << 24);
+                    int j = chunk + i * 4;
+                    words[i] = (uint)(message[j] | message[j + 1] << 8 | message[j + 2] << 16 | message[j + 3] << 24);
                 }
 
                 uint a = a0, b = b0, c = c0, d = d0;

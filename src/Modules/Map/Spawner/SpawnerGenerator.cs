@@ -43,9 +43,6 @@ namespace Modules.Map.Spawner
 
         private void Update()
         {
-            if (GameStatus == null || GameStatus.Aircraft == null)
-                return;
-
             // The map is done: what is left is neither collected nor missed.
             if (GameStatus.MapState == EMapState.Complete)
             {
@@ -58,21 +55,20 @@ namespace Modules.Map.Spawner
                 return;
 
             Vector3 aircraftPosition = GameStatus.Aircraft.Position;
-            float spacing = Mathf.Max(1f, spawnSpacing);
 
             // The aircraft is at its spawn point on the first running frame, so spawning starts
             // one spacing ahead of it.
             if (!isSpawning)
             {
                 isSpawning = true;
-                nextSpawnZ = aircraftPosition.z + spacing;
+                nextSpawnZ = aircraftPosition.z + spawnSpacing;
                 lastAircraftPosition = aircraftPosition;
             }
 
             while (nextSpawnZ <= aircraftPosition.z + spawnAheadDistance && nextSpawnZ <= GameStatus.MapSize.z)
             {
                 SpawnTimer(nextSpawnZ);
-                nextSpawnZ += spacing;
+                nextSpawnZ += spawnSpacing;
             }
 
             CheckTimers(lastAircraftPosition, aircraftPosition);
