@@ -5,10 +5,6 @@ namespace Cinemachine
 {
     public abstract class CinemachineVirtualCameraBase : MonoBehaviour
     {
-        [SerializeField] private int m_Priority = 10;
-
-        public int Priority { get => m_Priority; set => m_Priority = value; }
-
         public abstract Transform Follow { get; set; }
         public abstract Transform LookAt { get; set; }
     }
@@ -22,21 +18,8 @@ namespace Cinemachine
         public override Transform LookAt { get => m_LookAt; set => m_LookAt = value; }
     }
 
+    // Named by the camera prefab; Cinemachine would drive the camera from the live virtual camera.
     public class CinemachineBrain : MonoBehaviour
     {
-        /// <summary>The enabled virtual camera with the highest priority (the one Cinemachine would show).</summary>
-        public CinemachineVirtualCameraBase ActiveVirtualCamera
-        {
-            get
-            {
-                CinemachineVirtualCameraBase best = null;
-                foreach (var cam in FindObjectsOfType<CinemachineVirtualCameraBase>())
-                {
-                    if (!cam.enabled || !cam.gameObject.activeInHierarchy) continue;
-                    if (best == null || cam.Priority >= best.Priority) best = cam;
-                }
-                return best;
-            }
-        }
     }
 }

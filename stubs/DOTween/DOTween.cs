@@ -34,7 +34,7 @@ namespace DG.Tweening
         Unset, Linear, InSine, OutSine, InOutSine, InQuad, OutQuad, InOutQuad, InCubic, OutCubic, InOutCubic,
         InQuart, OutQuart, InOutQuart, InQuint, OutQuint, InOutQuint, InExpo, OutExpo, InOutExpo,
         InCirc, OutCirc, InOutCirc, InElastic, OutElastic, InOutElastic, InBack, OutBack, InOutBack,
-        InBounce, OutBounce, InOutBounce, Flash, InFlash, OutFlash, InOutFlash,
+        InBounce, OutBounce, InOutBounce,
     }
 
     public abstract class Tween
@@ -174,20 +174,6 @@ namespace DG.Tweening
                 (a, b, t) => new Color(a.r + (b.r - a.r) * t, a.g + (b.g - a.g) * t, a.b + (b.b - a.b) * t, a.a + (b.a - a.a) * t)));
         }
 
-        /// <summary>Number of tweens alive (playing, paused or waiting for their delay).</summary>
-        public static int TotalActiveTweens()
-        {
-            return tweens.FindAll(t => t.active).Count;
-        }
-
-        public static int KillAll(bool complete = false)
-        {
-            var all = tweens.ToArray();
-            tweens.Clear();
-            foreach (var t in all) t.Kill(complete);
-            return all.Length;
-        }
-
         private static Tweener Add(Tweener tween)
         {
             EnsureRunner();
@@ -234,23 +220,12 @@ namespace DG.Tweening
 
     public static class TweenSettingsExtensions
     {
-        public static T SetEase<T>(this T t, Ease ease) where T : Tween { t.ease = ease; return t; }
-        public static T SetDelay<T>(this T t, float delay) where T : Tween { t.delay = delay; return t; }
-        public static T SetUpdate<T>(this T t, bool isIndependentUpdate) where T : Tween { t.isIndependentUpdate = isIndependentUpdate; return t; }
         public static T SetTarget<T>(this T t, object target) where T : Tween { t.target = target; return t; }
-        public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween { t.onComplete = action; return t; }
-        public static T OnUpdate<T>(this T t, TweenCallback action) where T : Tween { t.onUpdate = action; return t; }
-        public static T OnKill<T>(this T t, TweenCallback action) where T : Tween { t.onKill = action; return t; }
     }
 
     public static class TweenExtensions
     {
         public static void Kill(this Tween t, bool complete = false) { t.Kill(complete); }
-        public static void Complete(this Tween t) { t.CompleteNow(); }
-        public static bool IsActive(this Tween t) { return t != null && t.active; }
-        public static bool IsPlaying(this Tween t) { return t.active && t.playing; }
-        public static T Play<T>(this T t) where T : Tween { t.playing = true; return t; }
-        public static T Pause<T>(this T t) where T : Tween { t.playing = false; return t; }
     }
 
     public static class ShortcutExtensions46

@@ -7,18 +7,11 @@ namespace FlurrySDK
 {
     public class Flurry
     {
-        public enum LogLevel { VERBOSE = 2, DEBUG = 3, INFO = 4, WARN = 5, ERROR = 6, ASSERT = 7 }
+        public enum LogLevel { WARN = 5 }
 
         public enum EventRecordStatus
         {
-            FlurryEventFailed = 0,
             FlurryEventRecorded,
-            FlurryEventUniqueCountExceeded,
-            FlurryEventParamsCountExceeded,
-            FlurryEventLogCountExceeded,
-            FlurryEventLoggingDelayed,
-            FlurryEventAnalyticsDisabled,
-            FlurryEventParamsMismatched,
         }
 
         public class Builder
@@ -53,11 +46,6 @@ namespace FlurrySDK
 
         /// <summary>The key the session was started with (null before Build).</summary>
         public static string ApiKey { get; private set; }
-
-        public static EventRecordStatus LogEvent(string eventId)
-        {
-            return LogEvent(eventId, null);
-        }
 
         /// <summary>Writes <c>[flurry] event {k=v, ...}</c>.</summary>
         public static EventRecordStatus LogEvent(string eventId, IDictionary<string, string> parameters)

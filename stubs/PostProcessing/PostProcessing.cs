@@ -8,10 +8,6 @@ namespace UnityEngine.Rendering.PostProcessing
     public sealed class PostProcessVolume : MonoBehaviour
     {
         public PostProcessProfile sharedProfile;
-        public bool isGlobal;
-        public float blendDistance;
-        [Range(0f, 1f)] public float weight = 1f;
-        public float priority;
 
         // Unity's getter clones the shared profile; the placeholder profile has no settings, so it is shared as is.
         public PostProcessProfile profile

@@ -7,20 +7,12 @@ namespace TMPro
     public abstract class TMP_Text : MaskableGraphic
     {
         [SerializeField] protected string m_text = string.Empty;
-        [SerializeField] protected float m_fontSize = 36f;
 
         /// <summary>What the screen shows.</summary>
         public virtual string text
         {
             get => m_text;
             set => m_text = value ?? string.Empty;
-        }
-
-        public float fontSize { get => m_fontSize; set => m_fontSize = value; }
-
-        public void SetText(string sourceText)
-        {
-            text = sourceText;
         }
     }
 

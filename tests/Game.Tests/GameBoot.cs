@@ -44,6 +44,12 @@ namespace Game.Tests
 			return this;
 		}
 
+		public void OpenSettings()
+		{
+			Click("SettingsButton");
+			Assert.True(RunUntilRevealed(EScreen.SettingsScreen), "the settings screen is never revealed");
+		}
+
 		public void Click(string name)
 		{
 			GameObject target = GameObject.Find(name);

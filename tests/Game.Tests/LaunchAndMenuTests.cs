@@ -54,8 +54,7 @@ namespace Game.Tests
 		{
 			var game = new GameBoot().ReachTitle();
 
-			game.Click("SettingsButton");
-			Assert.True(game.RunUntilRevealed(EScreen.SettingsScreen));
+			game.OpenSettings();
 			game.Click("CloseButton");
 
 			Assert.True(Host.RunUntil(() => !GameBoot.UI.IsViewLoaded(EScreen.SettingsScreen), 5));
@@ -68,8 +67,7 @@ namespace Game.Tests
 			var game = new GameBoot().ReachTitle();
 			AudioSource music = Object.FindObjectsOfType<AudioSource>().Single(s => s.isPlaying && s.clip.name == "music_menu");
 			float volume = music.volume;
-			game.Click("SettingsButton");
-			game.RunUntilRevealed(EScreen.SettingsScreen);
+			game.OpenSettings();
 
 			game.Click("MusicToggle");
 			game.Click("SfxToggle");
@@ -93,8 +91,7 @@ namespace Game.Tests
 		public void LegalLinksAreSentAndOpened()
 		{
 			var game = new GameBoot().ReachTitle();
-			game.Click("SettingsButton");
-			game.RunUntilRevealed(EScreen.SettingsScreen);
+			game.OpenSettings();
 
 			game.Click("TermsButton");
 			game.Click("PrivacyButton");
@@ -109,8 +106,7 @@ namespace Game.Tests
 		public void TutorialFromSettingsClosesOnAnyKeyWithoutStarting()
 		{
 			var game = new GameBoot().ReachTitle();
-			game.Click("SettingsButton");
-			game.RunUntilRevealed(EScreen.SettingsScreen);
+			game.OpenSettings();
 
 			game.Click("HowToPlayButton");
 			Assert.True(game.RunUntilRevealed(EScreen.HowToPlayScreen));

@@ -87,7 +87,7 @@ namespace Modules.AssetBundle
         {
             // Example: after 12000 ms at 5 B/s the download is cancelled and iteration stops; at
             // 9000 ms it continues.
-            if (CurrentEpoch() - startTime > VerifyTimeout && download.BytesPerSecond <= MinimumAcceptableSpeed)
+            if (CurrentEpoch() - startTime > VerifyTimeout && download.BytesPerSecond < MinimumAcceptableSpeed)
             {
                 speedTooLow = true;
                 download.Cancel();

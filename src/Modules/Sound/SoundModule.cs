@@ -305,10 +305,8 @@ namespace Modules.Sound
             {
                 if (soundGroups[soundId].soundObjects[i] != null)
                 {
+                    // Dispose reaches RemoveSound through the callback, which lowers the count.
                     soundGroups[soundId].soundObjects[i].Dispose(false);
-                    // Dispose also reaches RemoveSound through the callback when the object is
-                    // destroyed, so the count can drop twice for one sound.
-                    soundGroups[soundId].soundCount--;
                 }
             }
         }

@@ -17,12 +17,6 @@ namespace Torrotor.Unity.AssetBundle
 
         public AssetPath() { }
 
-        public AssetPath(string bundle, string asset)
-        {
-            this.bundle = bundle;
-            this.asset = asset;
-        }
-
         internal string Bundle => bundle;
         internal string Asset => asset;
 
@@ -37,12 +31,6 @@ namespace Torrotor.Unity.AssetBundle
         [SerializeField] private string sceneName;
 
         public ScenePath() { }
-
-        public ScenePath(string bundle, string sceneName)
-        {
-            this.bundle = bundle;
-            this.sceneName = sceneName;
-        }
 
         public string SceneName => sceneName;
         internal string Bundle => bundle;

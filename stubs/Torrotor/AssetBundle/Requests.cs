@@ -20,7 +20,6 @@ namespace Torrotor.Unity.AssetBundle
 
     public interface IAssetWithSubAssetRequest<T> : IRequest
     {
-        T Asset { get; }
     }
 
     public interface ISceneRequest : IRequest

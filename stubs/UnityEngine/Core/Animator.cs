@@ -8,16 +8,7 @@ namespace UnityEngine
 {
     public enum AnimatorUpdateMode
     {
-        Normal = 0,
-        AnimatePhysics = 1,
         UnscaledTime = 2,
-    }
-
-    public enum AnimatorCullingMode
-    {
-        AlwaysAnimate = 0,
-        CullUpdateTransforms = 1,
-        CullCompletely = 2,
     }
 
     // Asset: { "defaultState": "Idle", "states": [ { "name", "length", "next", "events": ["Method" | "Method(arg)"] } ],
@@ -49,8 +40,6 @@ namespace UnityEngine
         public Transition[] triggers = new Transition[0];
         public string[] behaviours = new string[0];
 
-        public AnimationClip[] animationClips => new AnimationClip[0];
-
         internal State FindState(string stateName)
         {
             if (states == null || stateName == null) return null;
@@ -60,22 +49,11 @@ namespace UnityEngine
             }
             return null;
         }
-
-        internal State FindState(int hash)
-        {
-            if (states == null) return null;
-            foreach (State s in states)
-            {
-                if (s != null && (Animator.StringToHash(s.name) == hash || Animator.StringToHash("Base Layer." + s.name) == hash)) return s;
-            }
-            return null;
-        }
     }
 
     public class StateMachineBehaviour : ScriptableObject
     {
         public virtual void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
-        public virtual void OnStateUpdate(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
         public virtual void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
     }
 
@@ -98,16 +76,9 @@ namespace UnityEngine
             return name == m_Name || name == "Base Layer." + m_Name;
         }
 
-        public bool IsTag(string tag) => false;
         public int shortNameHash => m_Name == null ? 0 : Animator.StringToHash(m_Name);
-        public int fullPathHash => m_Name == null ? 0 : Animator.StringToHash("Base Layer." + m_Name);
-        public int nameHash => fullPathHash;
-        public int tagHash => 0;
         public float normalizedTime => m_NormalizedTime;
         public float length => m_Length;
-        public float speed => 1f;
-        public float speedMultiplier => 1f;
-        public bool loop => false;
     }
 
     public class Animator : Behaviour
@@ -125,13 +96,8 @@ namespace UnityEngine
         private StateMachineBehaviour[] m_Behaviours = new StateMachineBehaviour[0];
 
         public float speed { get; set; } = 1f;
-        public bool applyRootMotion { get; set; }
         public AnimatorUpdateMode updateMode { get; set; }
-        public AnimatorCullingMode cullingMode { get; set; }
         public bool keepAnimatorControllerStateOnDisable { get; set; }
-        public bool isInitialized => m_State != null;
-        public bool hasBoundPlayables => runtimeAnimatorController != null;
-        public int layerCount => 1;
 
         // ------------------------------------------------------------ hashing
 
@@ -161,20 +127,6 @@ namespace UnityEngine
         // ------------------------------------------------------------ parameters
 
         public void SetBool(string name, bool value) => m_Parameters[StringToHash(name)] = value;
-        public void SetBool(int id, bool value) => m_Parameters[id] = value;
-        public bool GetBool(string name) => GetBool(StringToHash(name));
-        public bool GetBool(int id) => m_Parameters.TryGetValue(id, out object v) && v is bool b && b;
-
-        public void SetFloat(string name, float value) => m_Parameters[StringToHash(name)] = value;
-        public void SetFloat(string name, float value, float dampTime, float deltaTime) => SetFloat(name, value);
-        public void SetFloat(int id, float value) => m_Parameters[id] = value;
-        public float GetFloat(string name) => GetFloat(StringToHash(name));
-        public float GetFloat(int id) => m_Parameters.TryGetValue(id, out object v) && v is float f ? f : 0f;
-
-        public void SetInteger(string name, int value) => m_Parameters[StringToHash(name)] = value;
-        public void SetInteger(int id, int value) => m_Parameters[id] = value;
-        public int GetInteger(string name) => GetInteger(StringToHash(name));
-        public int GetInteger(int id) => m_Parameters.TryGetValue(id, out object v) && v is int i ? i : 0;
 
         public void SetTrigger(string name) => SetTrigger(StringToHash(name));
 
@@ -184,11 +136,6 @@ namespace UnityEngine
             if (isActiveAndEnabled) EvaluateTriggers();
         }
 
-        public void ResetTrigger(string name) => ResetTrigger(StringToHash(name));
-        public void ResetTrigger(int id) => m_Triggers.Remove(id);
-
-        internal bool IsTriggerSet(string name) => m_Triggers.Contains(StringToHash(name));
-
         // ------------------------------------------------------------ states
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
@@ -197,15 +144,9 @@ namespace UnityEngine
             return new AnimatorStateInfo(m_State, normalized, m_Length);
         }
 
-        public AnimatorStateInfo GetNextAnimatorStateInfo(int layerIndex) => default(AnimatorStateInfo);
         public bool IsInTransition(int layerIndex) => false;
-        public string GetLayerName(int layerIndex) => layerIndex == 0 ? "Base Layer" : null;
-        public float GetLayerWeight(int layerIndex) => 1f;
-        public void SetLayerWeight(int layerIndex, float weight) { }
-        public bool HasState(int layerIndex, int stateID) => runtimeAnimatorController != null && runtimeAnimatorController.FindState(stateID) != null;
 
         public void Play(string stateName) => Play(stateName, -1, float.NegativeInfinity);
-        public void Play(string stateName, int layer) => Play(stateName, layer, float.NegativeInfinity);
 
         public void Play(string stateName, int layer, float normalizedTime)
         {
@@ -213,41 +154,6 @@ namespace UnityEngine
             int dot = stateName.LastIndexOf('.');
             string shortName = stateName.StartsWith("Base Layer.") && dot >= 0 ? stateName.Substring(dot + 1) : stateName;
             EnterState(shortName, float.IsNegativeInfinity(normalizedTime) ? 0f : normalizedTime);
-        }
-
-        public void Play(int stateNameHash, int layer = -1, float normalizedTime = float.NegativeInfinity)
-        {
-            RuntimeAnimatorController.State s = runtimeAnimatorController?.FindState(stateNameHash);
-            if (s == null)
-            {
-                Debug.LogWarning("Animator.GotoState: State could not be found");
-                return;
-            }
-            Play(s.name, layer, normalizedTime);
-        }
-
-        public void CrossFade(string stateName, float normalizedTransitionDuration) => Play(stateName);
-        public void CrossFade(string stateName, float normalizedTransitionDuration, int layer) => Play(stateName, layer);
-        public void CrossFade(string stateName, float normalizedTransitionDuration, int layer, float normalizedTime) => Play(stateName, layer, normalizedTime);
-        public void CrossFadeInFixedTime(string stateName, float fixedTransitionDuration) => Play(stateName);
-
-        public void Rebind()
-        {
-            m_State = null;
-            m_Elapsed = 0f;
-            m_Length = 0f;
-            if (isActiveAndEnabled) EnterDefaultState();
-        }
-
-        public void Update(float deltaTime) => Tick(deltaTime);
-
-        public T GetBehaviour<T>() where T : StateMachineBehaviour
-        {
-            foreach (StateMachineBehaviour b in Behaviours())
-            {
-                if (b is T t) return t;
-            }
-            return null;
         }
 
         public T[] GetBehaviours<T>() where T : StateMachineBehaviour

@@ -60,43 +60,10 @@ namespace UnityEngine
             else base.SetNameInternal(value);
         }
 
-        public string tag
-        {
-            get => m_GameObject.tag;
-            set => m_GameObject.tag = value;
-        }
-
-        public bool CompareTag(string tag) => m_GameObject.CompareTag(tag);
-
-        public Component GetComponent(Type type) => m_GameObject.GetComponent(type);
         public T GetComponent<T>() => m_GameObject.GetComponent<T>();
-        public bool TryGetComponent<T>(out T component) => m_GameObject.TryGetComponent(out component);
-        public Component[] GetComponents(Type type) => m_GameObject.GetComponents(type);
-        public T[] GetComponents<T>() => m_GameObject.GetComponents<T>();
-        public void GetComponents<T>(List<T> results) => m_GameObject.GetComponents(results);
-        public Component GetComponentInChildren(Type t) => m_GameObject.GetComponentInChildren(t);
-        public Component GetComponentInChildren(Type t, bool includeInactive) => m_GameObject.GetComponentInChildren(t, includeInactive);
-        public T GetComponentInChildren<T>() => m_GameObject.GetComponentInChildren<T>();
-        public T GetComponentInChildren<T>(bool includeInactive) => m_GameObject.GetComponentInChildren<T>(includeInactive);
-        public Component[] GetComponentsInChildren(Type t) => m_GameObject.GetComponentsInChildren(t);
-        public Component[] GetComponentsInChildren(Type t, bool includeInactive) => m_GameObject.GetComponentsInChildren(t, includeInactive);
         public T[] GetComponentsInChildren<T>() => m_GameObject.GetComponentsInChildren<T>();
         public T[] GetComponentsInChildren<T>(bool includeInactive) => m_GameObject.GetComponentsInChildren<T>(includeInactive);
-        public void GetComponentsInChildren<T>(List<T> results) => m_GameObject.GetComponentsInChildren(results);
-        public void GetComponentsInChildren<T>(bool includeInactive, List<T> results) => m_GameObject.GetComponentsInChildren(includeInactive, results);
-        public Component GetComponentInParent(Type t) => m_GameObject.GetComponentInParent(t);
-        public Component GetComponentInParent(Type t, bool includeInactive) => m_GameObject.GetComponentInParent(t, includeInactive);
         public T GetComponentInParent<T>() => m_GameObject.GetComponentInParent<T>();
-        public T GetComponentInParent<T>(bool includeInactive) => m_GameObject.GetComponentInParent<T>(includeInactive);
-        public Component[] GetComponentsInParent(Type t) => m_GameObject.GetComponentsInParent(t);
-        public Component[] GetComponentsInParent(Type t, bool includeInactive) => m_GameObject.GetComponentsInParent(t, includeInactive);
-        public T[] GetComponentsInParent<T>() => m_GameObject.GetComponentsInParent<T>();
-        public T[] GetComponentsInParent<T>(bool includeInactive) => m_GameObject.GetComponentsInParent<T>(includeInactive);
-
-        public void SendMessage(string methodName) => m_GameObject.SendMessage(methodName);
-        public void SendMessage(string methodName, object value) => m_GameObject.SendMessage(methodName, value);
-        public void SendMessage(string methodName, SendMessageOptions options) => m_GameObject.SendMessage(methodName, options);
-        public void SendMessage(string methodName, object value, SendMessageOptions options) => m_GameObject.SendMessage(methodName, value, options);
 
         internal override void DestroyNow() => DestroyComponent(fromGameObject: false);
 
@@ -141,9 +108,6 @@ namespace UnityEngine
     public class MonoBehaviour : Behaviour
     {
         public bool useGUILayout { get; set; } = true;
-        public bool runInEditMode { get; set; }
-
-        public static void print(object message) => Debug.Log(message);
 
         public Coroutine StartCoroutine(IEnumerator routine)
         {
@@ -192,15 +156,6 @@ namespace UnityEngine
             if (routine.m_Owner == this) Host.StopCoroutine(routine);
         }
 
-        public void StopCoroutine(IEnumerator routine)
-        {
-            if (routine == null) return;
-            foreach (Coroutine c in Host.CoroutinesOf(this))
-            {
-                if (ReferenceEquals(c.m_Root, routine)) Host.StopCoroutine(c);
-            }
-        }
-
         public void StopCoroutine(string methodName)
         {
             foreach (Coroutine c in Host.CoroutinesOf(this))
@@ -209,13 +164,6 @@ namespace UnityEngine
             }
         }
 
-        public void StopAllCoroutines() => Host.StopAllCoroutines(this);
-
         public void Invoke(string methodName, float time) => Host.AddInvoke(this, methodName, time, -1f);
-        public void InvokeRepeating(string methodName, float time, float repeatRate) => Host.AddInvoke(this, methodName, time, repeatRate);
-        public void CancelInvoke() => Host.CancelInvoke(this, null);
-        public void CancelInvoke(string methodName) => Host.CancelInvoke(this, methodName);
-        public bool IsInvoking() => Host.IsInvoking(this, null);
-        public bool IsInvoking(string methodName) => Host.IsInvoking(this, methodName);
     }
 }

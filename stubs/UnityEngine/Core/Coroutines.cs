@@ -80,20 +80,6 @@ namespace UnityEngine
         public override void Reset() => m_WaitUntil = -1;
     }
 
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        private readonly Func<bool> m_Predicate;
-        public WaitUntil(Func<bool> predicate) { m_Predicate = predicate; }
-        public override bool keepWaiting => !m_Predicate();
-    }
-
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        private readonly Func<bool> m_Predicate;
-        public WaitWhile(Func<bool> predicate) { m_Predicate = predicate; }
-        public override bool keepWaiting => m_Predicate();
-    }
-
     public class AsyncOperation : YieldInstruction
     {
         private bool m_IsDone;
@@ -104,8 +90,6 @@ namespace UnityEngine
         internal Action m_BeforeComplete;
 
         public bool isDone => m_IsDone;
-        public float progress => m_IsDone ? 1f : m_Progress;
-        public int priority { get; set; }
         public bool allowSceneActivation { get; set; } = true;
 
         public event Action<AsyncOperation> completed

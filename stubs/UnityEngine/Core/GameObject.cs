@@ -9,7 +9,6 @@ namespace UnityEngine
     public enum SendMessageOptions
     {
         RequireReceiver = 0,
-        DontRequireReceiver = 1,
     }
 
     public sealed class GameObject : Object
@@ -30,13 +29,6 @@ namespace UnityEngine
             Init(name);
         }
 
-        public GameObject(string name, params Type[] components)
-        {
-            Init(name);
-            if (components == null) return;
-            foreach (Type t in components) AddComponent(t);
-        }
-
         private void Init(string name)
         {
             this.name = name ?? string.Empty;
@@ -46,27 +38,13 @@ namespace UnityEngine
         }
 
         public Transform transform => m_Transform;
-        public GameObject gameObject => this;
 
         public int layer { get; set; }
-        public bool isStatic { get; set; }
 
         public string tag
         {
             get => m_Tag;
             set => m_Tag = string.IsNullOrEmpty(value) ? "Untagged" : value;
-        }
-
-        public bool CompareTag(string tag) => m_Tag == tag;
-
-        public Scene scene
-        {
-            get
-            {
-                Transform root = m_Transform.root;
-                SceneData data = root.gameObject.m_Scene;
-                return data != null ? new Scene(data) : default(Scene);
-            }
         }
 
         // ---------------------------------------------------------------- activation
@@ -192,12 +170,6 @@ namespace UnityEngine
 
         public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
 
-        public bool TryGetComponent<T>(out T component)
-        {
-            component = GetComponent<T>();
-            return component != null;
-        }
-
         public Component[] GetComponents(Type type)
         {
             List<Component> list = new List<Component>();
@@ -207,23 +179,12 @@ namespace UnityEngine
 
         public T[] GetComponents<T>() => Cast<T>(GetComponents(typeof(T)));
 
-        public void GetComponents<T>(List<T> results)
-        {
-            results.Clear();
-            results.AddRange(GetComponents<T>());
-        }
-
-        public Component GetComponentInChildren(Type type) => GetComponentInChildren(type, false);
-
         public Component GetComponentInChildren(Type type, bool includeInactive)
         {
             return FindInChildren(this, type, includeInactive);
         }
 
         public T GetComponentInChildren<T>() => (T)(object)GetComponentInChildren(typeof(T), false);
-        public T GetComponentInChildren<T>(bool includeInactive) => (T)(object)GetComponentInChildren(typeof(T), includeInactive);
-
-        public Component[] GetComponentsInChildren(Type type) => GetComponentsInChildren(type, false);
 
         public Component[] GetComponentsInChildren(Type type, bool includeInactive)
         {
@@ -234,16 +195,6 @@ namespace UnityEngine
 
         public T[] GetComponentsInChildren<T>() => Cast<T>(GetComponentsInChildren(typeof(T), false));
         public T[] GetComponentsInChildren<T>(bool includeInactive) => Cast<T>(GetComponentsInChildren(typeof(T), includeInactive));
-
-        public void GetComponentsInChildren<T>(bool includeInactive, List<T> results)
-        {
-            results.Clear();
-            results.AddRange(GetComponentsInChildren<T>(includeInactive));
-        }
-
-        public void GetComponentsInChildren<T>(List<T> results) => GetComponentsInChildren(false, results);
-
-        public Component GetComponentInParent(Type type) => GetComponentInParent(type, false);
 
         public Component GetComponentInParent(Type type, bool includeInactive)
         {
@@ -258,24 +209,6 @@ namespace UnityEngine
         }
 
         public T GetComponentInParent<T>() => (T)(object)GetComponentInParent(typeof(T), false);
-        public T GetComponentInParent<T>(bool includeInactive) => (T)(object)GetComponentInParent(typeof(T), includeInactive);
-
-        public Component[] GetComponentsInParent(Type type) => GetComponentsInParent(type, false);
-
-        public Component[] GetComponentsInParent(Type type, bool includeInactive)
-        {
-            List<Component> list = new List<Component>();
-            for (Transform t = m_Transform; t != null; t = t.m_Parent)
-            {
-                GameObject go = t.gameObject;
-                if (!includeInactive && !go.activeInHierarchy) continue;
-                go.CollectOwn(type, list);
-            }
-            return list.ToArray();
-        }
-
-        public T[] GetComponentsInParent<T>() => Cast<T>(GetComponentsInParent(typeof(T), false));
-        public T[] GetComponentsInParent<T>(bool includeInactive) => Cast<T>(GetComponentsInParent(typeof(T), includeInactive));
 
         private void CollectOwn(Type type, List<Component> list)
         {
@@ -316,8 +249,6 @@ namespace UnityEngine
 
         // ---------------------------------------------------------------- messages
 
-        public void SendMessage(string methodName) => SendMessage(methodName, null, SendMessageOptions.RequireReceiver, false);
-        public void SendMessage(string methodName, object value) => SendMessage(methodName, value, SendMessageOptions.RequireReceiver, true);
         public void SendMessage(string methodName, SendMessageOptions options) => SendMessage(methodName, null, options, false);
         public void SendMessage(string methodName, object value, SendMessageOptions options) => SendMessage(methodName, value, options, true);
 
@@ -360,27 +291,6 @@ namespace UnityEngine
                 if (o.name == name) return (GameObject)o;
             }
             return null;
-        }
-
-        public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
-
-        public static GameObject FindGameObjectWithTag(string tag)
-        {
-            foreach (Object o in FindAll(typeof(GameObject), false))
-            {
-                if (((GameObject)o).m_Tag == tag) return (GameObject)o;
-            }
-            return null;
-        }
-
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            List<GameObject> list = new List<GameObject>();
-            foreach (Object o in FindAll(typeof(GameObject), false))
-            {
-                if (((GameObject)o).m_Tag == tag) list.Add((GameObject)o);
-            }
-            return list.ToArray();
         }
 
         // ---------------------------------------------------------------- destruction

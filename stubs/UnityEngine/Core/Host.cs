@@ -59,9 +59,6 @@ namespace UnityEngine
         public static string ResourcesPath { get; set; } = Path.Combine(AppContext.BaseDirectory, "Assets", "Resources");
         public static string StreamingAssetsPath { get; set; } = Path.Combine(AppContext.BaseDirectory, "Assets", "StreamingAssets");
 
-        // True once Application.Quit was called.
-        public static bool QuitRequested => Application.s_QuitRequested;
-
         // Called at the start of every Reset, before the world is cleared: stand-ins drop their caches here.
         internal static event Action Resetting;
 
@@ -362,15 +359,6 @@ namespace UnityEngine
             Messages.Send(b, "OnDisable");
         }
 
-        // Sends a message to every enabled behaviour (e.g. OnApplicationQuit).
-        internal static void SendToAll(string message)
-        {
-            foreach (Behaviour b in s_Enabled.ToArray())
-            {
-                if (!b.m_Destroyed) Messages.Send(b, message);
-            }
-        }
-
         // ------------------------------------------------------------ coroutines and Invoke
 
         internal static Coroutine StartCoroutine(MonoBehaviour owner, System.Collections.IEnumerator routine, string methodName) =>
@@ -383,16 +371,6 @@ namespace UnityEngine
         internal static void AddInvoke(MonoBehaviour owner, string method, float time, float repeat)
         {
             s_Invokes.Add(new InvokeEntry { owner = owner, method = method, at = Time.s_Time + Math.Max(0f, time), repeat = repeat });
-        }
-
-        internal static void CancelInvoke(MonoBehaviour owner, string method)
-        {
-            s_Invokes.RemoveAll(e => e.owner == (object)owner && (method == null || e.method == method));
-        }
-
-        internal static bool IsInvoking(MonoBehaviour owner, string method)
-        {
-            return s_Invokes.Exists(e => e.owner == (object)owner && (method == null || e.method == method));
         }
 
         private static void RunInvokes()

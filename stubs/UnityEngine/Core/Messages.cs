@@ -58,8 +58,6 @@ namespace UnityEngine
             }
         }
 
-        internal static bool Has(Object target, string name) => Find(target.GetType(), name) != null;
-
         // Calls the message if the type has it; exceptions are logged, not rethrown. An IEnumerator result of a
         // MonoBehaviour message (e.g. IEnumerator Start) is started as a coroutine.
         internal static void Send(Object target, string name)

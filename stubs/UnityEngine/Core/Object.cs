@@ -31,10 +31,6 @@ namespace UnityEngine
         internal virtual string GetNameInternal() => m_Name;
         internal virtual void SetNameInternal(string value) => m_Name = value ?? string.Empty;
 
-        public HideFlags hideFlags { get; set; }
-
-        public int GetInstanceID() => m_InstanceId;
-
         public override int GetHashCode() => m_InstanceId;
 
         public override bool Equals(object other)
@@ -87,19 +83,6 @@ namespace UnityEngine
             Host.QueueDestroy(obj);
         }
 
-        public static void DestroyImmediate(Object obj) => DestroyImmediate(obj, false);
-
-        public static void DestroyImmediate(Object obj, bool allowDestroyingAssets)
-        {
-            if (!IsAlive(obj)) return;
-            if (obj is Transform)
-            {
-                Debug.LogError("Destroying the transform component is not permitted. Destroy the GameObject instead.");
-                return;
-            }
-            obj.DestroyNow();
-        }
-
         // Runs the engine side of destruction (messages, detaching); overridden by GameObject, Component, ScriptableObject.
         internal virtual void DestroyNow()
         {
@@ -128,26 +111,9 @@ namespace UnityEngine
             return null;
         }
 
-        public static Object FindObjectOfType(Type type, bool includeInactive)
-        {
-            foreach (Object o in FindAll(type, includeInactive)) return o;
-            return null;
-        }
-
-        public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
-        public static T FindObjectOfType<T>(bool includeInactive) where T : Object => (T)FindObjectOfType(typeof(T), includeInactive);
-
         public static Object[] FindObjectsOfType(Type type)
         {
             List<Object> list = FindAll(type, false);
-            Array result = Array.CreateInstance(typeof(Object).IsAssignableFrom(type) ? type : typeof(Object), list.Count);
-            for (int i = 0; i < list.Count; i++) result.SetValue(list[i], i);
-            return (Object[])result;
-        }
-
-        public static Object[] FindObjectsOfType(Type type, bool includeInactive)
-        {
-            List<Object> list = FindAll(type, includeInactive);
             Array result = Array.CreateInstance(typeof(Object).IsAssignableFrom(type) ? type : typeof(Object), list.Count);
             for (int i = 0; i < list.Count; i++) result.SetValue(list[i], i);
             return (Object[])result;
@@ -195,19 +161,5 @@ namespace UnityEngine
                 CollectFrom(t.m_Children[i].gameObject, type, wantGameObjects, includeInactive, result);
             }
         }
-    }
-
-    [Flags]
-    public enum HideFlags
-    {
-        None = 0,
-        HideInHierarchy = 1,
-        HideInInspector = 2,
-        DontSaveInEditor = 4,
-        NotEditable = 8,
-        DontSaveInBuild = 16,
-        DontUnloadUnusedAsset = 32,
-        DontSave = 52,
-        HideAndDontSave = 61,
     }
 }

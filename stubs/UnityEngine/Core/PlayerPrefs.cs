@@ -6,11 +6,6 @@ using Newtonsoft.Json.Linq;
 
 namespace UnityEngine
 {
-    public class PlayerPrefsException : Exception
-    {
-        public PlayerPrefsException(string error) : base(error) { }
-    }
-
     public static class PlayerPrefs
     {
         private static Dictionary<string, object> s_Values;
@@ -43,8 +38,6 @@ namespace UnityEngine
             }
         }
 
-        internal static void Unload() => s_Values = null;
-
         public static void Save()
         {
             JObject ints = new JObject(), floats = new JObject(), strings = new JObject();
@@ -70,22 +63,10 @@ namespace UnityEngine
         }
 
         public static void SetInt(string key, int value) { Values[key] = value; Save(); }
-        public static void SetFloat(string key, float value) { Values[key] = value; Save(); }
         public static void SetString(string key, string value) { Values[key] = value ?? string.Empty; Save(); }
 
-        public static int GetInt(string key) => GetInt(key, 0);
         public static int GetInt(string key, int defaultValue) => Values.TryGetValue(key, out object v) && v is int i ? i : defaultValue;
-        public static float GetFloat(string key) => GetFloat(key, 0f);
-        public static float GetFloat(string key, float defaultValue) => Values.TryGetValue(key, out object v) && v is float f ? f : defaultValue;
-        public static string GetString(string key) => GetString(key, string.Empty);
         public static string GetString(string key, string defaultValue) => Values.TryGetValue(key, out object v) && v is string s ? s : defaultValue;
-
-        public static bool HasKey(string key) => Values.ContainsKey(key);
-
-        public static void DeleteKey(string key)
-        {
-            if (Values.Remove(key)) Save();
-        }
 
         public static void DeleteAll()
         {

@@ -10,12 +10,6 @@ namespace UnityEngine.SceneManagement
         Additive = 1,
     }
 
-    public enum UnloadSceneOptions
-    {
-        None = 0,
-        UnloadAllEmbeddedSceneObjects = 1,
-    }
-
     internal sealed class SceneData
     {
         internal int handle;
@@ -37,32 +31,12 @@ namespace UnityEngine.SceneManagement
 
         public int handle => m_Data?.handle ?? 0;
         public string name => m_Data?.name;
-        public string path => m_Data == null ? null : "Assets/Scenes/" + m_Data.name + ".unity";
         public int buildIndex => m_Data?.buildIndex ?? -1;
         public bool isLoaded => m_Data != null && m_Data.loaded;
-        public bool isDirty => false;
-        public bool isSubScene => false;
-        public int rootCount => m_Data == null ? 0 : SceneManager.LiveRoots(m_Data).Count;
-
-        public bool IsValid() => m_Data != null && (m_Data.loaded || m_Data.unloading);
-
-        public GameObject[] GetRootGameObjects()
-        {
-            if (m_Data == null || !m_Data.loaded) return new GameObject[0];
-            return SceneManager.LiveRoots(m_Data).ToArray();
-        }
-
-        public void GetRootGameObjects(List<GameObject> rootGameObjects)
-        {
-            rootGameObjects.Clear();
-            rootGameObjects.AddRange(GetRootGameObjects());
-        }
 
         public bool Equals(Scene other) => handle == other.handle;
         public override bool Equals(object obj) => obj is Scene s && Equals(s);
         public override int GetHashCode() => handle;
-        public static bool operator ==(Scene a, Scene b) => a.handle == b.handle;
-        public static bool operator !=(Scene a, Scene b) => a.handle != b.handle;
         public override string ToString() => name ?? "(invalid scene)";
     }
 
@@ -179,8 +153,6 @@ namespace UnityEngine.SceneManagement
             AddRootInternal(scene, go);
         }
 
-        internal static int RootIndex(GameObject go) => go.m_Scene == null ? 0 : go.m_Scene.roots.IndexOf(go);
-
         internal static List<GameObject> LiveRoots(SceneData scene)
         {
             List<GameObject> list = new List<GameObject>();
@@ -214,10 +186,6 @@ namespace UnityEngine.SceneManagement
 
         // ------------------------------------------------------------ Unity API
 
-        public static int sceneCount => s_Loaded.Count;
-        public static int sceneCountInBuildSettings => 1;
-        public static int loadedSceneCount => s_Loaded.Count;
-
         public static Scene GetActiveScene() => new Scene(ActiveSceneData);
 
         public static bool SetActiveScene(Scene scene)
@@ -235,12 +203,6 @@ namespace UnityEngine.SceneManagement
                 handler?.Invoke(new Scene(previous), scene);
             }
             return true;
-        }
-
-        public static Scene GetSceneAt(int index)
-        {
-            if (index < 0 || index >= s_Loaded.Count) throw new ArgumentException("Invalid scene index " + index);
-            return new Scene(s_Loaded[index]);
         }
 
         public static Scene GetSceneByName(string name)
@@ -261,18 +223,8 @@ namespace UnityEngine.SceneManagement
             return default(Scene);
         }
 
-        public static Scene CreateScene(string sceneName, CreateSceneParameters parameters) => CreateScene(sceneName, -1);
-
-        public static void MoveGameObjectToScene(GameObject go, Scene scene)
-        {
-            if (go == null || scene.m_Data == null || !scene.m_Data.loaded || go.transform.parent != null) return;
-            MoveRoot(go, scene.m_Data);
-        }
-
         public static AsyncOperation UnloadSceneAsync(Scene scene) => Unload(scene.m_Data, scene.name);
-        public static AsyncOperation UnloadSceneAsync(Scene scene, UnloadSceneOptions options) => Unload(scene.m_Data, scene.name);
         public static AsyncOperation UnloadSceneAsync(int sceneBuildIndex) => Unload(GetSceneByBuildIndex(sceneBuildIndex).m_Data, "#" + sceneBuildIndex);
-        public static AsyncOperation UnloadSceneAsync(string sceneName) => Unload(GetSceneByName(sceneName).m_Data, sceneName);
 
         // Destroys the scene's objects (at the end of this frame); the operation completes during the next frame.
         private static AsyncOperation Unload(SceneData data, string what)
@@ -312,31 +264,5 @@ namespace UnityEngine.SceneManagement
             op.CompleteWhen(() => Time.s_FrameCount > startFrame);
             return op;
         }
-
-        public static AsyncOperation LoadSceneAsync(string sceneName) => LoadSceneAsync(sceneName, LoadSceneMode.Single);
-
-        // A scene that no stand-in provides loads empty.
-        public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode) => LoadSceneInternal(sceneName, null, mode);
-
-        public static void LoadScene(string sceneName) => LoadScene(sceneName, LoadSceneMode.Single);
-
-        public static void LoadScene(string sceneName, LoadSceneMode mode)
-        {
-            AsyncOperation op = LoadSceneInternal(sceneName, null, mode);
-            op.Complete();
-        }
-    }
-
-    public struct CreateSceneParameters
-    {
-        public LocalPhysicsMode localPhysicsMode;
-        public CreateSceneParameters(LocalPhysicsMode physicsMode) { localPhysicsMode = physicsMode; }
-    }
-
-    public enum LocalPhysicsMode
-    {
-        None = 0,
-        Physics2D = 1,
-        Physics3D = 2,
     }
 }

@@ -34,14 +34,6 @@ namespace UnityEngine
 
         public static T CreateInstance<T>() where T : ScriptableObject => (T)CreateInstance(typeof(T));
 
-        public static ScriptableObject CreateInstance(string className)
-        {
-            Type t = EngineTypes.Find(className);
-            if (t != null && typeof(ScriptableObject).IsAssignableFrom(t)) return CreateInstance(t);
-            Debug.LogError("ScriptableObject.CreateInstance: no type named " + className);
-            return null;
-        }
-
         internal override void DestroyNow()
         {
             if (m_Destroyed) return;

@@ -14,8 +14,6 @@ namespace UnityEngine
         private static float s_TimeScale = 1f;
         private static float s_FixedDeltaTime = 0.02f;
 
-        public static int frameCount => s_FrameCount;
-
         public static float timeScale
         {
             get => s_TimeScale;
@@ -24,7 +22,6 @@ namespace UnityEngine
 
         public static float unscaledDeltaTime => (float)FrameStep;
         public static float deltaTime => s_InFixedUpdate ? s_FixedDeltaTime : (float)(FrameStep * s_TimeScale);
-        public static float smoothDeltaTime => deltaTime;
         public static float maximumDeltaTime { get; set; } = 0.3333333f;
 
         public static float fixedDeltaTime
@@ -33,17 +30,9 @@ namespace UnityEngine
             set => s_FixedDeltaTime = value <= 0.0001f ? 0.0001f : value;
         }
 
-        public static float fixedUnscaledDeltaTime => s_FixedDeltaTime;
-
         public static float time => s_InFixedUpdate ? (float)s_FixedTime : (float)s_Time;
-        public static double timeAsDouble => s_InFixedUpdate ? s_FixedTime : s_Time;
-        public static float fixedTime => (float)s_FixedTime;
-        public static float unscaledTime => (float)s_Unscaled;
-        public static double unscaledTimeAsDouble => s_Unscaled;
         public static float realtimeSinceStartup => (float)s_Unscaled;
-        public static double realtimeSinceStartupAsDouble => s_Unscaled;
         public static float timeSinceLevelLoad => (float)(s_Time - s_LevelLoadTime);
-        public static bool inFixedTimeStep => s_InFixedUpdate;
 
         internal static void Advance()
         {

@@ -69,30 +69,6 @@ namespace UnityEngine
 
         public Vector3 lossyScale => m_Parent == null ? m_LocalScale : Vector3.Scale(m_Parent.lossyScale, m_LocalScale);
 
-        public void SetPositionAndRotation(Vector3 position, Quaternion rotation)
-        {
-            this.position = position;
-            this.rotation = rotation;
-        }
-
-        public Vector3 forward
-        {
-            get => rotation * Vector3.forward;
-            set => rotation = Quaternion.LookRotation(value);
-        }
-
-        public Vector3 right
-        {
-            get => rotation * Vector3.right;
-            set => rotation = Quaternion.FromToRotation(Vector3.right, value);
-        }
-
-        public Vector3 up
-        {
-            get => rotation * Vector3.up;
-            set => rotation = Quaternion.FromToRotation(Vector3.up, value);
-        }
-
         // ---------------------------------------------------------------- space conversions
 
         public Vector3 TransformPoint(Vector3 p)
@@ -101,8 +77,6 @@ namespace UnityEngine
             return m_Parent == null ? inParent : m_Parent.TransformPoint(inParent);
         }
 
-        public Vector3 TransformPoint(float x, float y, float z) => TransformPoint(new Vector3(x, y, z));
-
         public Vector3 InverseTransformPoint(Vector3 p)
         {
             Vector3 inParent = m_Parent == null ? p : m_Parent.InverseTransformPoint(p);
@@ -110,24 +84,7 @@ namespace UnityEngine
             return InverseScale(v, m_LocalScale);
         }
 
-        public Vector3 InverseTransformPoint(float x, float y, float z) => InverseTransformPoint(new Vector3(x, y, z));
-
         public Vector3 TransformDirection(Vector3 d) => rotation * d;
-        public Vector3 TransformDirection(float x, float y, float z) => TransformDirection(new Vector3(x, y, z));
-        public Vector3 InverseTransformDirection(Vector3 d) => Quaternion.Inverse(rotation) * d;
-        public Vector3 InverseTransformDirection(float x, float y, float z) => InverseTransformDirection(new Vector3(x, y, z));
-
-        public Vector3 TransformVector(Vector3 v)
-        {
-            Vector3 inParent = m_LocalRotation * Vector3.Scale(m_LocalScale, v);
-            return m_Parent == null ? inParent : m_Parent.TransformVector(inParent);
-        }
-
-        public Vector3 InverseTransformVector(Vector3 v)
-        {
-            Vector3 inParent = m_Parent == null ? v : m_Parent.InverseTransformVector(v);
-            return InverseScale(Quaternion.Inverse(m_LocalRotation) * inParent, m_LocalScale);
-        }
 
         private static Vector3 InverseScale(Vector3 v, Vector3 s) =>
             new Vector3(s.x == 0f ? 0f : v.x / s.x, s.y == 0f ? 0f : v.y / s.y, s.z == 0f ? 0f : v.z / s.z);
@@ -140,48 +97,6 @@ namespace UnityEngine
         {
             if (relativeTo == Space.World) position += translation;
             else position += TransformDirection(translation);
-        }
-
-        public void Translate(float x, float y, float z) => Translate(new Vector3(x, y, z), Space.Self);
-        public void Translate(float x, float y, float z, Space relativeTo) => Translate(new Vector3(x, y, z), relativeTo);
-
-        public void Translate(Vector3 translation, Transform relativeTo)
-        {
-            if (relativeTo != null) position += relativeTo.TransformDirection(translation);
-            else position += translation;
-        }
-
-        public void Rotate(Vector3 eulers) => Rotate(eulers, Space.Self);
-
-        public void Rotate(Vector3 eulers, Space relativeTo)
-        {
-            Quaternion q = Quaternion.Euler(eulers);
-            if (relativeTo == Space.Self) localRotation = m_LocalRotation * q;
-            else rotation = q * rotation;
-        }
-
-        public void Rotate(float xAngle, float yAngle, float zAngle) => Rotate(new Vector3(xAngle, yAngle, zAngle), Space.Self);
-        public void Rotate(float xAngle, float yAngle, float zAngle, Space relativeTo) => Rotate(new Vector3(xAngle, yAngle, zAngle), relativeTo);
-        public void Rotate(Vector3 axis, float angle) => Rotate(axis, angle, Space.Self);
-
-        public void Rotate(Vector3 axis, float angle, Space relativeTo)
-        {
-            if (relativeTo == Space.Self) localRotation = m_LocalRotation * Quaternion.AngleAxis(angle, axis);
-            else rotation = Quaternion.AngleAxis(angle, axis) * rotation;
-        }
-
-        public void RotateAround(Vector3 point, Vector3 axis, float angle)
-        {
-            Quaternion q = Quaternion.AngleAxis(angle, axis);
-            position = point + q * (position - point);
-            rotation = q * rotation;
-        }
-
-        public void LookAt(Transform target) => LookAt(target, Vector3.up);
-
-        public void LookAt(Transform target, Vector3 worldUp)
-        {
-            if (target != null) LookAt(target.position, worldUp);
         }
 
         public void LookAt(Vector3 worldPosition) => LookAt(worldPosition, Vector3.up);
@@ -300,28 +215,6 @@ namespace UnityEngine
             return current;
         }
 
-        public Transform FindChild(string n) => Find(n);
-
-        public int GetSiblingIndex() => m_Parent != null ? m_Parent.m_Children.IndexOf(this) : SceneManager.RootIndex(gameObject);
-
-        public void SetSiblingIndex(int index)
-        {
-            List<Transform> list = m_Parent?.m_Children;
-            if (list == null) return;
-            list.Remove(this);
-            if (index < 0) index = 0;
-            if (index > list.Count) index = list.Count;
-            list.Insert(index, this);
-        }
-
-        public void SetAsFirstSibling() => SetSiblingIndex(0);
-        public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
-
-        public void DetachChildren()
-        {
-            foreach (Transform child in m_Children.ToArray()) child.SetParent(null, true);
-        }
-
         public IEnumerator GetEnumerator() => m_Children.ToArray().GetEnumerator();
 
         internal void CopyFrom(Transform old)
@@ -345,34 +238,6 @@ namespace UnityEngine
 
     public class RectTransform : Transform
     {
-        [SerializeField] internal Vector2 m_AnchoredPosition;
-        [SerializeField] internal Vector2 m_SizeDelta;
-        [SerializeField] internal Vector2 m_AnchorMin = new Vector2(0.5f, 0.5f);
-        [SerializeField] internal Vector2 m_AnchorMax = new Vector2(0.5f, 0.5f);
-        [SerializeField] internal Vector2 m_Pivot = new Vector2(0.5f, 0.5f);
-        [SerializeField] internal Vector2 m_OffsetMin;
-        [SerializeField] internal Vector2 m_OffsetMax;
-
-        public Vector2 anchoredPosition { get => m_AnchoredPosition; set => m_AnchoredPosition = value; }
-        public Vector2 sizeDelta { get => m_SizeDelta; set => m_SizeDelta = value; }
-        public Vector2 anchorMin { get => m_AnchorMin; set => m_AnchorMin = value; }
-        public Vector2 anchorMax { get => m_AnchorMax; set => m_AnchorMax = value; }
-        public Vector2 pivot { get => m_Pivot; set => m_Pivot = value; }
-        public Vector2 offsetMin { get => m_OffsetMin; set => m_OffsetMin = value; }
-        public Vector2 offsetMax { get => m_OffsetMax; set => m_OffsetMax = value; }
-
-        public Vector3 anchoredPosition3D
-        {
-            get => new Vector3(anchoredPosition.x, anchoredPosition.y, localPosition.z);
-            set
-            {
-                anchoredPosition = new Vector2(value.x, value.y);
-                Vector3 lp = localPosition;
-                localPosition = new Vector3(lp.x, lp.y, value.z);
-            }
-        }
-
-        public Rect rect => new Rect(-pivot.x * sizeDelta.x, -pivot.y * sizeDelta.y, sizeDelta.x, sizeDelta.y);
     }
 
     public class UnityException : System.Exception

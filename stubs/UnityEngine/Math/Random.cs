@@ -7,10 +7,6 @@ namespace UnityEngine
     {
         static System.Random rng = new System.Random();
 
-        public static void InitState(int seed) { rng = new System.Random(seed); }
-
-        public static float value => (float)rng.NextDouble();
-
         // min and max inclusive, as in Unity.
         public static float Range(float minInclusive, float maxInclusive) =>
             minInclusive + (float)rng.NextDouble() * (maxInclusive - minInclusive);

@@ -20,9 +20,6 @@ namespace UnityEngine
         public ReturnType Call<ReturnType>(string methodName, params object[] args) =>
             throw new AndroidJavaException("AndroidJavaObject is only available on Android (" + methodName + ")");
 
-        public void Call(string methodName, params object[] args) =>
-            throw new AndroidJavaException("AndroidJavaObject is only available on Android (" + methodName + ")");
-
         public ReturnType CallStatic<ReturnType>(string methodName, params object[] args) =>
             throw new AndroidJavaException("AndroidJavaObject is only available on Android (" + methodName + ")");
 

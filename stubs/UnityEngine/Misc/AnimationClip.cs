@@ -7,10 +7,6 @@ namespace UnityEngine
 
     public class AnimationClip : Motion
     {
-        [SerializeField] private float m_Length;
-
-        public float length => m_Length;
-
         // The clip is blank art: nothing to apply.
         public void SampleAnimation(GameObject go, float time) { }
     }

@@ -6,8 +6,7 @@ namespace UnityEngine
     public enum AudioRolloffMode
     {
         Logarithmic = 0,
-        Linear = 1,
-        Custom = 2
+        Linear = 1
     }
 
     public class AudioClip : Object
@@ -40,7 +39,6 @@ namespace UnityEngine
         public float pitch { get => m_Pitch; set => m_Pitch = value; }
         public bool loop { get => m_Loop; set => m_Loop = value; }
         public bool mute { get => m_Mute; set => m_Mute = value; }
-        public bool playOnAwake { get => m_PlayOnAwake; set => m_PlayOnAwake = value; }
         public float spatialBlend { get => m_SpatialBlend; set => m_SpatialBlend = Mathf.Clamp01(value); }
         public float minDistance { get => m_MinDistance; set => m_MinDistance = value; }
         public float maxDistance { get => m_MaxDistance; set => m_MaxDistance = value; }
@@ -67,19 +65,6 @@ namespace UnityEngine
             paused = false;
             position = 0f;
             Debug.Log("[sound] play " + m_Clip.name + " volume " + FormatVolume(m_Volume));
-        }
-
-        public void PlayOneShot(AudioClip clip) => PlayOneShot(clip, 1f);
-
-        public void PlayOneShot(AudioClip clip, float volumeScale)
-        {
-            if (clip == null) return;
-            if (!isActiveAndEnabled)
-            {
-                Debug.LogWarning("Can not play a disabled audio source");
-                return;
-            }
-            Debug.Log("[sound] play " + clip.name + " volume " + FormatVolume(m_Volume * volumeScale));
         }
 
         public void Stop()

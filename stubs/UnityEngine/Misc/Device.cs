@@ -13,13 +13,11 @@ namespace UnityEngine
     public static class SleepTimeout
     {
         public const int NeverSleep = -1;
-        public const int SystemSetting = -2;
     }
 
     public static class StaticBatchingUtility
     {
         // Batching is a renderer optimisation: nothing to do.
-        public static void Combine(GameObject staticBatchRoot) { }
         public static void Combine(GameObject[] gos, GameObject staticBatchRoot) { }
     }
 
@@ -27,6 +25,5 @@ namespace UnityEngine
     {
         // There is no engine asset-bundle cache here.
         public static bool ClearCache() => true;
-        public static bool ClearCache(int expiration) => true;
     }
 }

@@ -4,9 +4,7 @@ namespace UnityEngine
     public enum FontStyle
     {
         Normal = 0,
-        Bold = 1,
-        Italic = 2,
-        BoldAndItalic = 3
+        Bold = 1
     }
 
     public class GUIStyleState
@@ -49,8 +47,6 @@ namespace UnityEngine
 
         static GUIStyleState Copy(GUIStyleState s) => new GUIStyleState { textColor = s.textColor, background = s.background };
 
-        public static GUIStyle none => new GUIStyle { name = "none" };
-
         // A style looked up by name in the current skin; here a fresh style with that name.
         public static implicit operator GUIStyle(string str) => new GUIStyle { name = str };
     }
@@ -61,12 +57,6 @@ namespace UnityEngine
 
     public sealed class GUISkin : ScriptableObject
     {
-        public GUIStyle box = new GUIStyle { name = "box" };
-        public GUIStyle label = new GUIStyle { name = "label" };
-        public GUIStyle button = new GUIStyle { name = "button" };
-        public GUIStyle textField = new GUIStyle { name = "textfield" };
-        public GUIStyle textArea = new GUIStyle { name = "textarea" };
-        public GUIStyle window = new GUIStyle { name = "window" };
         public GUIStyle verticalScrollbar = new GUIStyle { name = "verticalscrollbar", fixedWidth = 15f };
         public GUIStyle verticalScrollbarThumb = new GUIStyle { name = "verticalscrollbarthumb", fixedWidth = 15f };
     }
@@ -78,7 +68,6 @@ namespace UnityEngine
         private static GUISkin currentSkin;
 
         public static bool enabled { get; set; } = true;
-        public static Color color { get; set; } = Color.white;
 
         public static GUISkin skin
         {
@@ -90,27 +79,19 @@ namespace UnityEngine
             set => currentSkin = value;
         }
 
-        public static void Label(Rect position, string text) { }
         public static void Label(Rect position, string text, GUIStyle style) { }
-        public static bool Button(Rect position, string text) => false;
         public static bool Button(Rect position, string text, GUIStyle style) => false;
         public static Rect Window(int id, Rect clientRect, WindowFunction func, string text) => clientRect;
-        public static Rect Window(int id, Rect clientRect, WindowFunction func, string text, GUIStyle style) => clientRect;
         public static void BringWindowToFront(int windowID) { }
         public static void FocusWindow(int windowID) { }
     }
 
     public class GUILayout
     {
-        public static void Label(string text, params GUILayoutOption[] options) { }
         public static void Label(string text, GUIStyle style, params GUILayoutOption[] options) { }
-        public static bool Button(string text, params GUILayoutOption[] options) => false;
         public static bool Button(string text, GUIStyle style, params GUILayoutOption[] options) => false;
-        public static string TextField(string text, params GUILayoutOption[] options) => text;
         public static string TextField(string text, GUIStyle style, params GUILayoutOption[] options) => text;
-        public static string TextArea(string text, params GUILayoutOption[] options) => text;
         public static string TextArea(string text, GUIStyle style, params GUILayoutOption[] options) => text;
-        public static int Toolbar(int selected, string[] texts, params GUILayoutOption[] options) => selected;
         public static int Toolbar(int selected, string[] texts, GUIStyle style, params GUILayoutOption[] options) => selected;
         public static void Space(float pixels) { }
         public static void BeginHorizontal(params GUILayoutOption[] options) { }
@@ -119,8 +100,6 @@ namespace UnityEngine
         public static void EndVertical() { }
         public static Vector2 BeginScrollView(Vector2 scrollPosition, params GUILayoutOption[] options) => scrollPosition;
         public static void EndScrollView() { }
-        public static GUILayoutOption Width(float width) => new GUILayoutOption();
-        public static GUILayoutOption Height(float height) => new GUILayoutOption();
     }
 
     public class GUIUtility

@@ -14,13 +14,6 @@ namespace UnityEngine
             names[5] = "UI";
         }
 
-        private int m_Mask;
-
-        public int value { get => m_Mask; set => m_Mask = value; }
-
-        public static implicit operator int(LayerMask mask) => mask.m_Mask;
-        public static implicit operator LayerMask(int intVal) => new LayerMask { m_Mask = intVal };
-
         // "" for a layer with no name.
         public static string LayerToName(int layer) => layer >= 0 && layer < 32 ? names[layer] ?? "" : "";
 
@@ -30,17 +23,6 @@ namespace UnityEngine
             for (int i = 0; i < 32; i++)
                 if (names[i] != null && names[i] == layerName) return i;
             return -1;
-        }
-
-        public static int GetMask(params string[] layerNames)
-        {
-            int mask = 0;
-            foreach (string n in layerNames)
-            {
-                int layer = NameToLayer(n);
-                if (layer != -1) mask |= 1 << layer;
-            }
-            return mask;
         }
     }
 }

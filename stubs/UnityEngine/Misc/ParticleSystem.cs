@@ -8,10 +8,6 @@ namespace UnityEngine
         private bool playing;
         private bool paused;
 
-        public bool isPlaying => playing && !paused;
-        public bool isPaused => paused;
-        public bool isStopped => !playing;
-
         public EmissionModule emission => new EmissionModule(this);
 
         public void Play() => Play(true);

@@ -18,27 +18,11 @@ namespace UnityEngine
         public bool enabled { get => m_Enabled; set => m_Enabled = value; }
         public string sortingLayerName { get => m_SortingLayerName; set => m_SortingLayerName = value; }
         public int sortingOrder { get => m_SortingOrder; set => m_SortingOrder = value; }
-        public bool isVisible => m_Enabled && gameObject.activeInHierarchy;
 
         public Material sharedMaterial
         {
             get => m_SharedMaterial;
             set { m_SharedMaterial = value; instanceMaterial = null; }
-        }
-
-        // Like Unity: the first read clones the shared material for this renderer alone.
-        public Material material
-        {
-            get
-            {
-                if ((object)instanceMaterial == null && m_SharedMaterial != null)
-                {
-                    instanceMaterial = new Material(m_SharedMaterial);
-                    m_SharedMaterial = instanceMaterial;
-                }
-                return instanceMaterial;
-            }
-            set { instanceMaterial = value; m_SharedMaterial = value; }
         }
 
         // World-space axis-aligned box around localBounds placed by the transform.

@@ -30,7 +30,6 @@ namespace UnityEngine.Networking
         internal byte[] received;
 
         public bool isDone { get; internal set; }
-        public byte[] data => received;
         public string text => received == null ? null : Encoding.UTF8.GetString(received);
 
         public void Dispose() { }
@@ -52,16 +51,10 @@ namespace UnityEngine.Networking
             InProgress,
             Success,
             ConnectionError,
-            ProtocolError,
-            DataProcessingError
+            ProtocolError
         }
 
         public const string kHttpVerbGET = "GET";
-        public const string kHttpVerbHEAD = "HEAD";
-        public const string kHttpVerbPOST = "POST";
-        public const string kHttpVerbPUT = "PUT";
-        public const string kHttpVerbCREATE = "CREATE";
-        public const string kHttpVerbDELETE = "DELETE";
 
         private static readonly HttpClient client = new HttpClient { Timeout = System.Threading.Timeout.InfiniteTimeSpan };
         private static readonly ConcurrentQueue<Action> completions = new ConcurrentQueue<Action>();
@@ -85,32 +78,10 @@ namespace UnityEngine.Networking
         public bool disposeDownloadHandlerOnDispose { get; set; } = true;
         public bool disposeUploadHandlerOnDispose { get; set; } = true;
 
-        public bool isNetworkError => result == Result.ConnectionError;
-        public bool isHttpError => result == Result.ProtocolError;
-
         public UnityWebRequest() { }
-        public UnityWebRequest(string url) { this.url = url; }
-        public UnityWebRequest(Uri uri) { url = uri.ToString(); }
         public UnityWebRequest(string url, string method) { this.url = url; this.method = method; }
 
-        public UnityWebRequest(string url, string method, DownloadHandler downloadHandler, UploadHandler uploadHandler)
-        {
-            this.url = url;
-            this.method = method;
-            this.downloadHandler = downloadHandler;
-            this.uploadHandler = uploadHandler;
-        }
-
-        public static UnityWebRequest Get(string uri) => new UnityWebRequest(uri, kHttpVerbGET, new DownloadHandlerBuffer(), null);
-
         public void SetRequestHeader(string name, string value) => requestHeaders[name] = value;
-
-        public string GetRequestHeader(string name) => requestHeaders.TryGetValue(name, out var v) ? v : "";
-
-        public string GetResponseHeader(string name) =>
-            responseHeaders != null && responseHeaders.TryGetValue(name, out var v) ? v : null;
-
-        public Dictionary<string, string> GetResponseHeaders() => responseHeaders;
 
         public UnityWebRequestAsyncOperation SendWebRequest()
         {
@@ -126,8 +97,6 @@ namespace UnityEngine.Networking
             });
             return operation;
         }
-
-        public void Abort() => cancel?.Cancel();
 
         public void Dispose()
         {

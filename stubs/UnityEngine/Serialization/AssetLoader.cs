@@ -64,18 +64,6 @@ namespace UnityEngine
             return FindFile(rootDir, rel + ".json") != null || FindTextFile(rootDir, rel) != null;
         }
 
-        // A scene file's root GameObjects, freshly built and dormant (not cached: each load is a new scene instance).
-        public static GameObject[] LoadSceneRoots(string rootDir, string assetPath)
-        {
-            string file = FindFile(rootDir, Normalize(assetPath) + ".json");
-            if (file == null)
-            {
-                Debug.LogError("AssetLoader: scene file not found: " + Path.Combine(rootDir, Normalize(assetPath) + ".json"));
-                return null;
-            }
-            return LoadSceneFile(file, rootDir);
-        }
-
         // A scene file `<root>/<bundle>/<scene>.json`: asset references resolve against <root>, the folder above the file's.
         public static GameObject[] LoadSceneRoots(string file)
         {
@@ -126,21 +114,11 @@ namespace UnityEngine
             lock (s_Lock) s_Cache.Remove(Path.GetFullPath(file));
         }
 
-        public static void Unload(Object asset)
-        {
-            lock (s_Lock)
-            {
-                foreach (string key in s_Cache.Where(kv => ReferenceEquals(kv.Value.Main, asset)).Select(kv => kv.Key).ToList()) s_Cache.Remove(key);
-            }
-        }
-
         // Host.Reset: assets belong to one world.
         public static void ClearCache()
         {
             lock (s_Lock) s_Cache.Clear();
         }
-
-        internal static Type FindType(string name) => SerializedData.FindType(name);
 
         // ------------------------------------------------------------------ files
 

@@ -14,15 +14,8 @@ namespace UnityEngine
 {
     public partial class Object
     {
-        public static Object Instantiate(Object original) => CloneInternal(original, null, false, null, null);
-        public static Object Instantiate(Object original, Transform parent) => CloneInternal(original, parent, false, null, null);
-        public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace) => CloneInternal(original, parent, instantiateInWorldSpace, null, null);
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => CloneInternal(original, null, true, position, rotation);
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) => CloneInternal(original, parent, true, position, rotation);
-
         public static T Instantiate<T>(T original) where T : Object => (T)CloneInternal(original, null, false, null, null);
         public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)CloneInternal(original, parent, false, null, null);
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object => (T)CloneInternal(original, parent, worldPositionStays, null, null);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)CloneInternal(original, null, true, position, rotation);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => (T)CloneInternal(original, parent, true, position, rotation);
 

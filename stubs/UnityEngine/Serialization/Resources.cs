@@ -12,8 +12,6 @@ namespace UnityEngine
 
         public static Object Load(string path, Type systemTypeInstance) => AssetLoader.Load(Host.ResourcesPath, path, systemTypeInstance);
 
-        public static void UnloadAsset(Object assetToUnload) => AssetLoader.Unload(assetToUnload);
-
         public static AsyncOperation UnloadUnusedAssets()
         {
             var op = new AsyncOperation();
@@ -28,8 +26,6 @@ namespace UnityEngine
 
         public TextAsset() { }
 
-        public TextAsset(string text) { m_Bytes = Encoding.UTF8.GetBytes(text ?? string.Empty); }
-
         internal TextAsset(byte[] bytes) { m_Bytes = bytes ?? new byte[0]; }
 
         public string text
@@ -40,10 +36,6 @@ namespace UnityEngine
                 return s.Length > 0 && s[0] == '\uFEFF' ? s.Substring(1) : s;
             }
         }
-
-        public byte[] bytes => m_Bytes;
-
-        public long dataSize => m_Bytes.Length;
 
         public override string ToString() => text;
     }

@@ -1,7 +1,7 @@
 // Stand-in for Unity's Canvas, RenderMode and CanvasGroup (UnityEngine): plain state, nothing is drawn.
 namespace UnityEngine
 {
-    public enum RenderMode { ScreenSpaceOverlay = 0, ScreenSpaceCamera = 1, WorldSpace = 2 }
+    public enum RenderMode { ScreenSpaceOverlay = 0, ScreenSpaceCamera = 1 }
 
     public sealed class Canvas : Behaviour
     {
@@ -10,38 +10,20 @@ namespace UnityEngine
         [SerializeField] private bool m_OverrideSorting;
         [SerializeField] private string m_SortingLayerName = "Default";
         [SerializeField] private int m_SortingOrder;
-        [SerializeField] private float m_PlaneDistance = 100f;
-        [SerializeField] private float m_ScaleFactor = 1f;
 
         public RenderMode renderMode { get => m_RenderMode; set => m_RenderMode = value; }
         public Camera worldCamera { get => m_Camera; set => m_Camera = value; }
         public bool overrideSorting { get => m_OverrideSorting; set => m_OverrideSorting = value; }
         public string sortingLayerName { get => m_SortingLayerName; set => m_SortingLayerName = value; }
         public int sortingOrder { get => m_SortingOrder; set => m_SortingOrder = value; }
-        public float planeDistance { get => m_PlaneDistance; set => m_PlaneDistance = value; }
-        public float scaleFactor { get => m_ScaleFactor; set => m_ScaleFactor = value; }
-
-        public bool isRootCanvas
-        {
-            get
-            {
-                for (Transform t = transform.parent; t != null; t = t.parent)
-                {
-                    if (t.GetComponent<Canvas>() != null) return false;
-                }
-                return true;
-            }
-        }
     }
 
     public sealed class CanvasGroup : Behaviour
     {
-        [SerializeField] private float m_Alpha = 1f;
         [SerializeField] private bool m_Interactable = true;
         [SerializeField] private bool m_BlocksRaycasts = true;
         [SerializeField] private bool m_IgnoreParentGroups;
 
-        public float alpha { get => m_Alpha; set => m_Alpha = Mathf.Clamp01(value); }
         public bool interactable { get => m_Interactable; set => m_Interactable = value; }
         public bool blocksRaycasts { get => m_BlocksRaycasts; set => m_BlocksRaycasts = value; }
         public bool ignoreParentGroups { get => m_IgnoreParentGroups; set => m_IgnoreParentGroups = value; }

@@ -14,11 +14,6 @@ namespace UnityEngine.EventSystems
         {
             return this != null && enabled && gameObject.activeInHierarchy;
         }
-
-        public bool IsDestroyed()
-        {
-            return this == null;
-        }
     }
 
     public class EventSystem : UIBehaviour
@@ -40,11 +35,6 @@ namespace UnityEngine.EventSystems
 
     public abstract class AbstractEventData
     {
-        protected bool m_Used;
-
-        public virtual bool used => m_Used;
-        public virtual void Use() { m_Used = true; }
-        public virtual void Reset() { m_Used = false; }
     }
 
     public class BaseEventData : AbstractEventData
@@ -55,13 +45,11 @@ namespace UnityEngine.EventSystems
         {
             m_EventSystem = eventSystem;
         }
-
-        public GameObject selectedObject { get; set; }
     }
 
     public class PointerEventData : BaseEventData
     {
-        public enum InputButton { Left = 0, Right = 1, Middle = 2 }
+        public enum InputButton { Left = 0 }
 
         public PointerEventData(EventSystem eventSystem) : base(eventSystem)
         {
@@ -76,22 +64,13 @@ namespace UnityEngine.EventSystems
         public GameObject pointerClick { get; set; }
         public bool eligibleForClick { get; set; }
         public int pointerId { get; set; }
-        public Vector2 position { get; set; }
-        public Vector2 delta { get; set; }
-        public Vector2 pressPosition { get; set; }
         public float clickTime { get; set; }
         public int clickCount { get; set; }
-        public bool dragging { get; set; }
         public InputButton button { get; set; }
     }
 
     public interface IEventSystemHandler { }
-    public interface IPointerEnterHandler : IEventSystemHandler { void OnPointerEnter(PointerEventData eventData); }
-    public interface IPointerExitHandler : IEventSystemHandler { void OnPointerExit(PointerEventData eventData); }
     public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
     public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
     public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
-    public interface ISelectHandler : IEventSystemHandler { void OnSelect(BaseEventData eventData); }
-    public interface IDeselectHandler : IEventSystemHandler { void OnDeselect(BaseEventData eventData); }
-    public interface ISubmitHandler : IEventSystemHandler { void OnSubmit(BaseEventData eventData); }
 }

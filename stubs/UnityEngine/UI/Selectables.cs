@@ -6,10 +6,9 @@ using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
-    public class Selectable : UIBehaviour, IPointerDownHandler, IPointerUpHandler, IPointerEnterHandler, IPointerExitHandler, ISelectHandler, IDeselectHandler
+    public class Selectable : UIBehaviour, IPointerDownHandler, IPointerUpHandler
     {
         [SerializeField] private bool m_Interactable = true;
-        [SerializeField] private Graphic m_TargetGraphic;
 
         private bool isPointerInside;
         private bool isPointerDown;
@@ -25,8 +24,6 @@ namespace UnityEngine.UI
                 EvaluateAndTransitionToSelectionState();
             }
         }
-
-        public Graphic targetGraphic { get => m_TargetGraphic; set => m_TargetGraphic = value; }
 
         public Animator animator => GetComponent<Animator>();
 
@@ -50,11 +47,6 @@ namespace UnityEngine.UI
             return true;
         }
 
-        protected bool IsPressed()
-        {
-            return IsActive() && isPointerInside && isPointerDown;
-        }
-
         protected override void OnEnable()
         {
             base.OnEnable();
@@ -76,8 +68,6 @@ namespace UnityEngine.UI
             IsInteractable();
         }
 
-        public virtual void Select() { }
-
         public virtual void OnPointerDown(PointerEventData eventData)
         {
             if (eventData.button != PointerEventData.InputButton.Left) return;
@@ -92,21 +82,9 @@ namespace UnityEngine.UI
             EvaluateAndTransitionToSelectionState();
         }
 
-        public virtual void OnPointerEnter(PointerEventData eventData)
-        {
-            isPointerInside = true;
-            EvaluateAndTransitionToSelectionState();
-        }
-
         public virtual void OnPointerExit(PointerEventData eventData)
         {
             isPointerInside = false;
-            EvaluateAndTransitionToSelectionState();
-        }
-
-        public virtual void OnSelect(BaseEventData eventData)
-        {
-            hasSelection = true;
             EvaluateAndTransitionToSelectionState();
         }
 
@@ -117,7 +95,7 @@ namespace UnityEngine.UI
         }
     }
 
-    public class Button : Selectable, IPointerClickHandler, ISubmitHandler
+    public class Button : Selectable, IPointerClickHandler
     {
         [Serializable]
         public class ButtonClickedEvent : UnityEvent { }
@@ -136,32 +114,17 @@ namespace UnityEngine.UI
             if (eventData.button != PointerEventData.InputButton.Left) return;
             Press();
         }
-
-        public virtual void OnSubmit(BaseEventData eventData)
-        {
-            Press();
-        }
     }
 
-    public class Toggle : Selectable, IPointerClickHandler, ISubmitHandler
+    public class Toggle : Selectable, IPointerClickHandler
     {
-        public enum ToggleTransition { None, Fade }
-
         [Serializable]
         public class ToggleEvent : UnityEvent<bool> { }
 
-        public ToggleTransition toggleTransition = ToggleTransition.Fade;
-        public Graphic graphic;
         [SerializeField] private ToggleGroup m_Group;
         /// <summary>Serialized as "onValueChanged".</summary>
         public ToggleEvent onValueChanged = new ToggleEvent();
         [SerializeField] private bool m_IsOn;
-
-        public ToggleGroup group
-        {
-            get => m_Group;
-            set => SetToggleGroup(value, true);
-        }
 
         public bool isOn
         {
@@ -220,11 +183,6 @@ namespace UnityEngine.UI
             if (eventData.button != PointerEventData.InputButton.Left) return;
             InternalToggle();
         }
-
-        public virtual void OnSubmit(BaseEventData eventData)
-        {
-            InternalToggle();
-        }
     }
 
     public class ToggleGroup : UIBehaviour
@@ -261,26 +219,9 @@ namespace UnityEngine.UI
         {
             return Toggles.Find(t => t.isOn) != null;
         }
-
-        public IEnumerable<Toggle> ActiveToggles()
-        {
-            return Toggles.FindAll(t => t.isOn);
-        }
-
-        public void SetAllTogglesOff(bool sendCallback = true)
-        {
-            bool oldAllowSwitchOff = m_AllowSwitchOff;
-            m_AllowSwitchOff = true;
-            foreach (var t in Toggles.ToArray())
-            {
-                if (sendCallback) t.isOn = false;
-                else t.SetIsOnWithoutNotify(false);
-            }
-            m_AllowSwitchOff = oldAllowSwitchOff;
-        }
     }
 
-    public class Dropdown : Selectable, IPointerClickHandler, ISubmitHandler
+    public class Dropdown : Selectable, IPointerClickHandler
     {
         [Serializable]
         public class OptionData
@@ -288,45 +229,18 @@ namespace UnityEngine.UI
             [SerializeField] private string m_Text;
 
             public OptionData() { }
-            public OptionData(string text) { m_Text = text; }
 
             public string text { get => m_Text; set => m_Text = value; }
         }
 
-        [Serializable]
-        public class DropdownEvent : UnityEvent<int> { }
-
         [SerializeField] private Text m_CaptionText;
         [SerializeField] private List<OptionData> m_Options = new List<OptionData>();
         [SerializeField] private int m_Value;
-        /// <summary>Serialized as "onValueChanged".</summary>
-        public DropdownEvent onValueChanged = new DropdownEvent();
-
-        public Text captionText { get => m_CaptionText; set { m_CaptionText = value; RefreshShownValue(); } }
 
         public List<OptionData> options
         {
             get => m_Options ??= new List<OptionData>();
             set { m_Options = value; RefreshShownValue(); }
-        }
-
-        public int value
-        {
-            get => m_Value;
-            set => Set(value, true);
-        }
-
-        public void SetValueWithoutNotify(int input)
-        {
-            Set(input, false);
-        }
-
-        private void Set(int value, bool sendCallback)
-        {
-            if (value == m_Value || options.Count == 0) return;
-            m_Value = Math.Clamp(value, 0, options.Count - 1);
-            RefreshShownValue();
-            if (sendCallback) onValueChanged?.Invoke(m_Value);
         }
 
         protected override void Start()
@@ -341,36 +255,10 @@ namespace UnityEngine.UI
             m_CaptionText.text = m_Value >= 0 && m_Value < options.Count ? options[m_Value]?.text ?? string.Empty : string.Empty;
         }
 
-        public void AddOptions(List<OptionData> newOptions)
-        {
-            options.AddRange(newOptions);
-            RefreshShownValue();
-        }
-
-        public void AddOptions(List<string> newOptions)
-        {
-            foreach (var s in newOptions) options.Add(new OptionData(s));
-            RefreshShownValue();
-        }
-
-        public void ClearOptions()
-        {
-            options.Clear();
-            m_Value = 0;
-            RefreshShownValue();
-        }
-
         /// <summary>Opens the option list in Unity; here there is no list to draw.</summary>
         public void Show() { }
 
-        public void Hide() { }
-
         public virtual void OnPointerClick(PointerEventData eventData)
-        {
-            Show();
-        }
-
-        public virtual void OnSubmit(BaseEventData eventData)
         {
             Show();
         }

@@ -32,26 +32,6 @@ namespace UnityEngine.Events
 
         private List<Delegate> RuntimeCalls => runtimeCalls ??= new List<Delegate>();
 
-        public int GetPersistentEventCount()
-        {
-            return calls == null ? 0 : calls.Length;
-        }
-
-        public Object GetPersistentTarget(int index)
-        {
-            return calls[index]?.target;
-        }
-
-        public string GetPersistentMethodName(int index)
-        {
-            return calls[index]?.method;
-        }
-
-        public void RemoveAllListeners()
-        {
-            RuntimeCalls.Clear();
-        }
-
         protected void AddCall(Delegate call)
         {
             if (call != null) RuntimeCalls.Add(call);
@@ -187,9 +167,6 @@ namespace UnityEngine.Events
     public class UnityEvent<T0> : UnityEventBase
     {
         private static readonly Type[] ArgTypes = { typeof(T0) };
-
-        public void AddListener(UnityAction<T0> call) { AddCall(call); }
-        public void RemoveListener(UnityAction<T0> call) { RemoveCall(call); }
 
         public void Invoke(T0 arg0)
         {

@@ -1,0 +1,66 @@
+using System.Linq;
+using Modules.Sound;
+using Modules.UI;
+using UnityEngine;
+using Xunit;
+using Object = UnityEngine.Object;
+
+namespace Game.Tests
+{
+	public class SoundModuleTests
+	{
+		private static string LastButtonSound(GameBoot game) => game.Log.Last(l => l.StartsWith("[sound] play SFX_Button_Generic"));
+
+		[Fact]
+		public void TheSfxSettingMutesButtonSoundsAtOnceAndAfterARelaunchButNotTheMusic()
+		{
+			var game = new GameBoot().ReachTitle();
+			game.OpenSettings();
+			game.Click("SfxToggle");
+			game.Click("TermsButton");
+			Host.Run(0.5f);
+			Assert.Equal("[sound] play SFX_Button_Generic volume 0.00", LastButtonSound(game));
+
+			var again = new GameBoot(game.DataPath).ReachTitle();
+			Assert.True(again.Logged("[sound] play music_menu volume 0.80"));
+			again.OpenSettings();
+			Assert.Equal("[sound] play SFX_Button_Generic volume 0.00", LastButtonSound(again));
+
+			again.Click("SfxToggle");
+			Assert.True(again.Logged("[flurry] sound_effects {toggle=on, source=settings}"));
+			again.Click("TermsButton");
+			Host.Run(0.5f);
+			Assert.Equal("[sound] play SFX_Button_Generic volume 1.00", LastButtonSound(again));
+		}
+
+		[Fact]
+		public void AnAlreadyPlayingCappedSoundAndUnknownIdsPlayNothing()
+		{
+			var game = new GameBoot().ReachTitle();
+			ISoundModule sound = GameEngine.Module<ISoundModule>();
+
+			Assert.Null(sound.PlaySound("music_menu"));
+			Assert.Null(sound.PlaySound("no_such_sound"));
+			Assert.True(game.Logged("Cannot play sound. Missing in database: no_such_sound"));
+			Assert.Null(sound.PlaySound(""));
+			Host.Run(1);
+
+			Assert.Single(Object.FindObjectsOfType<AudioSource>(), s => s.isPlaying && s.clip.name == "music_menu");
+		}
+
+		[Fact]
+		public void AStoppedCappedSoundMayPlayAgainOnlyOnce()
+		{
+			new GameBoot().ReachTitle();
+			ISoundModule sound = GameEngine.Module<ISoundModule>();
+
+			sound.StopSoundGroup(new Core.DataTypes.Id.SoundId("music_menu"));
+			Host.Run(2);
+			Assert.NotNull(sound.PlaySound("music_menu"));
+			Assert.Null(sound.PlaySound("music_menu"));
+			Host.Run(1);
+
+			Assert.Single(Object.FindObjectsOfType<AudioSource>(), s => s.isPlaying && s.clip.name == "music_menu");
+		}
+	}
+}
