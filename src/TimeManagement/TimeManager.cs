@@ -13,7 +13,6 @@ namespace TimeManagement
     {
         [SerializeField] private float startTime = 60f;
 
-        private IGameStatus GameStatus { get; set; }
         private float remainingTime;
         private float lastUpdateTime;
         private bool isRunning;
@@ -39,7 +38,6 @@ namespace TimeManagement
 
         public void Init(IGameStatus status)
         {
-            GameStatus = status;
             remainingTime = startTime;
             isRunning = false;
             timeOut = false;

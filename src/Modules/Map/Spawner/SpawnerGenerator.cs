@@ -127,12 +127,9 @@ namespace Modules.Map.Spawner
         /// </summary>
         private static float SqrDistanceToSegment(Vector3 p, Vector3 a, Vector3 b)
         {
-            float abX = b.x - a.x, abY = b.y - a.y, abZ = b.z - a.z;
-            float apX = p.x - a.x, apY = p.y - a.y, apZ = p.z - a.z;
-            float lengthSqr = abX * abX + abY * abY + abZ * abZ;
-            float t = lengthSqr > 0 ? Mathf.Clamp01((apX * abX + apY * abY + apZ * abZ) / lengthSqr) : 0;
-            float dX = apX - abX * t, dY = apY - abY * t, dZ = apZ - abZ * t;
-            return dX * dX + dY * dY + dZ * dZ;
+            Vector3 ab = b - a, ap = p - a;
+            float t = ab.sqrMagnitude > 0 ? Mathf.Clamp01(Vector3.Dot(ap, ab) / ab.sqrMagnitude) : 0;
+            return (ap - ab * t).sqrMagnitude;
         }
 
         private void Release(GameObject timer)
