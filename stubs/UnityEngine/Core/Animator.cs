@@ -45,7 +45,7 @@ namespace UnityEngine
             if (states == null || stateName == null) return null;
             foreach (State s in states)
             {
-                if (s != null && (s.name == stateName || Animator.StringToHash(s.name) == Animator.StringToHash(stateName))) return s;
+                if (s != null && s.name == stateName) return s;
             }
             return null;
         }
@@ -152,7 +152,7 @@ namespace UnityEngine
         {
             if (stateName == null) return;
             int dot = stateName.LastIndexOf('.');
-            string shortName = stateName.StartsWith("Base Layer.") && dot >= 0 ? stateName.Substring(dot + 1) : stateName;
+            string shortName = stateName.StartsWith("Base Layer.") ? stateName.Substring(dot + 1) : stateName;
             EnterState(shortName, float.IsNegativeInfinity(normalizedTime) ? 0f : normalizedTime);
         }
 
@@ -202,7 +202,7 @@ namespace UnityEngine
             if (!keepAnimatorControllerStateOnDisable)
             {
                 FlushPendingEnter();
-                if (m_State != null && runtimeAnimatorController != null) NotifyExit(m_State);
+                if (m_State != null && runtimeAnimatorController != null) NotifyExit();
                 m_State = null;
             }
         }
@@ -226,24 +226,24 @@ namespace UnityEngine
             RuntimeAnimatorController c = runtimeAnimatorController;
             RuntimeAnimatorController.State s = c?.FindState(stateName);
             FlushPendingEnter();
-            if (m_State != null && c != null) NotifyExit(m_State);
+            if (m_State != null && c != null) NotifyExit();
             m_State = s != null ? s.name : stateName;
             m_Length = s != null ? s.length : 0f;
             m_Elapsed = m_Length * normalizedTime;
             m_Ended = false;
-            if (c != null) NotifyEnter(m_State);
+            if (c != null) NotifyEnter();
         }
 
         private void FlushPendingEnter()
         {
             if (!m_EnterPending) return;
             m_EnterPending = false;
-            if (m_State != null && runtimeAnimatorController != null) NotifyEnter(m_State);
+            if (m_State != null && runtimeAnimatorController != null) NotifyEnter();
         }
 
-        private void NotifyEnter(string state)
+        private void NotifyEnter()
         {
-            AnimatorStateInfo info = new AnimatorStateInfo(state, 0f, m_Length);
+            AnimatorStateInfo info = new AnimatorStateInfo(m_State, 0f, m_Length);
             foreach (StateMachineBehaviour b in Behaviours())
             {
                 try { b.OnStateEnter(this, info, 0); }
@@ -251,10 +251,9 @@ namespace UnityEngine
             }
         }
 
-        private void NotifyExit(string state)
+        private void NotifyExit()
         {
             AnimatorStateInfo info = GetCurrentAnimatorStateInfo(0);
-            info = new AnimatorStateInfo(state, info.normalizedTime, info.length);
             foreach (StateMachineBehaviour b in Behaviours())
             {
                 try { b.OnStateExit(this, info, 0); }
@@ -280,9 +279,10 @@ namespace UnityEngine
         }
 
         // One animator update (Host calls it every frame for enabled animators, after coroutines).
-        internal void Tick(float deltaTime)
+        internal void TickFrame()
         {
             if (!isActiveAndEnabled) return;
+            float deltaTime = updateMode == AnimatorUpdateMode.UnscaledTime ? Time.unscaledDeltaTime : Time.deltaTime;
             RuntimeAnimatorController c = runtimeAnimatorController;
             if (c == null) return;
             if (m_State == null) EnterDefaultState();
@@ -306,11 +306,6 @@ namespace UnityEngine
             }
             if (s != null && !string.IsNullOrEmpty(s.next) && m_State == ended) EnterState(s.next, 0f);
             EvaluateTriggers();
-        }
-
-        internal void TickFrame()
-        {
-            Tick(updateMode == AnimatorUpdateMode.UnscaledTime ? Time.unscaledDeltaTime : Time.deltaTime);
         }
 
         private void SendAnimationEvent(string ev)

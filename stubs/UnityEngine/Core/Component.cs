@@ -73,8 +73,7 @@ namespace UnityEngine
             if (m_Destroyed) return;
             if (this is Behaviour b)
             {
-                if (b.m_EnableCalled) Host.CallOnDisable(b);
-                if (this is MonoBehaviour mb) Host.StopAllCoroutines(mb);
+                Host.DisableAndStopCoroutines(b);
                 if (b.m_Awoken && m_Live) Messages.Send(b, "OnDestroy");
             }
             if (!fromGameObject && m_GameObject != null) m_GameObject.m_Components.Remove(this);
@@ -116,7 +115,7 @@ namespace UnityEngine
                 Debug.LogError("StartCoroutine: routine is null");
                 return null;
             }
-            return Host.StartCoroutine(this, routine, null);
+            return CoroutineScheduler.Start(this, routine, null);
         }
 
         public Coroutine StartCoroutine(string methodName) => StartCoroutine(methodName, null, false);
@@ -130,16 +129,10 @@ namespace UnityEngine
                 Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
                 return null;
             }
-            object[] args = null;
-            if (m.GetParameters().Length == 1)
-            {
-                Type pt = m.GetParameters()[0].ParameterType;
-                args = new object[] { hasArg ? value : (pt.IsValueType ? Activator.CreateInstance(pt) : null) };
-            }
             IEnumerator routine;
             try
             {
-                routine = (IEnumerator)m.Invoke(this, args);
+                routine = (IEnumerator)m.Invoke(this, Messages.ArgsFor(m, value, hasArg));
             }
             catch (TargetInvocationException e)
             {
@@ -147,23 +140,23 @@ namespace UnityEngine
                 return null;
             }
             if (routine == null) return null;
-            return Host.StartCoroutine(this, routine, methodName);
+            return CoroutineScheduler.Start(this, routine, methodName);
         }
 
         public void StopCoroutine(Coroutine routine)
         {
             if (routine == null) return;
-            if (routine.m_Owner == this) Host.StopCoroutine(routine);
+            if (routine.m_Owner == this) CoroutineScheduler.Stop(routine);
         }
 
         public void StopCoroutine(string methodName)
         {
-            foreach (Coroutine c in Host.CoroutinesOf(this))
+            foreach (Coroutine c in CoroutineScheduler.Of(this))
             {
-                if (c.m_MethodName == methodName) Host.StopCoroutine(c);
+                if (c.m_MethodName == methodName) CoroutineScheduler.Stop(c);
             }
         }
 
-        public void Invoke(string methodName, float time) => Host.AddInvoke(this, methodName, time, -1f);
+        public void Invoke(string methodName, float time) => Host.AddInvoke(this, methodName, time);
     }
 }

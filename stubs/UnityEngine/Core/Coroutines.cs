@@ -15,7 +15,6 @@ namespace UnityEngine
         internal enum WaitKind { None, NextFrame, Seconds, Coroutine, AsyncOperation, EndOfFrame, FixedUpdate }
 
         internal MonoBehaviour m_Owner;
-        internal IEnumerator m_Root;
         internal string m_MethodName;
         internal readonly Stack<IEnumerator> m_Stack = new Stack<IEnumerator>();
         internal bool m_Done;
@@ -171,7 +170,7 @@ namespace UnityEngine
                                (Object.IsAlive(owner) ? owner.name : "null") + "' is inactive!");
                 return null;
             }
-            Coroutine co = new Coroutine { m_Owner = owner, m_Root = routine, m_MethodName = methodName };
+            Coroutine co = new Coroutine { m_Owner = owner, m_MethodName = methodName };
             co.m_Stack.Push(routine);
             s_All.Add(co);
             Advance(co);
@@ -234,7 +233,6 @@ namespace UnityEngine
                     catch (Exception e)
                     {
                         Debug.LogException(e, co.m_Owner);
-                        co.m_Running = false;
                         Finish(co);
                         return;
                     }
@@ -244,7 +242,6 @@ namespace UnityEngine
                         co.m_Stack.Pop();
                         if (co.m_Stack.Count == 0)
                         {
-                            co.m_Running = false;
                             Finish(co);
                             return;
                         }

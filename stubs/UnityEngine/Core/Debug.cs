@@ -84,10 +84,7 @@ namespace UnityEngine
 
         private static string Text(object message) => message == null ? "Null" : message.ToString();
 
-        public void Log(LogType logType, object message)
-        {
-            if (IsLogTypeAllowed(logType)) logHandler.LogFormat(logType, null, "{0}", Text(message));
-        }
+        public void Log(LogType logType, object message) => Log(logType, message, null);
 
         public void Log(LogType logType, object message, Object context)
         {

@@ -1,7 +1,6 @@
 // Stand-in for Unity's engine (UnityEngine): GameObject — components, activation, hierarchy lookups, scene membership.
 using System;
 using System.Collections.Generic;
-using System.Reflection;
 using UnityEngine.SceneManagement;
 
 namespace UnityEngine
@@ -26,12 +25,7 @@ namespace UnityEngine
 
         public GameObject(string name)
         {
-            Init(name);
-        }
-
-        private void Init(string name)
-        {
-            this.name = name ?? string.Empty;
+            this.name = name;
             m_Live = !Host.IsDormant;
             m_Transform = (Transform)Component.Create(this, typeof(Transform));
             if (m_Live) SceneManager.AddRootInternal(SceneManager.ActiveSceneData, this);
@@ -126,18 +120,9 @@ namespace UnityEngine
 
         private void AddRequiredComponents(Type componentType)
         {
-            foreach (object attr in componentType.GetCustomAttributes(true))
+            foreach (RequireComponent attr in componentType.GetCustomAttributes(typeof(RequireComponent), true))
             {
-                Type at = attr.GetType();
-                if (at.Name != "RequireComponent") continue;
-                foreach (FieldInfo f in at.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
-                {
-                    if (f.FieldType == typeof(Type) && f.GetValue(attr) is Type req) AddIfMissing(req);
-                }
-                foreach (PropertyInfo p in at.GetProperties(BindingFlags.Instance | BindingFlags.Public))
-                {
-                    if (p.PropertyType == typeof(Type) && p.GetIndexParameters().Length == 0 && p.GetValue(attr) is Type req) AddIfMissing(req);
-                }
+                AddIfMissing(attr.m_Type0);
             }
         }
 

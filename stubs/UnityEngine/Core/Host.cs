@@ -53,7 +53,6 @@ namespace UnityEngine
             public MonoBehaviour owner;
             public string method;
             public double at;
-            public float repeat;
         }
 
         public static string ResourcesPath { get; set; } = Path.Combine(AppContext.BaseDirectory, "Assets", "Resources");
@@ -145,10 +144,7 @@ namespace UnityEngine
                 Time.s_InFixedUpdate = true;
                 try
                 {
-                    foreach (Behaviour b in s_Enabled.ToArray())
-                    {
-                        if (b.m_Started && b.m_EnableCalled && !b.m_Destroyed) Messages.Send(b, "FixedUpdate");
-                    }
+                    SendToStarted("FixedUpdate");
                     CoroutineScheduler.RunPhase(Coroutine.WaitKind.FixedUpdate);
                 }
                 finally
@@ -157,10 +153,7 @@ namespace UnityEngine
                 }
             }
 
-            foreach (Behaviour b in s_Enabled.ToArray())
-            {
-                if (b.m_Started && b.m_EnableCalled && !b.m_Destroyed) Messages.Send(b, "Update");
-            }
+            SendToStarted("Update");
 
             RunInvokes();
             s_Context.Drain();
@@ -182,28 +175,36 @@ namespace UnityEngine
 
             foreach (Behaviour b in s_Enabled.ToArray())
             {
-                if (b is Animator a && a.m_EnableCalled && !a.m_Destroyed) a.TickFrame();
+                if (b is Animator a) a.TickFrame();
             }
 
-            foreach (Behaviour b in s_Enabled.ToArray())
-            {
-                if (b.m_Started && b.m_EnableCalled && !b.m_Destroyed) Messages.Send(b, "LateUpdate");
-            }
+            SendToStarted("LateUpdate");
 
             CoroutineScheduler.RunPhase(Coroutine.WaitKind.EndOfFrame);
             FlushDestroys();
         }
 
+        // Update, FixedUpdate or LateUpdate to every enabled behaviour that has had its Start.
+        private static void SendToStarted(string message)
+        {
+            foreach (Behaviour b in s_Enabled.ToArray())
+            {
+                if (b.m_Started && b.m_EnableCalled && !b.m_Destroyed) Messages.Send(b, message);
+            }
+        }
+
+        private static int FramesIn(float seconds) => (int)Math.Ceiling(seconds / Time.FrameStep - 1e-6);
+
         public static void Run(float seconds)
         {
-            int frames = (int)Math.Ceiling(seconds / Time.FrameStep - 1e-6);
+            int frames = FramesIn(seconds);
             for (int i = 0; i < frames; i++) Step();
         }
 
         // Steps frames until cond() holds or maxSeconds of frames have passed; returns cond().
         public static bool RunUntil(Func<bool> cond, float maxSeconds)
         {
-            int frames = (int)Math.Ceiling(maxSeconds / Time.FrameStep - 1e-6);
+            int frames = FramesIn(maxSeconds);
             for (int i = 0; i < frames; i++)
             {
                 if (cond()) return true;
@@ -272,9 +273,7 @@ namespace UnityEngine
 
         // Turns a dormant tree live: into its parent's scene, or as a root of the active scene; then Awake/OnEnable
         // for every component of its active objects, in hierarchy order; Start comes before its first Update.
-        internal static void BringAlive(GameObject root) => BringAlive(root, null);
-
-        internal static void BringAlive(GameObject root, SceneData scene)
+        internal static void BringAlive(GameObject root, SceneData scene = null)
         {
             if (!Object.IsAlive(root) || root.m_Live) return;
             SetLive(root);
@@ -321,11 +320,7 @@ namespace UnityEngine
             if (!Object.IsAlive(go)) return;
             foreach (Component c in go.m_Components.ToArray())
             {
-                if (c is Behaviour b && !b.m_Destroyed)
-                {
-                    if (b.m_EnableCalled) CallOnDisable(b);
-                    if (b is MonoBehaviour mb) CoroutineScheduler.StopAll(mb);
-                }
+                if (c is Behaviour b && !b.m_Destroyed) DisableAndStopCoroutines(b);
             }
             foreach (Transform child in go.m_Transform.m_Children.ToArray())
             {
@@ -359,18 +354,18 @@ namespace UnityEngine
             Messages.Send(b, "OnDisable");
         }
 
-        // ------------------------------------------------------------ coroutines and Invoke
-
-        internal static Coroutine StartCoroutine(MonoBehaviour owner, System.Collections.IEnumerator routine, string methodName) =>
-            CoroutineScheduler.Start(owner, routine, methodName);
-
-        internal static void StopCoroutine(Coroutine co) => CoroutineScheduler.Stop(co);
-        internal static void StopAllCoroutines(MonoBehaviour owner) => CoroutineScheduler.StopAll(owner);
-        internal static List<Coroutine> CoroutinesOf(MonoBehaviour owner) => CoroutineScheduler.Of(owner);
-
-        internal static void AddInvoke(MonoBehaviour owner, string method, float time, float repeat)
+        // What deactivation and destruction do to a behaviour: OnDisable (if enabled), and its coroutines stop.
+        internal static void DisableAndStopCoroutines(Behaviour b)
         {
-            s_Invokes.Add(new InvokeEntry { owner = owner, method = method, at = Time.s_Time + Math.Max(0f, time), repeat = repeat });
+            CallOnDisable(b);
+            if (b is MonoBehaviour mb) CoroutineScheduler.StopAll(mb);
+        }
+
+        // ------------------------------------------------------------ Invoke
+
+        internal static void AddInvoke(MonoBehaviour owner, string method, float time)
+        {
+            s_Invokes.Add(new InvokeEntry { owner = owner, method = method, at = Time.s_Time + Math.Max(0f, time) });
         }
 
         private static void RunInvokes()
@@ -384,8 +379,7 @@ namespace UnityEngine
                     continue;
                 }
                 if (e.at > Time.s_Time + 1e-9) continue;
-                if (e.repeat > 0f) e.at += e.repeat;
-                else s_Invokes.Remove(e);
+                s_Invokes.Remove(e);
                 Messages.SendWithArg(e.owner, e.method, null, false);
             }
         }

@@ -21,9 +21,9 @@ namespace UnityEngine
         private static readonly HashSet<KeyCode> s_Held = new HashSet<KeyCode>();
         private static readonly HashSet<KeyCode> s_PressedSinceFrame = new HashSet<KeyCode>();
         private static readonly HashSet<KeyCode> s_ReleasedSinceFrame = new HashSet<KeyCode>();
-        private static HashSet<KeyCode> s_FrameHeld = new HashSet<KeyCode>();
-        private static HashSet<KeyCode> s_FrameDown = new HashSet<KeyCode>();
-        private static HashSet<KeyCode> s_FrameUp = new HashSet<KeyCode>();
+        private static readonly HashSet<KeyCode> s_FrameHeld = new HashSet<KeyCode>();
+        private static readonly HashSet<KeyCode> s_FrameDown = new HashSet<KeyCode>();
+        private static readonly HashSet<KeyCode> s_FrameUp = new HashSet<KeyCode>();
         private static readonly Dictionary<string, float> s_Axes = new Dictionary<string, float>();
         private static Touch[] s_Touches = new Touch[0];
 
@@ -65,11 +65,17 @@ namespace UnityEngine
 
         internal static void NewFrame()
         {
-            s_FrameDown = new HashSet<KeyCode>(s_PressedSinceFrame);
-            s_FrameUp = new HashSet<KeyCode>(s_ReleasedSinceFrame);
-            s_FrameHeld = new HashSet<KeyCode>(s_Held);
+            CopyInto(s_FrameDown, s_PressedSinceFrame);
+            CopyInto(s_FrameUp, s_ReleasedSinceFrame);
+            CopyInto(s_FrameHeld, s_Held);
             s_PressedSinceFrame.Clear();
             s_ReleasedSinceFrame.Clear();
+        }
+
+        private static void CopyInto(HashSet<KeyCode> target, HashSet<KeyCode> source)
+        {
+            target.Clear();
+            target.UnionWith(source);
         }
 
         internal static void Reset()
@@ -77,9 +83,9 @@ namespace UnityEngine
             s_Held.Clear();
             s_PressedSinceFrame.Clear();
             s_ReleasedSinceFrame.Clear();
-            s_FrameHeld = new HashSet<KeyCode>();
-            s_FrameDown = new HashSet<KeyCode>();
-            s_FrameUp = new HashSet<KeyCode>();
+            s_FrameHeld.Clear();
+            s_FrameDown.Clear();
+            s_FrameUp.Clear();
             s_Axes.Clear();
             s_Touches = new Touch[0];
             acceleration = Vector3.zero;

@@ -71,12 +71,18 @@ namespace UnityEngine
         {
             MethodInfo m = FindForSend(target.GetType(), name);
             if (m == null) return false;
-            object[] args = m.GetParameters().Length == 0 ? null : new object[] { hasArg ? arg : DefaultFor(m.GetParameters()[0].ParameterType) };
-            Invoke(target, m, args);
+            Invoke(target, m, ArgsFor(m, arg, hasArg));
             return true;
         }
 
-        private static object DefaultFor(Type t) => t.IsValueType ? Activator.CreateInstance(t) : null;
+        // Arguments for a method found by FindForSend: none, or the given one (the parameter type's default if none given).
+        internal static object[] ArgsFor(MethodInfo m, object arg, bool hasArg)
+        {
+            ParameterInfo[] ps = m.GetParameters();
+            if (ps.Length == 0) return null;
+            Type t = ps[0].ParameterType;
+            return new object[] { hasArg ? arg : (t.IsValueType ? Activator.CreateInstance(t) : null) };
+        }
 
         internal static void Invoke(Object target, MethodInfo m, object[] args)
         {

@@ -35,9 +35,8 @@ namespace UnityEngine
 
         public override bool Equals(object other)
         {
-            Object o = other as Object;
-            if (o == null && other != null && !(other is Object)) return false;
-            return CompareBaseObjects(this, o);
+            if (other != null && !(other is Object)) return false;
+            return CompareBaseObjects(this, (Object)other);
         }
 
         public override string ToString()

@@ -83,11 +83,9 @@ namespace UnityEngine.SceneManagement
 
         // ------------------------------------------------------------ helpers for the stand-ins (internal)
 
-        internal static Scene CreateScene(string name) => CreateScene(name, -1);
-
-        internal static Scene CreateScene(string name, int buildIndex)
+        internal static Scene CreateScene(string name)
         {
-            SceneData data = new SceneData { handle = ++s_NextHandle, name = name, buildIndex = buildIndex, loaded = true };
+            SceneData data = new SceneData { handle = ++s_NextHandle, name = name, loaded = true };
             s_Loaded.Add(data);
             return new Scene(data);
         }
@@ -153,23 +151,21 @@ namespace UnityEngine.SceneManagement
             AddRootInternal(scene, go);
         }
 
-        internal static List<GameObject> LiveRoots(SceneData scene)
-        {
-            List<GameObject> list = new List<GameObject>();
-            foreach (GameObject go in scene.roots)
-            {
-                if (Object.IsAlive(go)) list.Add(go);
-            }
-            return list;
-        }
-
         // Roots of every loaded scene, DontDestroyOnLoad last.
         internal static List<GameObject> AllLiveRoots()
         {
             List<GameObject> list = new List<GameObject>();
-            foreach (SceneData s in s_Loaded) list.AddRange(LiveRoots(s));
-            list.AddRange(LiveRoots(s_DontDestroy));
+            foreach (SceneData s in s_Loaded) AddLiveRoots(s, list);
+            AddLiveRoots(s_DontDestroy, list);
             return list;
+        }
+
+        private static void AddLiveRoots(SceneData scene, List<GameObject> list)
+        {
+            foreach (GameObject go in scene.roots)
+            {
+                if (Object.IsAlive(go)) list.Add(go);
+            }
         }
 
         private static void UnloadNow(SceneData data)
@@ -234,12 +230,9 @@ namespace UnityEngine.SceneManagement
                 Debug.LogError("Scene to unload is invalid: " + what);
                 return null;
             }
-            int others = 0;
-            foreach (SceneData s in s_Loaded)
-            {
-                if (s != data && !s.unloading) others++;
-            }
-            if (others == 0)
+            // The scene that stays (and becomes active if this one was).
+            SceneData remaining = s_Loaded.Find(s => s != data && !s.unloading);
+            if (remaining == null)
             {
                 Debug.LogWarning("Unloading the last loaded scene " + what + " is not supported.");
                 return null;
@@ -247,17 +240,7 @@ namespace UnityEngine.SceneManagement
             data.unloading = true;
             Debug.Log($"[scene] unloading {data.name}");
             foreach (GameObject root in data.roots.ToArray()) Object.Destroy(root);
-            if (s_Active == data)
-            {
-                foreach (SceneData s in s_Loaded)
-                {
-                    if (s != data && !s.unloading)
-                    {
-                        SetActiveScene(new Scene(s));
-                        break;
-                    }
-                }
-            }
+            if (s_Active == data) SetActiveScene(new Scene(remaining));
             AsyncOperation op = new AsyncOperation();
             int startFrame = Time.s_FrameCount;
             op.m_BeforeComplete = () => UnloadNow(data);
