@@ -14,7 +14,6 @@ namespace Torrotor.Unity.AssetBundle
         private Func<IEnumerator, Coroutine> runner;
         private IDownloader downloader;
         private Func<bool> hasInternet;
-        private ILogger logger;
 
         public static AssetBundlePlugin Instance { get; } = new AssetBundlePlugin();
 
@@ -27,7 +26,6 @@ namespace Torrotor.Unity.AssetBundle
             Instance.runner = ToRunner(runner);
             Instance.downloader = downloader;
             Instance.hasInternet = hasInternet;
-            Instance.logger = logger;
         }
 
         public IUpdateProcess StartUpdating(string source, string environment, string version, bool verify)
@@ -82,13 +80,12 @@ namespace Torrotor.Unity.AssetBundle
     /// <summary>Serves assets and scenes from the bundle cache. A variant `v` prefers bundle folder `&lt;bundle&gt;.v`.</summary>
     internal sealed class BundleModule : IAssetBundleModule
     {
-        private readonly string cacheRoot;
         private readonly IUpdateProcess updateProcess;
         private string variant;
 
         internal BundleModule(string cacheRoot, IUpdateProcess updateProcess)
         {
-            this.cacheRoot = cacheRoot;
+            CacheRoot = cacheRoot;
             this.updateProcess = updateProcess;
         }
 
@@ -97,9 +94,9 @@ namespace Torrotor.Unity.AssetBundle
             get
             {
                 var names = new SortedSet<string>();
-                if (Directory.Exists(cacheRoot))
+                if (Directory.Exists(CacheRoot))
                 {
-                    foreach (var dir in Directory.GetDirectories(cacheRoot))
+                    foreach (var dir in Directory.GetDirectories(CacheRoot))
                     {
                         var name = Path.GetFileName(dir);
                         var dot = name.LastIndexOf('.');
@@ -129,12 +126,12 @@ namespace Torrotor.Unity.AssetBundle
 
         public void Dispose() { }
 
-        internal string CacheRoot => cacheRoot;
+        internal string CacheRoot { get; }
 
         /// <summary>The bundle folder name to read from: the variant's folder if it exists.</summary>
         internal string BundleFolder(string bundle)
         {
-            if (variant != null && Directory.Exists(Path.Combine(cacheRoot, bundle + "." + variant))) return bundle + "." + variant;
+            if (variant != null && Directory.Exists(Path.Combine(CacheRoot, bundle + "." + variant))) return bundle + "." + variant;
             return bundle;
         }
     }

@@ -7,6 +7,7 @@ using System.Linq;
 using System.Net.Http;
 using System.Threading.Tasks;
 using Newtonsoft.Json.Linq;
+using Torrotor.Unity.FileDownloader;
 using UnityEngine;
 
 namespace Torrotor.Unity.AssetBundle.Updater
@@ -22,19 +23,12 @@ namespace Torrotor.Unity.AssetBundle.Updater
 
         internal static string CacheRoot => Path.Combine(Application.persistentDataPath, "bundles");
 
-        internal static bool IsHttp(string location) =>
-            location.StartsWith("http://", StringComparison.OrdinalIgnoreCase) ||
-            location.StartsWith("https://", StringComparison.OrdinalIgnoreCase);
-
-        internal static string ToLocalPath(string location) =>
-            location.StartsWith("file:", StringComparison.OrdinalIgnoreCase) ? new Uri(location).LocalPath : location;
-
         /// <summary>A location under the source: an URL for http sources, a local path otherwise.</summary>
         internal static string Combine(string source, string relative)
         {
-            if (IsHttp(source))
+            if (FileDownloaderPlugin.IsHttp(source))
                 return source.TrimEnd('/') + "/" + string.Join("/", relative.Split('/').Select(Uri.EscapeDataString));
-            return Path.Combine(ToLocalPath(source), relative.Replace('/', Path.DirectorySeparatorChar));
+            return Path.Combine(FileDownloaderPlugin.ToLocalPath(source), relative.Replace('/', Path.DirectorySeparatorChar));
         }
 
         internal static string CachePath(string cacheRoot, string relative) =>
@@ -84,7 +78,7 @@ namespace Torrotor.Unity.AssetBundle.Updater
                 done(plan);
                 yield break;
             }
-            plan.Remote = BundleSource.IsHttp(source);
+            plan.Remote = FileDownloaderPlugin.IsHttp(source);
             if (!plan.Remote)
             {
                 try
@@ -124,7 +118,7 @@ namespace Torrotor.Unity.AssetBundle.Updater
 
         private async Task FillRemote(string source, Func<string, bool> filter, string cacheRoot)
         {
-            var client = Torrotor.Unity.FileDownloader.FileDownloaderPlugin.Http;
+            var client = FileDownloaderPlugin.Http;
             var list = await client.GetStringAsync(BundleSource.Combine(source, BundleSource.ListFile)).ConfigureAwait(false);
             foreach (var (bundle, relative) in BundleSource.ParseList(list))
             {

@@ -1,5 +1,4 @@
 // Stand-in for the Torrotor asset-bundle / updater / file-downloader / cinemachine plug-ins: asset and scene requests.
-using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
@@ -64,7 +63,7 @@ namespace Torrotor.Unity.AssetBundle
 
         public void Unload()
         {
-            if (assetKey != null) BundleAssets.Unload(module.CacheRoot, assetKey);
+            if (assetKey != null) AssetLoader.Unload(module.CacheRoot, assetKey);
             assetKey = null;
             asset = null;
             loaded = true;
@@ -80,17 +79,15 @@ namespace Torrotor.Unity.AssetBundle
                 return;
             }
             var key = module.BundleFolder(path.Bundle) + "/" + path.Asset;
-            if (!BundleAssets.Exists(module.CacheRoot, key))
+            if (!AssetLoader.Exists(module.CacheRoot, key))
             {
                 Debug.LogError($"[bundles] asset not found: {path} ({Path.Combine(module.CacheRoot, key)}.json)");
                 return;
             }
-            var loadedObject = BundleAssets.Load(module.CacheRoot, key, typeof(T));
             assetKey = key;
-            this.asset = loadedObject as T;
-            if (this.asset != null) Debug.Log($"[bundles] load {path} ({typeof(T).Name})");
-            if (this.asset == null)
-                Debug.LogError($"[bundles] asset {path} could not be loaded as {typeof(T).Name}");
+            asset = AssetLoader.Load(module.CacheRoot, key, typeof(T)) as T;
+            if (asset != null) Debug.Log($"[bundles] load {path} ({typeof(T).Name})");
+            else Debug.LogError($"[bundles] asset {path} could not be loaded as {typeof(T).Name}");
         }
 
         public override string ToString() => $"AssetRequest<{typeof(T).Name}>({path})";
@@ -122,30 +119,16 @@ namespace Torrotor.Unity.AssetBundle
                 Debug.LogError($"[bundles] cannot load scene: empty scene path '{path}'");
                 return null;
             }
-            IList<GameObject> roots = new List<GameObject>();
+            IList<GameObject> roots = null;
             if (!string.IsNullOrEmpty(path.Bundle))
             {
-                var file = BundleAssets.FindFile(module.CacheRoot, module.BundleFolder(path.Bundle) + "/" + path.SceneName + ".scene.json");
-                if (file != null) roots = BundleAssets.LoadSceneRoots(file);
+                var file = AssetLoader.FindFile(module.CacheRoot, module.BundleFolder(path.Bundle) + "/" + path.SceneName + ".scene.json");
+                if (file != null) roots = AssetLoader.LoadSceneRoots(file);
             }
+            roots ??= new List<GameObject>();
             return SceneManager.LoadSceneInternal(path.SceneName, roots, mode);
         }
 
         public override string ToString() => $"SceneRequest({path})";
-    }
-
-    /// <summary>The calls into the engine stand-in's JSON asset loader.</summary>
-    internal static class BundleAssets
-    {
-        internal static UnityEngine.Object Load(string root, string assetPath, Type type) => AssetLoader.Load(root, assetPath, type);
-
-        internal static void Unload(string root, string assetPath) => AssetLoader.Unload(root, assetPath);
-
-        internal static bool Exists(string root, string assetPath) => AssetLoader.Exists(root, assetPath);
-
-        internal static string FindFile(string root, string relativeFile) => AssetLoader.FindFile(root, relativeFile);
-
-        /// <summary>Fresh dormant roots of a `{ "type": "Scene", "roots": [...] }` file (none if it does not load).</summary>
-        internal static IList<GameObject> LoadSceneRoots(string file) => (IList<GameObject>)AssetLoader.LoadSceneRoots(file) ?? new List<GameObject>();
     }
 }

@@ -90,17 +90,22 @@ namespace Torrotor.Unity.FileDownloader
     {
         internal static readonly HttpClient Http = new HttpClient { Timeout = Timeout.InfiniteTimeSpan };
 
+        internal static bool IsHttp(string location) =>
+            location.StartsWith("http://", StringComparison.OrdinalIgnoreCase) ||
+            location.StartsWith("https://", StringComparison.OrdinalIgnoreCase);
+
+        internal static string ToLocalPath(string location) =>
+            location.StartsWith("file:", StringComparison.OrdinalIgnoreCase) ? new Uri(location).LocalPath : location;
+
         private int maxConcurrentDownloads = 2;
         private int retries = 2;
         private Func<bool> hasInternet;
-        private ILogger logger;
 
         public static FileDownloaderPlugin Instance { get; } = new FileDownloaderPlugin();
 
         /// <summary>The two ints are taken as: downloads at once, retries per file.</summary>
         public static void Init(ILogger logger, int maxConcurrentDownloads, int retries, Func<bool> hasInternet)
         {
-            Instance.logger = logger;
             Instance.maxConcurrentDownloads = Math.Max(1, maxConcurrentDownloads);
             Instance.retries = Math.Max(0, retries);
             Instance.hasInternet = hasInternet;
@@ -132,7 +137,7 @@ namespace Torrotor.Unity.FileDownloader
             totalBytes = (ulong)requests.Sum(r => (decimal)r.Size);
             var http = new List<IFileDownloadRequest>();
             foreach (var request in requests)
-                (IsHttp(request.Source) ? http : local).Add(request);
+                (FileDownloaderPlugin.IsHttp(request.Source) ? http : local).Add(request);
 
             if (http.Count == 0) return;
             if (hasInternet != null && !hasInternet())
@@ -152,7 +157,7 @@ namespace Torrotor.Unity.FileDownloader
             }
         }
 
-        public bool Complete { get; private set; }
+        public bool Complete => finished && !cancelled;
         public DownloadResult DownloadResult => new DownloadResult(ResultCode(), errors.ToArray());
         public object Current => null;
         public event ProgressionUpdate OnProgressionUpdate;
@@ -189,7 +194,6 @@ namespace Torrotor.Unity.FileDownloader
                     errors.Enqueue(new DownloadError(remote.Exception.InnerException ?? remote.Exception));
                 finished = true;
                 clock.Stop();
-                Complete = !cancelled;
             }
             RaiseProgress();
             return !finished;
@@ -214,11 +218,11 @@ namespace Torrotor.Unity.FileDownloader
 
         private void CopyLocal(IFileDownloadRequest request)
         {
-            var from = request.Source.StartsWith("file:", StringComparison.OrdinalIgnoreCase) ? new Uri(request.Source).LocalPath : request.Source;
             var part = Prepare(request.Destination);
-            File.Copy(from, part, true);
-            Finish(request, part, new FileInfo(part).Length);
-            Interlocked.Add(ref received, new FileInfo(request.Destination).Length);
+            File.Copy(FileDownloaderPlugin.ToLocalPath(request.Source), part, true);
+            var length = new FileInfo(part).Length;
+            Finish(request, part, length);
+            Interlocked.Add(ref received, length);
         }
 
         private async Task DownloadAll(List<IFileDownloadRequest> requests, int concurrency, int retries)
@@ -319,10 +323,6 @@ namespace Torrotor.Unity.FileDownloader
             e is CorruptedDownloadException ? EFileDownloadResult.DownloadCorrupted :
             e is TimeoutException ? EFileDownloadResult.Timeout :
             EFileDownloadResult.DownloadFailed;
-
-        private static bool IsHttp(string source) =>
-            source.StartsWith("http://", StringComparison.OrdinalIgnoreCase) ||
-            source.StartsWith("https://", StringComparison.OrdinalIgnoreCase);
 
         private sealed class CorruptedDownloadException : IOException
         {

@@ -109,7 +109,8 @@ namespace UnityEngine
         // Forgets the cached asset: the next load reads the file again.
         public static void Unload(string rootDir, string assetPath)
         {
-            string file = FindFile(rootDir, Normalize(assetPath) + ".json") ?? FindTextFile(rootDir, Normalize(assetPath));
+            string rel = Normalize(assetPath);
+            string file = FindFile(rootDir, rel + ".json") ?? FindTextFile(rootDir, rel);
             if (file == null) return;
             lock (s_Lock) s_Cache.Remove(Path.GetFullPath(file));
         }
@@ -306,18 +307,8 @@ namespace UnityEngine
                         Debug.LogError("AssetLoader: " + ctx.File + ": " + PathLabel(path) + ": unknown component type '" + typeName + "'");
                         continue;
                     }
-                    Component c;
-                    if (typeof(Transform).IsAssignableFrom(type))
-                    {
-                        if (type == typeof(RectTransform) && !(go.transform is RectTransform)) go.AddComponent(typeof(RectTransform));
-                        c = go.transform;
-                    }
-                    else
-                    {
-                        c = Object.ClaimComponent(go, type, claimed) ?? go.AddComponent(type);
-                    }
+                    Component c = Object.ClaimOrAddComponent(go, type, claimed);
                     if (c == null) continue;
-                    claimed.Add(c);
                     if (entry["enabled"] != null) SetEnabled(c, (bool)entry["enabled"]);
                     pending.Add(new KeyValuePair<Component, JObject>(c, entry));
                 }

@@ -82,18 +82,8 @@ namespace UnityEngine
             foreach (Component c in src.GetComponents<Component>())
             {
                 if (!IsAlive(c)) continue;
-                Component copy;
-                if (c is Transform)
-                {
-                    if (c is RectTransform && !(dst.transform is RectTransform)) dst.AddComponent(typeof(RectTransform));
-                    copy = dst.transform;
-                }
-                else
-                {
-                    copy = ClaimComponent(dst, c.GetType(), claimed) ?? dst.AddComponent(c.GetType());
-                }
+                Component copy = ClaimOrAddComponent(dst, c.GetType(), claimed);
                 if (copy == null) continue;
-                claimed.Add(copy);
                 remap[c] = copy;
                 pairs.Add(new KeyValuePair<Component, Component>(c, copy));
             }
@@ -103,14 +93,31 @@ namespace UnityEngine
             return dst;
         }
 
-        // A component of exactly this type already added (e.g. by [RequireComponent]) and not yet matched to a source one.
-        internal static Component ClaimComponent(GameObject go, Type type, HashSet<Component> claimed)
+        // The component of this type for a node being cloned or loaded, added to `claimed`: the node's Transform (made a
+        // RectTransform if asked), else one of exactly this type already added (e.g. by [RequireComponent]) and not yet
+        // claimed, else a new one. Null when none could be added.
+        internal static Component ClaimOrAddComponent(GameObject go, Type type, HashSet<Component> claimed)
         {
-            foreach (Component c in go.GetComponents<Component>())
+            Component claim = null;
+            if (typeof(Transform).IsAssignableFrom(type))
             {
-                if (c != null && c.GetType() == type && !(c is Transform) && !claimed.Contains(c)) return c;
+                if (typeof(RectTransform).IsAssignableFrom(type) && !(go.transform is RectTransform)) go.AddComponent(typeof(RectTransform));
+                claim = go.transform;
             }
-            return null;
+            else
+            {
+                foreach (Component c in go.GetComponents<Component>())
+                {
+                    if (c != null && c.GetType() == type && !(c is Transform) && !claimed.Contains(c))
+                    {
+                        claim = c;
+                        break;
+                    }
+                }
+                if (claim == null) claim = go.AddComponent(type);
+            }
+            if (claim != null) claimed.Add(claim);
+            return claim;
         }
 
         private static void CopyComponent(Component src, Component dst, IDictionary<Object, Object> remap)
