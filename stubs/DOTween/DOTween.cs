@@ -109,8 +109,7 @@ namespace DG.Tweening
 
         internal static Tweener To(DOGetter<Color> getter, DOSetter<Color> setter, Color endValue, float duration)
         {
-            return Add(new ValueTweener<Color>(getter, setter, endValue, duration,
-                (a, b, t) => new Color(a.r + (b.r - a.r) * t, a.g + (b.g - a.g) * t, a.b + (b.b - a.b) * t, a.a + (b.a - a.a) * t)));
+            return Add(new ValueTweener<Color>(getter, setter, endValue, duration, Color.LerpUnclamped));
         }
 
         private static Tweener Add(Tweener tween)
@@ -173,7 +172,7 @@ namespace DG.Tweening
 
         public static Tweener DOFillAmount(this Image target, float endValue, float duration)
         {
-            endValue = Math.Clamp(endValue, 0f, 1f);
+            endValue = Mathf.Clamp01(endValue);
             Tweener tween = DOTween.To(() => target.fillAmount, x => target.fillAmount = x, endValue, duration);
             tween.target = target;
             return tween;

@@ -1,6 +1,4 @@
 // Stand-in for Unity's engine (UnityEngine): Camera, a renderer placeholder that keeps its settings and draws nothing.
-using System.Collections.Generic;
-
 namespace UnityEngine
 {
     public class Camera : Behaviour

@@ -3,10 +3,12 @@ namespace UnityEngine
 {
     public static class RenderSettings
     {
-        public static Color ambientLight { get; set; } = new Color(0.212f, 0.227f, 0.259f, 1f);
+        public static Color ambientLight { get; set; }
         public static bool fog { get; set; }
-        public static Color fogColor { get; set; } = Color.gray;
-        public static float fogDensity { get; set; } = 0.01f;
+        public static Color fogColor { get; set; }
+        public static float fogDensity { get; set; }
+
+        static RenderSettings() => Reset();
 
         // For Host.Reset: Unity's defaults for a new scene.
         internal static void Reset()

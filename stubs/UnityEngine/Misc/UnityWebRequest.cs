@@ -61,7 +61,6 @@ namespace UnityEngine.Networking
         private static int generation;
 
         private readonly Dictionary<string, string> requestHeaders = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
-        private Dictionary<string, string> responseHeaders;
         private UnityWebRequestAsyncOperation operation;
         private CancellationTokenSource cancel;
 
@@ -127,7 +126,6 @@ namespace UnityEngine.Networking
             public long code;
             public string error;
             public byte[] body;
-            public Dictionary<string, string> headers;
             public Result result;
 
             public static Outcome Failed(long code, string error, byte[] body) =>
@@ -157,16 +155,12 @@ namespace UnityEngine.Networking
 
                 using var response = await client.SendAsync(request, token).ConfigureAwait(false);
                 byte[] body = await response.Content.ReadAsByteArrayAsync(token).ConfigureAwait(false);
-                var headers = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
-                foreach (var h in response.Headers) headers[h.Key] = string.Join(", ", h.Value);
-                foreach (var h in response.Content.Headers) headers[h.Key] = string.Join(", ", h.Value);
                 long code = (long)response.StatusCode;
                 bool ok = code < 400;
                 return new Outcome
                 {
                     code = code,
                     body = body,
-                    headers = headers,
                     result = ok ? Result.Success : Result.ProtocolError,
                     error = ok ? null : "HTTP/1.1 " + code + " " + response.ReasonPhrase
                 };
@@ -192,7 +186,6 @@ namespace UnityEngine.Networking
             responseCode = outcome.code;
             error = outcome.error;
             result = outcome.result;
-            responseHeaders = outcome.headers;
             if (downloadHandler != null)
             {
                 downloadHandler.received = outcome.body ?? new byte[0];

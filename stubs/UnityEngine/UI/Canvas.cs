@@ -27,5 +27,20 @@ namespace UnityEngine
         public bool interactable { get => m_Interactable; set => m_Interactable = value; }
         public bool blocksRaycasts { get => m_BlocksRaycasts; set => m_BlocksRaycasts = value; }
         public bool ignoreParentGroups { get => m_IgnoreParentGroups; set => m_IgnoreParentGroups = value; }
+
+        // Whether every enabled group from t upwards allows it, stopping after the first that ignores its parents.
+        internal static bool GroupsAllow(Transform t, System.Func<CanvasGroup, bool> allows)
+        {
+            for (; t != null; t = t.parent)
+            {
+                var group = t.GetComponent<CanvasGroup>();
+                if (group != null && group.enabled)
+                {
+                    if (!allows(group)) return false;
+                    if (group.ignoreParentGroups) return true;
+                }
+            }
+            return true;
+        }
     }
 }

@@ -62,7 +62,6 @@ namespace UnityEngine.EventSystems
 
         private static bool IsHittable(GameObject go)
         {
-            bool groupsChecked = false;
             for (Transform t = go.transform; t != null; t = t.parent)
             {
                 var canvas = t.GetComponent<Canvas>();
@@ -70,23 +69,8 @@ namespace UnityEngine.EventSystems
                 {
                     return false;
                 }
-                if (!groupsChecked)
-                {
-                    var group = t.GetComponent<CanvasGroup>();
-                    if (group != null && group.enabled)
-                    {
-                        if (!group.blocksRaycasts)
-                        {
-                            return false;
-                        }
-                        if (group.ignoreParentGroups)
-                        {
-                            groupsChecked = true;
-                        }
-                    }
-                }
             }
-            return true;
+            return CanvasGroup.GroupsAllow(go.transform, g => g.blocksRaycasts);
         }
 
         private static List<T> Handlers<T>(GameObject go) where T : class, IEventSystemHandler
@@ -96,17 +80,9 @@ namespace UnityEngine.EventSystems
             {
                 return result;
             }
-            foreach (var c in go.transform.GetComponentsInChildren<Component>(true))
+            foreach (T handler in go.GetComponents<T>())
             {
-                if (c == null || c.gameObject != go)
-                {
-                    continue;
-                }
-                if (c is Behaviour b && !b.enabled)
-                {
-                    continue;
-                }
-                if (c is T handler)
+                if (!(handler is Behaviour b) || b.enabled)
                 {
                     result.Add(handler);
                 }

@@ -10,10 +10,6 @@ namespace UnityEngine.UI
     {
         [SerializeField] private bool m_Interactable = true;
 
-        private bool isPointerInside;
-        private bool isPointerDown;
-        private bool hasSelection;
-
         public bool interactable
         {
             get => m_Interactable;
@@ -30,36 +26,13 @@ namespace UnityEngine.UI
         /// <summary>Interactable, and no enabled CanvasGroup above with interactable off.</summary>
         public virtual bool IsInteractable()
         {
-            return ParentGroupAllowsInteraction() && m_Interactable;
-        }
-
-        private bool ParentGroupAllowsInteraction()
-        {
-            for (Transform t = transform; t != null; t = t.parent)
-            {
-                var group = t.GetComponent<CanvasGroup>();
-                if (group != null && group.enabled)
-                {
-                    if (!group.interactable) return false;
-                    if (group.ignoreParentGroups) return true;
-                }
-            }
-            return true;
+            return CanvasGroup.GroupsAllow(transform, g => g.interactable) && m_Interactable;
         }
 
         protected override void OnEnable()
         {
             base.OnEnable();
-            isPointerDown = false;
             IsInteractable();
-        }
-
-        protected override void OnDisable()
-        {
-            isPointerInside = false;
-            isPointerDown = false;
-            hasSelection = false;
-            base.OnDisable();
         }
 
         private void EvaluateAndTransitionToSelectionState()
@@ -71,26 +44,22 @@ namespace UnityEngine.UI
         public virtual void OnPointerDown(PointerEventData eventData)
         {
             if (eventData.button != PointerEventData.InputButton.Left) return;
-            isPointerDown = true;
             EvaluateAndTransitionToSelectionState();
         }
 
         public virtual void OnPointerUp(PointerEventData eventData)
         {
             if (eventData.button != PointerEventData.InputButton.Left) return;
-            isPointerDown = false;
             EvaluateAndTransitionToSelectionState();
         }
 
         public virtual void OnPointerExit(PointerEventData eventData)
         {
-            isPointerInside = false;
             EvaluateAndTransitionToSelectionState();
         }
 
         public virtual void OnDeselect(BaseEventData eventData)
         {
-            hasSelection = false;
             EvaluateAndTransitionToSelectionState();
         }
     }

@@ -47,7 +47,7 @@ namespace UnityEngine.Events
         {
             if (calls != null)
             {
-                foreach (var call in calls.ToArrayCopy())
+                foreach (var call in (PersistentCall[])calls.Clone())
                 {
                     InvokePersistent(call, argTypes, args);
                 }
@@ -77,13 +77,14 @@ namespace UnityEngine.Events
                 }
             }
 
+            MethodInfo simple = candidates.Find(m => m.GetParameters().Length == 1 && IsSimple(m.GetParameters()[0].ParameterType));
             MethodInfo chosen = null;
             object[] callArgs = null;
 
-            if (call.argument != null)
+            if (call.argument != null && simple != null)
             {
-                chosen = candidates.Find(m => m.GetParameters().Length == 1 && IsSimple(m.GetParameters()[0].ParameterType));
-                if (chosen != null) callArgs = new[] { Parse(call.argument, chosen.GetParameters()[0].ParameterType) };
+                chosen = simple;
+                callArgs = new[] { Parse(call.argument, simple.GetParameters()[0].ParameterType) };
             }
             if (chosen == null && argTypes.Length > 0)
             {
@@ -95,10 +96,10 @@ namespace UnityEngine.Events
                 chosen = candidates.Find(m => m.GetParameters().Length == 0);
                 if (chosen != null) callArgs = new object[0];
             }
-            if (chosen == null)
+            if (chosen == null && simple != null)
             {
-                chosen = candidates.Find(m => m.GetParameters().Length == 1 && IsSimple(m.GetParameters()[0].ParameterType));
-                if (chosen != null) callArgs = new[] { Parse(null, chosen.GetParameters()[0].ParameterType) };
+                chosen = simple;
+                callArgs = new[] { Parse(null, simple.GetParameters()[0].ParameterType) };
             }
             if (chosen == null)
             {
@@ -138,14 +139,6 @@ namespace UnityEngine.Events
             if (t == typeof(float)) return float.Parse(s, CultureInfo.InvariantCulture);
             if (t == typeof(bool)) return s == "1" || bool.Parse(s == "0" ? "false" : s);
             return Enum.Parse(t, s, true);
-        }
-    }
-
-    internal static class UnityEventArrayExtensions
-    {
-        internal static T[] ToArrayCopy<T>(this T[] array)
-        {
-            return (T[])array.Clone();
         }
     }
 
