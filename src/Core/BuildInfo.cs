@@ -63,6 +63,7 @@ namespace Core
 
 			// Starts empty so callers can read it without a null check.
 			ServerUrls = new string[0];
+			ReadSeatConfig();
 		}
 
 		private void ReadSeatConfig()

@@ -1,0 +1,132 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Http;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
+using Core;
+using Networking;
+using UnityEngine;
+using WebResponse = Networking.WebResponse;
+using Xunit;
+
+namespace Game.Tests
+{
+	public class DevicesSeatConsoleTests
+	{
+		/// <summary>The game's server, as a test's own listener on this machine: one reply to the first request.</summary>
+		private sealed class Server : IDisposable
+		{
+			private readonly HttpListener listener = new HttpListener();
+			public readonly string Url = "http://127.0.0.1:" + FreePort();
+			public string Received;
+
+			public Server(int code, string reply)
+			{
+				listener.Prefixes.Add(Url + "/");
+				listener.Start();
+				Task.Run(async () =>
+				{
+					HttpListenerContext context = await listener.GetContextAsync();
+					HttpListenerRequest request = context.Request;
+					Received = $"{request.HttpMethod} {request.RawUrl} seat {request.Headers["X-Seat"]} {request.ContentType} {new StreamReader(request.InputStream).ReadToEnd()}";
+					context.Response.StatusCode = code;
+					context.Response.OutputStream.Write(Encoding.UTF8.GetBytes(reply));
+					context.Response.Close();
+				});
+			}
+
+			public static int FreePort()
+			{
+				var probe = new TcpListener(IPAddress.Loopback, 0);
+				probe.Start();
+				int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+				probe.Stop();
+				return port;
+			}
+
+			public void Dispose() => listener.Close();
+		}
+
+		/// <summary>Launches with OBROVIO_SERVER set, and sends a score through the network module once it is up.</summary>
+		private static WebResponse SendScore(string servers)
+		{
+			Environment.SetEnvironmentVariable("OBROVIO_SERVER", servers);
+			try
+			{
+				Assert.True(new GameBoot().RunUntilLogged("[sound] play music_menu"));
+			}
+			finally
+			{
+				Environment.SetEnvironmentVariable("OBROVIO_SERVER", null);
+			}
+			var endPoint = new EndPoint<object> { method = HttpMethod.Post, url = "/seats/{0}/scores", httpCodes = new long[] { 200, 409 } };
+			var network = (NetworkModule)GameEngine.Module<INetworkModule>();
+			return network.SendRequest(endPoint.CreateRequest(new { score = 1200 }, new Dictionary<string, string> { ["X-Seat"] = "1" }, "1"));
+		}
+
+		private static void AwaitReply(WebResponse response)
+		{
+			var clock = Stopwatch.StartNew();
+			while (response.MoveNext() && clock.Elapsed.TotalSeconds < 10)
+			{
+				Host.Step();
+				Thread.Sleep(1);
+			}
+			Assert.False(response.MoveNext(), "no reply within ten seconds");
+		}
+
+		[Fact]
+		public void TheSeatFileGivesSeatAndServerAndAnEnvironmentVariableGoesOverIt()
+		{
+			Environment.SetEnvironmentVariable("OBROVIO_SEAT", "4");
+			try
+			{
+				var buildInfo = new BuildInfo();
+				Assert.Equal(4, buildInfo.Seat);
+				Assert.Equal(new[] { "http://127.0.0.1:8080" }, buildInfo.ServerUrls);
+			}
+			finally
+			{
+				Environment.SetEnvironmentVariable("OBROVIO_SEAT", null);
+			}
+		}
+
+		[Fact]
+		public void ARequestReachesTheServerWithItsBodyAndTheReplyGoesToTheListenerOfItsCode()
+		{
+			using var server = new Server(200, "{\"rank\":3}");
+			WebResponse response = SendScore(server.Url);
+			string ok = null;
+			bool conflict = false;
+			response.On(200, r => ok = r.Json).On(409, r => conflict = true);
+			Assert.Throws<Exception>(() => response.On(500, r => { }));
+
+			AwaitReply(response);
+
+			Assert.Equal("POST /seats/1/scores seat 1 application/json;charset=UTF-8 {\"score\":1200}", server.Received);
+			Assert.Equal("{\"rank\":3}", ok);
+			Assert.False(conflict);
+		}
+
+		[Fact]
+		public void ABaseUrlThatGivesNoResponseFallsThroughToTheNext()
+		{
+			using var server = new Server(409, "");
+			string silent = "http://127.0.0.1:" + Server.FreePort();
+			WebResponse response = SendScore(silent + ";" + server.Url);
+			bool conflict = false;
+			response.On(409, r => conflict = true);
+
+			AwaitReply(response);
+
+			Assert.StartsWith("POST /seats/1/scores", server.Received);
+			Assert.True(conflict);
+		}
+	}
+}
