@@ -56,7 +56,8 @@ public static class Program
 		Host.Step();
 	}
 
-	/// <summary>Prints each enabled canvas with the texts it shows, the one on top last.</summary>
+	/// <summary>Prints each enabled canvas with the texts it shows, the one on top last, then the texts
+	/// that the last frame's IMGUI calls drew.</summary>
 	private static void Show()
 	{
 		foreach (Canvas canvas in Object.FindObjectsOfType<Canvas>().Where(c => c.enabled).OrderBy(c => c.sortingOrder))
@@ -69,5 +70,7 @@ public static class Program
 				if (!string.IsNullOrEmpty(shown)) Console.WriteLine($"  {text.name}: {shown}");
 			}
 		}
+		if (GUI.Drawn.Count > 0) Console.WriteLine("[imgui]");
+		foreach (string drawn in GUI.Drawn) Console.WriteLine("  " + drawn.TrimEnd().Replace("\n", "\n  "));
 	}
 }

@@ -9,6 +9,7 @@ using System.Net.Sockets;
 using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
+using AlleTo.DebugConsole;
 using Core;
 using Networking;
 using UnityEngine;
@@ -127,6 +128,28 @@ namespace Game.Tests
 
 			Assert.StartsWith("POST /seats/1/scores", server.Received);
 			Assert.True(conflict);
+		}
+
+		[Fact]
+		public void CtrlShiftDOpensTheConsoleOverEveryLogSinceLaunchWithItsStackTrace()
+		{
+			var game = new GameBoot().ReachTitle();
+			Input.SetKey(KeyCode.LeftControl, true);
+			Input.SetKey(KeyCode.LeftShift, true);
+			game.Key(KeyCode.D);
+
+			Assert.True(DebugConsole.IsActivated());
+			List<string> drawn = GUI.Drawn.ToList();
+			int first = drawn.IndexOf(game.Log[0]);
+			Assert.True(first >= 0, $"the window does not list the first message, {game.Log[0]}");
+			Assert.Contains("Core.AppLauncher.Start()", drawn[first + 1]);
+
+			game.Key(KeyCode.D);
+			Assert.True(DebugConsole.IsActivated(), "a second press within a second toggled it");
+			Host.Run(1);
+			game.Key(KeyCode.D);
+			Assert.False(DebugConsole.IsActivated());
+			Assert.Empty(GUI.Drawn);
 		}
 	}
 }

@@ -25,6 +25,9 @@ namespace Game.Tests
 		{
 			DataPath = dataPath ?? Directory.CreateTempSubdirectory().FullName;
 			Host.Reset(DataPath);
+			// As in a fresh process, the debug console's statics (started, activated) start over.
+			foreach (var field in typeof(AlleTo.DebugConsole.DebugConsole).GetFields(System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic))
+				field.SetValue(null, field.FieldType == typeof(bool) ? false : null);
 			Application.logMessageReceived += (message, stack, type) => Log.Add(message);
 			Object.Instantiate(Resources.Load<GameObject>("AppLauncher"));
 		}

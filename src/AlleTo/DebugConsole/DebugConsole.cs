@@ -93,8 +93,6 @@ namespace AlleTo.DebugConsole
 
 		private void Awake()
 		{
-			DestroyInstance();
-
 			if (started)
 			{
 				DestroyInstance();

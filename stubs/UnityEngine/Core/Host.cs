@@ -106,7 +106,7 @@ namespace UnityEngine
         // ------------------------------------------------------------ frames
 
         // One frame: time, input edges, Start, FixedUpdate (fixed steps due), Update, Invoke, finished async operations,
-        // coroutines, animators, LateUpdate, WaitForEndOfFrame, then the Destroy calls of the frame take effect.
+        // coroutines, animators, LateUpdate, OnGUI, WaitForEndOfFrame, then the Destroy calls of the frame take effect.
         public static void Step()
         {
             SynchronizationContext previous = SynchronizationContext.Current;
@@ -179,6 +179,8 @@ namespace UnityEngine
             }
 
             SendToStarted("LateUpdate");
+            GUI.NewFrame();
+            SendToStarted("OnGUI");
 
             CoroutineScheduler.RunPhase(Coroutine.WaitKind.EndOfFrame);
             FlushDestroys();

@@ -1,4 +1,7 @@
-// Stand-in for Unity's engine (UnityEngine): immediate-mode GUI (GUI, GUILayout, GUIStyle, GUIStyleState, GUISkin, GUIUtility, GUILayoutOption, FontStyle). Nothing is drawn and nothing is ever clicked: the calls keep plain state and return their inputs.
+// Stand-in for Unity's engine (UnityEngine): immediate-mode GUI (GUI, GUILayout, GUIStyle, GUIStyleState, GUISkin, GUIUtility, GUILayoutOption, FontStyle). Nothing is drawn and nothing is ever clicked: the calls keep plain state, return their inputs, run a window's function, and note the texts they were given (GUI.Drawn: one line per call or per horizontal group, buttons in brackets) for the frame's OnGUI.
+using System.Collections.Generic;
+using System.Linq;
+
 namespace UnityEngine
 {
     public enum FontStyle
@@ -79,23 +82,63 @@ namespace UnityEngine
             set => currentSkin = value;
         }
 
-        public static void Label(Rect position, string text, GUIStyle style) { }
-        public static bool Button(Rect position, string text, GUIStyle style) => false;
-        public static Rect Window(int id, Rect clientRect, WindowFunction func, string text) => clientRect;
+        // The texts drawn by the last frame's OnGUI calls (the stand-in's own API, for the runner's show and tests).
+        public static IReadOnlyList<string> Drawn => s_Drawn;
+        private static readonly List<string> s_Drawn = new List<string>();
+        private static List<string> s_Row;
+
+        // Host: before the frame's OnGUI messages.
+        internal static void NewFrame()
+        {
+            s_Drawn.Clear();
+            s_Row = null;
+        }
+
+        internal static void Note(string text)
+        {
+            if (string.IsNullOrEmpty(text)) return;
+            if (s_Row != null) s_Row.Add(text);
+            else s_Drawn.Add(text);
+        }
+
+        internal static void Row(bool begin)
+        {
+            if (begin) s_Row ??= new List<string>();
+            else if (s_Row != null)
+            {
+                string row = string.Join("  ", s_Row);
+                s_Row = null;
+                Note(row);
+            }
+        }
+
+        public static void Label(Rect position, string text, GUIStyle style) => Note(text);
+        public static bool Button(Rect position, string text, GUIStyle style) { Note(text); return false; }
+
+        public static Rect Window(int id, Rect clientRect, WindowFunction func, string text)
+        {
+            Note(text);
+            func(id);
+            return clientRect;
+        }
         public static void BringWindowToFront(int windowID) { }
         public static void FocusWindow(int windowID) { }
     }
 
     public class GUILayout
     {
-        public static void Label(string text, GUIStyle style, params GUILayoutOption[] options) { }
-        public static bool Button(string text, GUIStyle style, params GUILayoutOption[] options) => false;
-        public static string TextField(string text, GUIStyle style, params GUILayoutOption[] options) => text;
-        public static string TextArea(string text, GUIStyle style, params GUILayoutOption[] options) => text;
-        public static int Toolbar(int selected, string[] texts, GUIStyle style, params GUILayoutOption[] options) => selected;
+        public static void Label(string text, GUIStyle style, params GUILayoutOption[] options) => GUI.Note(text);
+        public static bool Button(string text, GUIStyle style, params GUILayoutOption[] options) { GUI.Note("[" + text + "]"); return false; }
+        public static string TextField(string text, GUIStyle style, params GUILayoutOption[] options) { GUI.Note(text); return text; }
+        public static string TextArea(string text, GUIStyle style, params GUILayoutOption[] options) { GUI.Note(text); return text; }
+        public static int Toolbar(int selected, string[] texts, GUIStyle style, params GUILayoutOption[] options)
+        {
+            GUI.Note(string.Join("  ", texts.Select(t => "[" + t + "]")));
+            return selected;
+        }
         public static void Space(float pixels) { }
-        public static void BeginHorizontal(params GUILayoutOption[] options) { }
-        public static void EndHorizontal() { }
+        public static void BeginHorizontal(params GUILayoutOption[] options) => GUI.Row(true);
+        public static void EndHorizontal() => GUI.Row(false);
         public static void BeginVertical(params GUILayoutOption[] options) { }
         public static void EndVertical() { }
         public static Vector2 BeginScrollView(Vector2 scrollPosition, params GUILayoutOption[] options) => scrollPosition;
