@@ -11,6 +11,8 @@ using Util;
 using Modules.StuntControls;
 using Spawner;
 using Modules.Sound;
+using Modules.UI;
+using Core.Interface;
 
 namespace Modules.GameLoop
 {
@@ -60,6 +62,12 @@ namespace Modules.GameLoop
       sceneModule.Unload(new SceneId("container"));
 
       gameStatus.Events.RemoveListener(new EventId("TimerCollected"), CollectibleHit);
+      // The run's HUDs close with it, behind the cover, so the next run shows its own.
+      IUIModule uiModule = GameEngine.Module<IUIModule>();
+      foreach (EScreen hud in new[] { EScreen.TakeOffScreenView, EScreen.FlyingHudScreenView, EScreen.LandingScreenView })
+      {
+        if (uiModule.IsViewRevealed(hud)) uiModule.CloseView(hud, new CloseViewParameters(skipOutro: true));
+      }
       gameSequence.Dispose();
       gameStatus.Dispose();
       gameStatus = null;

@@ -126,7 +126,11 @@ namespace Modules.GameLoop
     /// </summary>
     public Coroutine GoToWelcomeScreen(bool isReplay)
     {
-      soundModule.PlaySound(new SoundId("music_menu"));
+      // A replay goes straight back into a run, which plays without the menu music.
+      if (!isReplay)
+      {
+        soundModule.PlaySound(new SoundId("music_menu"));
+      }
       stuntControlModule.UpdateGameState(false);
       Reset();
 

@@ -132,8 +132,10 @@ namespace Modules.Scene
 
 		private IEnumerator LoadAndWaitForScene_Internal(SceneId sceneId)
 		{
-			// If a load is already under way, this joins it instead of starting another, then
-			// polls once per frame until Loaded.
+			// An unload under way (the previous run's scene on a replay) is waited out first. If a
+			// load is already under way, this joins it instead of starting another, then polls
+			// once per frame until Loaded.
+			while (sceneLoadState.ContainsKey(sceneId) && sceneLoadState[sceneId].state == ELoadState.Unloading) yield return null;
 			if (!sceneLoadState.ContainsKey(sceneId) || sceneLoadState[sceneId].state == ELoadState.None)
 				PreloadScene(sceneId);
 			while (!IsLoaded(sceneId)) yield return null;

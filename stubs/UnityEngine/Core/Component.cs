@@ -71,13 +71,18 @@ namespace UnityEngine
         internal virtual void DestroyComponent(bool fromGameObject)
         {
             if (m_Destroyed) return;
-            if (this is Behaviour b)
-            {
-                Host.DisableAndStopCoroutines(b);
-                if (b.m_Awoken && m_Live) Messages.Send(b, "OnDestroy");
-            }
+            SendOnDestroy();
             if (!fromGameObject && m_GameObject != null) m_GameObject.m_Components.Remove(this);
             m_Destroyed = true;
+        }
+
+        // Once only: a GameObject sends it to all its components before any of them is gone.
+        internal void SendOnDestroy()
+        {
+            if (!(this is Behaviour b) || b.m_DestroySent) return;
+            b.m_DestroySent = true;
+            Host.DisableAndStopCoroutines(b);
+            if (b.m_Awoken && m_Live) Messages.Send(b, "OnDestroy");
         }
     }
 
@@ -87,6 +92,7 @@ namespace UnityEngine
         internal bool m_Awoken;
         internal bool m_EnableCalled;
         internal bool m_Started;
+        internal bool m_DestroySent;
 
         public bool enabled
         {

@@ -17,6 +17,8 @@ namespace UnityEngine
         internal MonoBehaviour m_Owner;
         internal string m_MethodName;
         internal readonly Stack<IEnumerator> m_Stack = new Stack<IEnumerator>();
+        // The frame each nested enumerator was started in.
+        internal readonly Stack<int> m_StartFrames = new Stack<int>();
         internal bool m_Done;
         internal bool m_Running;
         internal WaitKind m_Wait;
@@ -245,6 +247,14 @@ namespace UnityEngine
                             Finish(co);
                             return;
                         }
+                        // As in Unity, a nested routine that ends in the frame it started still
+                        // costs its parent that frame.
+                        if (co.m_StartFrames.Pop() == Time.s_FrameCount)
+                        {
+                            co.m_YieldFrame = Time.s_FrameCount;
+                            co.m_Wait = Coroutine.WaitKind.NextFrame;
+                            return;
+                        }
                         continue;
                     }
                     object y = top.Current;
@@ -276,6 +286,7 @@ namespace UnityEngine
                             return;
                         case IEnumerator nested:
                             co.m_Stack.Push(nested);
+                            co.m_StartFrames.Push(Time.s_FrameCount);
                             continue;
                         default:
                             co.m_Wait = Coroutine.WaitKind.NextFrame;

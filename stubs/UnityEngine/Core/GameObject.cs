@@ -293,7 +293,13 @@ namespace UnityEngine
 
         private static void DestroyTree(GameObject go)
         {
-            foreach (Component c in go.m_Components.ToArray())
+            // As in Unity, a component can still reach its siblings in OnDestroy.
+            Component[] components = go.m_Components.ToArray();
+            foreach (Component c in components)
+            {
+                if (IsAlive(c)) c.SendOnDestroy();
+            }
+            foreach (Component c in components)
             {
                 if (IsAlive(c)) c.DestroyComponent(fromGameObject: true);
             }

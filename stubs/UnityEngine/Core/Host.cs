@@ -88,6 +88,7 @@ namespace UnityEngine
 
             SceneManager.ResetScenes();
             Time.Reset();
+            Random.Reset();
             Input.Reset();
             Screen.Reset();
             Debug.Reset();

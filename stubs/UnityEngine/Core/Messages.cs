@@ -81,6 +81,8 @@ namespace UnityEngine
             ParameterInfo[] ps = m.GetParameters();
             if (ps.Length == 0) return null;
             Type t = ps[0].ParameterType;
+            // An animation event names an enum parameter by its value's name.
+            if (hasArg && t.IsEnum && arg is string name) arg = Enum.Parse(t, name);
             return new object[] { hasArg ? arg : (t.IsValueType ? Activator.CreateInstance(t) : null) };
         }
 

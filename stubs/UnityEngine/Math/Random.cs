@@ -1,11 +1,14 @@
-// Stand-in for Unity's engine (UnityEngine): Random, over System.Random.
+// Stand-in for Unity's engine (UnityEngine): Random, over System.Random with a fixed seed.
 using System;
 
 namespace UnityEngine
 {
     public static class Random
     {
-        static System.Random rng = new System.Random();
+        static System.Random rng = new System.Random(0);
+
+        // Every start draws the same numbers, as the simulated time makes every run exact.
+        internal static void Reset() => rng = new System.Random(0);
 
         // min and max inclusive, as in Unity.
         public static float Range(float minInclusive, float maxInclusive) =>

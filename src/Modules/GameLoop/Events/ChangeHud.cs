@@ -17,7 +17,10 @@ namespace Modules.GameLoop.Events
         protected override IEnumerator Execute_Internal(GameStatus gameStatus)
         {
             IUIModule uiModule = GameEngine.Module<IUIModule>();
-            FlyingHudScreenViewInfo info = new FlyingHudScreenViewInfo(gameStatus);
+            // Each HUD reads its own info type.
+            IScreenViewInfo info = hud == EScreen.TakeOffScreenView ? new TakeOffScreenViewInfo(gameStatus)
+                : hud == EScreen.LandingScreenView ? new LandingScreenViewInfo(gameStatus)
+                : (IScreenViewInfo)new FlyingHudScreenViewInfo(gameStatus);
             yield return uiModule.ShowViewAsync(this.hud, EViewLayer.Prompt, null, info);
         }
     }
