@@ -11,6 +11,10 @@ using System.Threading;
 using System.Threading.Tasks;
 using AlleTo.DebugConsole;
 using Core;
+using Core.DataTypes.Id;
+using Modules.GameLoop;
+using Modules.Inputs;
+using Modules.UI;
 using Networking;
 using UnityEngine;
 using WebResponse = Networking.WebResponse;
@@ -20,6 +24,57 @@ namespace Game.Tests
 {
 	public class DevicesSeatConsoleTests
 	{
+		private static (double pitch, double roll, double throttle) Of(Inputs inputs) =>
+			(Math.Round(inputs.Pitch, 2), Math.Round(inputs.Roll, 2), Math.Round(inputs.Throttle, 2));
+
+		[Fact]
+		public void EachDeviceGivesWhatItsControllerComputesAndTheSessionsInputSettingsClampIt()
+		{
+			var game = new GameBoot().ReachTitle();
+			game.Click("StartButton");
+			Assert.True(game.RunUntilRevealed(EScreen.HowToPlayScreen));
+			game.Key(KeyCode.Return);
+			IGameLoopModule loop = GameEngine.Module<IGameLoopModule>();
+			Assert.True(Host.RunUntil(() => (loop.ActiveInstance?.GameStatus as GameStatus)?.Input != null, 20), "the session sets no input settings");
+			var status = (GameStatus)loop.ActiveInstance.GameStatus;
+			IInputModule input = GameEngine.Module<IInputModule>();
+			Assert.Equal("TakeOffInput", status.Input.name);
+
+			// Keyboard: F1 steps the throttle on release; W and D ramp pitch and roll at one a second.
+			input.ChangeInput(new InputId("keyboard"));
+			game.Key(KeyCode.F1);
+			Input.SetKey(KeyCode.W, true);
+			Host.Run(0.25f);
+			Input.SetKey(KeyCode.D, true);
+			Host.Run(0.25f);
+			Assert.Equal((0.5, 0.25, 0.1), Of(input.Current));
+			Assert.Equal((0.5, 0, 0.1), Of(status.ReadInputs()));
+
+			// Mouse: the motion of the frame.
+			input.ChangeInput(new InputId("mouse"));
+			Input.SetAxis("Mouse Y", 0.4f);
+			Input.SetAxis("Mouse X", -0.3f);
+			Host.Step();
+			Assert.Equal((0.4, -0.3, 0), Of(input.Current));
+			Assert.Equal((0.4, 0, 0), Of(status.ReadInputs()));
+
+			// Gamepad: the axes, the throttle inverted (an axis at -1 gives 2, clamped to 1).
+			input.ChangeInput(new InputId("gamepad0"));
+			Input.SetAxis("Vertical", -0.5f);
+			Input.SetAxis("Horizontal", 0.8f);
+			Input.SetAxis("Analog3_Joy1", -1);
+			Host.Step();
+			Assert.Equal((-0.5, 0.8, 2), Of(input.Current));
+			Assert.Equal((-0.5, 0, 1), Of(status.ReadInputs()));
+
+			// Accelerometer: z from -1..-0.3 onto 1..-1 as pitch, x as roll, no throttle.
+			input.ChangeInput(new InputId("accelerometer"));
+			Input.SetAcceleration(new Vector3(0.3f, 0, -0.475f));
+			Host.Step();
+			Assert.Equal((-0.5, 0.3, 0), Of(input.Current));
+			Assert.Equal((-0.5, 0, 0), Of(status.ReadInputs()));
+		}
+
 		/// <summary>The game's server, as a test's own listener on this machine: one reply to the first request.</summary>
 		private sealed class Server : IDisposable
 		{
