@@ -53,6 +53,22 @@ namespace Game.Tests
 			Assert.True(RunUntilRevealed(EScreen.SettingsScreen), "the settings screen is never revealed");
 		}
 
+		public static readonly Vector3 Level = new Vector3(0, 0, -0.65f), Pull = new Vector3(0, 0, -0.3f), Dive = new Vector3(0, 0, -1);
+
+		/// <summary>
+		/// From the title into a run, the device held level, until the take-off HUD is up.
+		/// </summary>
+		public Modules.GameLoop.GameStatus StartRun()
+		{
+			ReachTitle();
+			Click("StartButton");
+			Assert.True(RunUntilRevealed(EScreen.HowToPlayScreen), "how-to-play is never revealed");
+			Input.SetAcceleration(Level);
+			Key(KeyCode.Return);
+			Assert.True(Host.RunUntil(() => UI.IsViewRevealed(EScreen.TakeOffScreenView), 20), "the take-off HUD is never revealed");
+			return (Modules.GameLoop.GameStatus)GameEngine.Module<Modules.GameLoop.IGameLoopModule>().ActiveInstance.GameStatus;
+		}
+
 		public void Click(string name)
 		{
 			GameObject target = GameObject.Find(name);
