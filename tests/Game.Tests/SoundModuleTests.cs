@@ -20,6 +20,7 @@ namespace Game.Tests
 			game.Click("TermsButton");
 			Host.Run(0.5f);
 			Assert.Equal("[sound] play SFX_Button_Generic volume 0.00", LastButtonSound(game));
+			Assert.Equal(0, GameEngine.Module<ISoundModule>().GetVolumeModifier(ESoundType.Ambiance));
 
 			var again = new GameBoot(game.DataPath).ReachTitle();
 			Assert.True(again.Logged("[sound] play music_menu volume 0.80"));

@@ -115,6 +115,8 @@ namespace Modules.UI
 
 			PlayerPrefs.SetInt(Sound.ESoundType.Sfx.ToString(), value);
 			soundModule.SetVolumeModifier(Sound.ESoundType.Sfx, value);
+			// Ambiance follows the SFX setting, as the sound module reads it at start.
+			soundModule.SetVolumeModifier(Sound.ESoundType.Ambiance, value);
 			soundModule.UpdatePlayingSounds();
 		}
 	}
