@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.IO;
 using System.Linq;
-using Modules.Map.Events;
 using Modules.Map.Triggers;
 using Networking;
 using Players;
@@ -147,6 +146,29 @@ namespace Game.Tests
 			Assert.Equal(1, status.Scoring.CurrentMultiplier);
 			Assert.True(game.RunUntilLogged("[sound] play multiplierdecrease", 1));
 			Assert.Equal("1", GameBoot.Text("MultiplierValue"));
+		}
+
+		[Fact]
+		public void WhenTheTimeRunsOutTheControlsGoDeadAndTheNextMilestoneIsSkipped()
+		{
+			var game = new GameBoot();
+			GameStatus status = game.StartRun();
+
+			// Banked left and diving from the start, this run passes all timers but one.
+			Input.SetAcceleration(new Vector3(-1, 0, -1));
+			Assert.True(Host.RunUntil(() => status.MapState == EMapState.Running, 20));
+			Assert.True(Host.RunUntil(() => status.TimeManager.TimeOut, 20), "the time never runs out");
+			Assert.InRange(status.MapDistance, 600f, 1000f);
+			Host.Step();
+			Assert.Equal("TimeOutInput", status.Input.name);
+			Assert.Equal((0f, 0f), ((float)status.ReadInputs().Pitch, (float)status.ReadInputs().Roll));
+
+			Assert.True(Host.RunUntil(() => status.MapState == EMapState.Complete, 10));
+			Assert.Equal("Learjet 23", status.AircraftParameters.AircraftName);
+			Assert.False(game.Logged("milestones=1991_CRJ100"));
+			RunUntilResults(game);
+			Assert.Equal(0, status.Scoring.GetScore("time"));
+			Assert.Equal("00:00", GameBoot.Text("ClockValue"));
 		}
 
 		[Fact]
@@ -312,7 +334,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void TheCountdownRunsOnlyWhileOnGainsTimeAndOnceOutStaysOutAndSkipsTheMilestone()
+		public void TheCountdownRunsOnlyWhileOnGainsTimeAndOnceOutStaysOut()
 		{
 			var time = Load<TimeManager>("session/TimeManager");
 			time.Init(null);
@@ -333,10 +355,6 @@ namespace Game.Tests
 			time.BeginTimer();
 			Host.Run(1);
 			Assert.Equal(0f, time.RemainingTime);
-
-			var status = new GameStatus { TimeManager = time };
-			Run(Load<BaseEvent>("session/events/Milestone").Execute(status));
-			Assert.Null(status.AircraftParameters);
 		}
 
 		[Fact]
