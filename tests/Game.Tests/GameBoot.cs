@@ -53,7 +53,7 @@ namespace Game.Tests
 			Assert.True(RunUntilRevealed(EScreen.SettingsScreen), "the settings screen is never revealed");
 		}
 
-		public static readonly Vector3 Level = new Vector3(0, 0, -0.65f), Pull = new Vector3(0, 0, -0.3f), Dive = new Vector3(0, 0, -1);
+		public static readonly Vector3 Level = new Vector3(0, 0, -0.65f), Pull = new Vector3(0, 0, -0.3f);
 
 		/// <summary>
 		/// From the title into a run, the device held level, until the take-off HUD is up.

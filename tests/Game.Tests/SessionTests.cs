@@ -107,7 +107,10 @@ namespace Game.Tests
 			Assert.Equal(status.Scoring.RealTimeScore.ToString(), GameBoot.Text("Score"));
 			Assert.InRange(float.Parse(GameBoot.Text("TimeLeft")), status.TimeManager.RemainingTime - 0.05f, status.TimeManager.RemainingTime + 0.1f);
 			Assert.Equal(status.Scoring.CurrentMultiplier.ToString(), GameBoot.Text("MultiplierValue"));
-			Assert.Equal(new[] { 600f, 1000f, 1200f }, status.GameSections);
+			Assert.Equal(new[] { 600f, 900f, 1200f }, status.GameSections);
+			// The first section fills the timeline's first segment, from 0 to 0.5.
+			Host.Step();
+			Assert.Equal(status.TotalDistance / 600f * 0.5f, GameObject.Find("Progress").GetComponent<UnityEngine.UI.Image>().fillAmount, 2);
 
 			Assert.True(Host.RunUntil(() => status.AircraftParameters.AircraftName == "Learjet 23", 10), "no milestone");
 			Assert.InRange(status.MapDistance, 600f, 620f);
@@ -158,7 +161,7 @@ namespace Game.Tests
 			Input.SetAcceleration(new Vector3(-1, 0, -1));
 			Assert.True(Host.RunUntil(() => status.MapState == EMapState.Running, 20));
 			Assert.True(Host.RunUntil(() => status.TimeManager.TimeOut, 20), "the time never runs out");
-			Assert.InRange(status.MapDistance, 600f, 1000f);
+			Assert.InRange(status.MapDistance, 600f, 900f);
 			Host.Step();
 			Assert.Equal("TimeOutInput", status.Input.name);
 			Assert.Equal((0f, 0f), ((float)status.ReadInputs().Pitch, (float)status.ReadInputs().Roll));
@@ -188,6 +191,7 @@ namespace Game.Tests
 			Assert.Equal("Perfect landing!", GameBoot.Text("LandingFeedbackText"));
 			Assert.True(Active("Fireworks"));
 			Assert.True(InState("LandingTarget(Clone)", "Landed"));
+			Assert.False(Active("Trail"));
 			float touchdown = status.Aircraft.Position.z;
 
 			Assert.True(Host.RunUntil(() => stopped, 5), "the aircraft never stops");
