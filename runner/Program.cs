@@ -1,6 +1,6 @@
 // The start: plays the host's (Unity player's) part and nothing more. It loads the launcher's
 // objects, steps frames and reads one command a line from standard input:
-// wait SECONDS | click NAME | key KEY | hold KEY | release KEY | tilt X Y Z | show | quit
+// wait SECONDS | click NAME | type FIELD TEXT | key KEY | hold KEY | release KEY | tilt X Y Z | pause | resume | show | quit
 using System;
 using System.IO;
 using System.Linq;
@@ -10,6 +10,14 @@ using Object = UnityEngine.Object;
 
 public static class Program
 {
+	// Between pause and resume the app is in the background: no frames are stepped.
+	private static bool paused;
+
+	private static void Step()
+	{
+		if (!paused) Host.Step();
+	}
+
 	public static int Main(string[] args)
 	{
 		string home = Environment.GetFolderPath(Environment.SpecialFolder.UserProfile);
@@ -27,11 +35,17 @@ public static class Program
 			string rest = string.Join(" ", words.Skip(1));
 			switch (words[0])
 			{
-				case "wait": Host.Run(float.Parse(rest, System.Globalization.CultureInfo.InvariantCulture)); break;
+				case "wait": if (!paused) Host.Run(float.Parse(rest, System.Globalization.CultureInfo.InvariantCulture)); break;
 				case "click": Click(rest); break;
-				case "key": Input.SetKey(ParseKey(rest), true); Host.Step(); Input.SetKey(ParseKey(rest), false); Host.Step(); break;
-				case "hold": Input.SetKey(ParseKey(rest), true); Host.Step(); break;
-				case "release": Input.SetKey(ParseKey(rest), false); Host.Step(); break;
+				case "type":
+					GUI.Type(int.Parse(words[1]), string.Join(" ", words.Skip(2)));
+					Step();
+					break;
+				case "pause": Host.SendApplicationPause(paused = true); break;
+				case "resume": Host.SendApplicationPause(paused = false); break;
+				case "key": Input.SetKey(ParseKey(rest), true); Step(); Input.SetKey(ParseKey(rest), false); Step(); break;
+				case "hold": Input.SetKey(ParseKey(rest), true); Step(); break;
+				case "release": Input.SetKey(ParseKey(rest), false); Step(); break;
 				case "tilt":
 					float[] v = words.Skip(1).Select(w => float.Parse(w, System.Globalization.CultureInfo.InvariantCulture)).ToArray();
 					Input.SetAcceleration(new Vector3(v[0], v[1], v[2]));
@@ -46,14 +60,18 @@ public static class Program
 
 	private static KeyCode ParseKey(string name) => (KeyCode)Enum.Parse(typeof(KeyCode), name, true);
 
+	/// <summary>A pointer click on the active object of that name or, with none, a press of the IMGUI button of that
+	/// text in the next frame's OnGUI.</summary>
 	private static void Click(string name)
 	{
 		GameObject target = GameObject.Find(name);
-		if (target == null || !PointerInput.Click(target))
+		bool clicked = target != null && PointerInput.Click(target);
+		if (target == null) GUI.Press(name);
+		Step();
+		if (target == null ? !GUI.PressTaken : !clicked)
 		{
 			Console.WriteLine($"nothing to click named {name}");
 		}
-		Host.Step();
 	}
 
 	/// <summary>Prints each enabled canvas with the texts it shows, the one on top last, then the texts

@@ -17,6 +17,8 @@ using Modules.Inputs;
 using Modules.UI;
 using Networking;
 using UnityEngine;
+using UnityEngine.SceneManagement;
+using Object = UnityEngine.Object;
 using WebResponse = Networking.WebResponse;
 using Xunit;
 
@@ -205,6 +207,69 @@ namespace Game.Tests
 			game.Key(KeyCode.D);
 			Assert.False(DebugConsole.IsActivated());
 			Assert.Empty(GUI.Drawn);
+		}
+
+		/// <summary>A press of the console's button of that text, as the runner's click gives it.</summary>
+		private static void Press(string text)
+		{
+			GUI.Press(text);
+			Host.Step();
+			Assert.True(GUI.PressTaken, $"the console draws no button {text}");
+		}
+
+		private static void Type(int field, string text)
+		{
+			GUI.Type(field, text);
+			Host.Step();
+		}
+
+		[Fact]
+		public void TheConsolesPressesAndTypingFilterLogsMoveTheSelectedObjectDeletePrefsAndLoadScenes()
+		{
+			var game = new GameBoot().ReachTitle();
+			game.OpenSettings();
+			game.Click("MusicToggle");
+			Input.SetKey(KeyCode.LeftControl, true);
+			Input.SetKey(KeyCode.LeftShift, true);
+			game.Key(KeyCode.D);
+			Input.SetKey(KeyCode.LeftControl, false);
+			Input.SetKey(KeyCode.LeftShift, false);
+
+			// Logs: the Warnings filter leaves the warnings only; All brings the rest back.
+			UnityEngine.Debug.LogWarning("a warning");
+			Press("Warnings");
+			Assert.Contains("a warning", GUI.Drawn);
+			Assert.DoesNotContain(game.Log[0], GUI.Drawn);
+			Press("All");
+			Assert.Contains(game.Log[0], GUI.Drawn);
+
+			// GameObjects: a root, then its child; the typed position moves the child, in world space.
+			GameObject launcher = GameObject.Find("AppLauncher(Clone)");
+			Transform child = launcher.transform.GetChild(0);
+			Press("GameObjects");
+			Press("AppLauncher(Clone):1");
+			Press(child.name + ":" + child.childCount);
+			Type(2, "12.5");
+			Assert.Equal(new Vector3(0, 12.5f, 0), child.position);
+			Assert.Contains("Position:  <0.00>  <12.5>  <0.00>  [Local? False]", GUI.Drawn);
+
+			// Miscs: an unknown scene name loads nothing; a map scene's name loads it alone.
+			Press("Miscs");
+			Type(1, "nowhere");
+			Press("Load");
+			Host.Run(0.5f);
+			Assert.True(game.Logged("Scene 'nowhere' couldn't be loaded"));
+			Assert.True(SceneManager.GetSceneByName("titlescreen").isLoaded);
+			Type(1, "map_flight");
+			Press("Load");
+			Host.Run(0.5f);
+			Assert.Equal("map_flight", SceneManager.GetActiveScene().name);
+			Assert.NotEmpty(Object.FindObjectsOfType<Modules.Map.FlyMapInstance>());
+			Assert.False(SceneManager.GetSceneByName("titlescreen").isLoaded);
+
+			// Delete PlayerPrefs: the next launch plays the music at its default volume again.
+			Press("Delete PlayerPrefs");
+			Assert.True(new GameBoot(game.DataPath).ReachTitle().Logged("[sound] play music_menu volume 0.80"));
 		}
 	}
 }

@@ -63,5 +63,25 @@ namespace Game.Tests
 
 			Assert.Single(Object.FindObjectsOfType<AudioSource>(), s => s.isPlaying && s.clip.name == "music_menu");
 		}
+
+		[Fact]
+		public void TheAppSentToTheBackgroundPausesTheMusicAndItGoesOnFromWhereItWas()
+		{
+			var game = new GameBoot().ReachTitle();
+			AudioSource music = Object.FindObjectsOfType<AudioSource>().Single(s => s.isPlaying && s.clip.name == "music_menu");
+			float at = music.time;
+
+			Host.SendApplicationPause(true);
+			Assert.False(music.isPlaying);
+			Assert.True(game.Logged($"[sound] pause music_menu at {at:0.00} s"));
+			// Some platforms put the playback back to its start while the app is away.
+			music.time = 0;
+
+			Host.SendApplicationPause(false);
+			Assert.True(music.isPlaying);
+			Assert.Equal(at, music.time);
+			Host.Run(1);
+			Assert.Equal(at + 1, music.time, 2);
+		}
 	}
 }

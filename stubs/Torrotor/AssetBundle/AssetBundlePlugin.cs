@@ -87,6 +87,20 @@ namespace Torrotor.Unity.AssetBundle
         {
             CacheRoot = cacheRoot;
             this.updateProcess = updateProcess;
+            // The bundles are loaded: their scenes can be loaded by name (Application.LoadLevel).
+            UnityEngine.SceneManagement.SceneManager.s_BundleScenes = FindScene;
+        }
+
+        /// <summary>The roots of the scene `&lt;bundle&gt;/&lt;sceneName&gt;.scene.json` in any cached bundle, or null.</summary>
+        private IList<GameObject> FindScene(string sceneName)
+        {
+            if (!Directory.Exists(CacheRoot)) return null;
+            foreach (var dir in Directory.GetDirectories(CacheRoot))
+            {
+                var file = AssetLoader.FindFile(CacheRoot, Path.GetFileName(dir) + "/" + sceneName + ".scene.json");
+                if (file != null) return AssetLoader.LoadSceneRoots(file);
+            }
+            return null;
         }
 
         public IEnumerable<string> VariantNames

@@ -1,4 +1,4 @@
-// Stand-in for Unity's engine (UnityEngine): Application (paths, version, log event, OpenURL as a log line), SystemLanguage, NetworkReachability.
+// Stand-in for Unity's engine (UnityEngine): Application (paths, version, log event, OpenURL as a log line, LoadLevel through SceneManager), SystemLanguage, NetworkReachability.
 using System;
 using System.IO;
 using UnityEngine.SceneManagement;
@@ -35,15 +35,9 @@ namespace UnityEngine
 
         public static int loadedLevel => SceneManager.GetActiveScene().buildIndex;
 
-        public static void LoadLevel(int index)
-        {
-            Debug.Log("LoadLevel " + index);
-        }
+        public static void LoadLevel(int index) => SceneManager.LoadLevel(null, index);
 
-        public static void LoadLevel(string name)
-        {
-            Debug.Log("LoadLevel " + name);
-        }
+        public static void LoadLevel(string name) => SceneManager.LoadLevel(name, -1);
 
         internal static void RaiseLog(string condition, string stackTrace, LogType type)
         {

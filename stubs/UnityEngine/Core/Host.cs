@@ -180,8 +180,13 @@ namespace UnityEngine
             }
 
             SendToStarted("LateUpdate");
-            GUI.NewFrame();
+            bool guiEvent = GUI.NewFrame();
             SendToStarted("OnGUI");
+            if (guiEvent)
+            {
+                GUI.Repaint();
+                SendToStarted("OnGUI");
+            }
 
             CoroutineScheduler.RunPhase(Coroutine.WaitKind.EndOfFrame);
             FlushDestroys();
@@ -362,6 +367,15 @@ namespace UnityEngine
         {
             CallOnDisable(b);
             if (b is MonoBehaviour mb) CoroutineScheduler.StopAll(mb);
+        }
+
+        // The app leaves the foreground (true) or comes back (false): OnApplicationPause to every live behaviour.
+        public static void SendApplicationPause(bool pause)
+        {
+            foreach (Behaviour b in s_Enabled.ToArray())
+            {
+                if (!b.m_Destroyed) Messages.SendWithArg(b, "OnApplicationPause", pause, true);
+            }
         }
 
         // ------------------------------------------------------------ Invoke

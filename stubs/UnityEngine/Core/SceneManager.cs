@@ -64,6 +64,7 @@ namespace UnityEngine.SceneManagement
             sceneLoaded = null;
             sceneUnloaded = null;
             activeSceneChanged = null;
+            s_BundleScenes = null;
             s_DontDestroy = new SceneData { handle = ++s_NextHandle, name = "DontDestroyOnLoad", buildIndex = -1, loaded = true };
             SceneData boot = new SceneData { handle = ++s_NextHandle, name = "boot", buildIndex = 0, loaded = true };
             s_Loaded.Add(boot);
@@ -71,6 +72,24 @@ namespace UnityEngine.SceneManagement
         }
 
         internal static SceneData DontDestroyOnLoadScene => s_DontDestroy;
+
+        // The scenes of the loaded asset bundles by name, as the asset-bundle stand-in finds them: their dormant
+        // roots, or null when no bundle holds a scene of that name.
+        internal static Func<string, IList<GameObject>> s_BundleScenes;
+
+        // Application.LoadLevel: the build's boot scene (index 0, "boot") or a scene of a loaded bundle, in Single mode.
+        internal static void LoadLevel(string name, int buildIndex)
+        {
+            if (buildIndex == 0 || name == "boot")
+            {
+                LoadSceneInternal("boot", null, LoadSceneMode.Single, 0);
+                return;
+            }
+            IList<GameObject> roots = name == null ? null : s_BundleScenes?.Invoke(name);
+            if (roots != null) LoadSceneInternal(name, roots, LoadSceneMode.Single);
+            else if (name != null) Debug.LogError($"Scene '{name}' couldn't be loaded because it has not been added to the build settings or the AssetBundle has not been loaded.");
+            else Debug.LogError($"Scene with build index: {buildIndex} couldn't be loaded because it has not been added to the build settings.");
+        }
 
         internal static SceneData ActiveSceneData
         {
@@ -83,9 +102,9 @@ namespace UnityEngine.SceneManagement
 
         // ------------------------------------------------------------ helpers for the stand-ins (internal)
 
-        internal static Scene CreateScene(string name)
+        internal static Scene CreateScene(string name, int buildIndex = -1)
         {
-            SceneData data = new SceneData { handle = ++s_NextHandle, name = name, loaded = true };
+            SceneData data = new SceneData { handle = ++s_NextHandle, name = name, buildIndex = buildIndex, loaded = true };
             s_Loaded.Add(data);
             return new Scene(data);
         }
@@ -101,20 +120,22 @@ namespace UnityEngine.SceneManagement
 
         // Creates the scene and completes over a frame: then the roots come alive in it (Awake/OnEnable) and,
         // for Single, every other scene except DontDestroyOnLoad is unloaded and the new one made active.
-        internal static AsyncOperation LoadSceneInternal(string name, IList<GameObject> dormantRoots, LoadSceneMode mode)
+        internal static AsyncOperation LoadSceneInternal(string name, IList<GameObject> dormantRoots, LoadSceneMode mode, int buildIndex = -1)
         {
             AsyncOperation op = new AsyncOperation();
             GameObject[] roots = dormantRoots == null ? new GameObject[0] : new List<GameObject>(dormantRoots).ToArray();
             int startFrame = Time.s_FrameCount;
             op.m_BeforeComplete = () =>
             {
-                Scene scene = CreateScene(name);
+                Scene scene = CreateScene(name, buildIndex);
                 Debug.Log($"[scene] loaded {name} ({roots.Length} root objects)");
                 if (mode == LoadSceneMode.Single)
                 {
                     foreach (SceneData other in s_Loaded.ToArray())
                     {
-                        if (other != scene.m_Data) UnloadNow(other);
+                        if (other == scene.m_Data) continue;
+                        Debug.Log($"[scene] unloading {other.name}");
+                        UnloadNow(other);
                     }
                     SetActiveScene(scene);
                     Time.s_LevelLoadTime = Time.s_Time;

@@ -1,4 +1,4 @@
-// Stand-in for Unity's engine (UnityEngine): AudioClip, AudioSource, AudioRolloffMode. No sound is made: AudioSource writes one line when it starts or stops playing.
+// Stand-in for Unity's engine (UnityEngine): AudioClip, AudioSource, AudioRolloffMode. No sound is made: AudioSource writes one line when it starts, stops, pauses or unpauses playing.
 using System.Globalization;
 
 namespace UnityEngine
@@ -78,12 +78,16 @@ namespace UnityEngine
 
         public void Pause()
         {
-            if (playing) paused = true;
+            if (!playing) return;
+            paused = true;
+            Debug.Log("[sound] pause " + m_Clip.name + " at " + FormatTime(position));
         }
 
         public void UnPause()
         {
-            if (playing) paused = false;
+            if (!playing) return;
+            paused = false;
+            Debug.Log("[sound] unpause " + m_Clip.name + " at " + FormatTime(position));
         }
 
         private void OnEnable()
@@ -110,5 +114,6 @@ namespace UnityEngine
         }
 
         private static string FormatVolume(float v) => v.ToString("0.00", CultureInfo.InvariantCulture);
+        private static string FormatTime(float t) => t.ToString("0.00", CultureInfo.InvariantCulture) + " s";
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for Unity's engine (UnityEngine): immediate-mode GUI (GUI, GUILayout, GUIStyle, GUIStyleState, GUISkin, GUIUtility, GUILayoutOption, FontStyle). Nothing is drawn and nothing is ever clicked: the calls keep plain state, return their inputs, run a window's function, and note the texts they were given (GUI.Drawn: one line per call or per horizontal group, buttons in brackets) for the frame's OnGUI.
+// Stand-in for Unity's engine (UnityEngine): immediate-mode GUI (GUI, GUILayout, GUIStyle, GUIStyleState, GUISkin, GUIUtility, GUILayoutOption, FontStyle). Nothing is drawn: the calls keep plain state, run a window's function, and note the texts they were given (GUI.Drawn: one line per call or per horizontal group, buttons in brackets, text fields in angle brackets) for the frame's OnGUI. A press or typing asked for by the runner or a test (GUI.Press, GUI.Type) reaches the next frame's OnGUI; otherwise the calls return their inputs.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -87,11 +87,56 @@ namespace UnityEngine
         private static readonly List<string> s_Drawn = new List<string>();
         private static List<string> s_Row;
 
-        // Host: before the frame's OnGUI messages.
-        internal static void NewFrame()
+        // A press or typing for the next frame's OnGUI (the stand-in's own API, for the runner and tests): the first
+        // button or toolbar entry with that text is pressed; the field-th text field (from 1, in the order drawn)
+        // returns the text. PressTaken tells whether the last press reached a button.
+        public static void Press(string text)
+        {
+            s_PendingPress = text;
+            PressTaken = false;
+        }
+
+        public static void Type(int field, string text) => s_PendingTyping = (field, text);
+        public static bool PressTaken { get; private set; }
+        private static string s_PendingPress, s_Press;
+        private static (int field, string text)? s_PendingTyping, s_Typing;
+        private static int s_Fields;
+
+        // Host: before the frame's OnGUI messages; true if they deliver a press or typing, after which the Host sends
+        // them again for the repaint (Unity's event pass, then its repaint pass), and Repaint starts the notes over.
+        internal static bool NewFrame()
+        {
+            Repaint();
+            s_Press = s_PendingPress;
+            s_Typing = s_PendingTyping;
+            s_PendingPress = null;
+            s_PendingTyping = null;
+            return s_Press != null || s_Typing != null;
+        }
+
+        internal static void Repaint()
         {
             s_Drawn.Clear();
             s_Row = null;
+            s_Press = null;
+            s_Typing = null;
+            s_Fields = 0;
+        }
+
+        internal static bool Pressed(string text)
+        {
+            if (s_Press == null || s_Press != text) return false;
+            s_Press = null;
+            PressTaken = true;
+            return true;
+        }
+
+        internal static string Field(string text)
+        {
+            s_Fields++;
+            if (s_Typing?.field == s_Fields) text = s_Typing.Value.text;
+            Note("<" + text + ">");
+            return text;
         }
 
         internal static void Note(string text)
@@ -113,7 +158,7 @@ namespace UnityEngine
         }
 
         public static void Label(Rect position, string text, GUIStyle style) => Note(text);
-        public static bool Button(Rect position, string text, GUIStyle style) { Note(text); return false; }
+        public static bool Button(Rect position, string text, GUIStyle style) { Note(text); return Pressed(text); }
 
         public static Rect Window(int id, Rect clientRect, WindowFunction func, string text)
         {
@@ -128,13 +173,14 @@ namespace UnityEngine
     public class GUILayout
     {
         public static void Label(string text, GUIStyle style, params GUILayoutOption[] options) => GUI.Note(text);
-        public static bool Button(string text, GUIStyle style, params GUILayoutOption[] options) { GUI.Note("[" + text + "]"); return false; }
-        public static string TextField(string text, GUIStyle style, params GUILayoutOption[] options) { GUI.Note(text); return text; }
+        public static bool Button(string text, GUIStyle style, params GUILayoutOption[] options) { GUI.Note("[" + text + "]"); return GUI.Pressed(text); }
+        public static string TextField(string text, GUIStyle style, params GUILayoutOption[] options) => GUI.Field(text);
         public static string TextArea(string text, GUIStyle style, params GUILayoutOption[] options) { GUI.Note(text); return text; }
         public static int Toolbar(int selected, string[] texts, GUIStyle style, params GUILayoutOption[] options)
         {
             GUI.Note(string.Join("  ", texts.Select(t => "[" + t + "]")));
-            return selected;
+            int pressed = System.Array.FindIndex(texts, GUI.Pressed);
+            return pressed >= 0 ? pressed : selected;
         }
         public static void Space(float pixels) { }
         public static void BeginHorizontal(params GUILayoutOption[] options) => GUI.Row(true);
