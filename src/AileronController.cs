@@ -8,6 +8,7 @@ public class AileronController : MonoBehaviour {
 
     private Quaternion startRotation;
     private float lastVel;
+    private float smoothVelocity;
 
     #region Monobehaviour
 
@@ -21,11 +22,10 @@ public class AileronController : MonoBehaviour {
     /// </summary>
     public void UpdateRotation(float velocity) {
         var vel = velocity * ratio;
-        vel = SmoothFloat.Smooth(360, lastVel, vel, ref vel, 0.01f);
+        vel = SmoothFloat.Smooth(360, lastVel, vel, ref smoothVelocity, 0.01f);
         var value = new Vector3(rotationAxis.x * vel, rotationAxis.y * vel, rotationAxis.z * vel);
-        // Stores the unscaled input, while the smoothing above compares it against the scaled
-        // value.
-        lastVel = velocity;
+        // The smoothed, scaled value is the next smoothing start point.
+        lastVel = vel;
         transform.localRotation = startRotation * Quaternion.Euler(value);
     }
 

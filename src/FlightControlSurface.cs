@@ -29,9 +29,8 @@ public class FlightControlSurface : MonoBehaviour {
         var euler = new Vector3(rotationAxis.x * velocity.x + rotationAxis.y * velocity.y, 
                                 0,
                                 rotationAxis.z * velocity.z);
-        // The raw, unscaled rotation becomes the next smoothing start point, not the smoothed
-        // result.
-        lastVel = rotation;
+        // The smoothed, scaled rotation becomes the next smoothing start point.
+        lastVel = velocity;
         transform.localRotation = startRotation * Quaternion.Euler(euler);
     }
 

@@ -47,7 +47,7 @@ namespace Core
 				{
 					// Only the text after the first "=" is kept. A line with no "=" and a known
 					// key throws on index 1.
-					string[] buildInfoParts = buildInfo.Split('=');
+					string[] buildInfoParts = buildInfo.Split(new[] { '=' }, 2);
 					if (buildInfoKeyActions.TryGetValue(buildInfoParts[0].ToLower(), out Action<string> action))
 					{
 						action(buildInfoParts[1].Trim());
@@ -77,7 +77,7 @@ namespace Core
 			{
 				if (!seatSetting.StartsWith("#"))
 				{
-					string[] seatSettingParts = seatSetting.Split('=');
+					string[] seatSettingParts = seatSetting.Split(new[] { '=' }, 2);
 					switch (seatSettingParts[0].ToLower())
 					{
 						case "seat":

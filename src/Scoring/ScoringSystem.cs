@@ -115,6 +115,7 @@ namespace Scoring
         public IEnumerator Init(IGameStatus gameStatus)
         {
             scoreTracker = new ScoreTracker();
+            successiveTokenCollected = 0;
             scorePersistence = new LocalScorePersistence();
             // Persistence must finish loading before the playback below reads the stored
             // high-score checkpoints.

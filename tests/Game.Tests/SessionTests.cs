@@ -75,9 +75,12 @@ namespace Game.Tests
 			var late = new GameBoot();
 			status = late.StartRun();
 			Assert.True(Host.RunUntil(() => InState("CounterWeight", "Drop"), 10));
-			float dropped = Time.time;
-			Assert.True(late.RunUntilLogged("successtakeoff", 10));
+			float dropped = Time.time, start = status.Aircraft.Position.z;
+			// Twice the frames a second: the run still covers its 300 m (60 m/s after a 2 s ramp).
+			Time.timeScale = 0.5f;
+			Assert.True(late.RunUntilLogged("successtakeoff", 15));
 			Assert.InRange(Time.time - dropped, 6f, 6.05f);
+			Assert.InRange(status.Aircraft.Position.z - start, 295f, 305f);
 			Assert.Equal(100, status.Scoring.GetScore("takeoff"));
 			Assert.Equal("Good take-off", GameBoot.Text("TakeOffFeedbackText"));
 		}
@@ -359,6 +362,17 @@ namespace Game.Tests
 			time.BeginTimer();
 			Host.Run(1);
 			Assert.Equal(0f, time.RemainingTime);
+		}
+
+		[Fact]
+		public void ANewRunStartsWithoutTheLastRunsStreak()
+		{
+			var scoring = Load<ScoringSystem>("session/ScoringSystem");
+			var status = new GameStatus { Events = new GlobalEvent() };
+			Run(scoring.Init(status));
+			scoring.AddToMultiplierCounter();
+			Run(scoring.Init(status));
+			Assert.Equal(0, scoring.SuccessiveTokenCollected);
 		}
 
 		[Fact]

@@ -57,9 +57,9 @@ namespace Core.Modules
 			{
 				IBaseModule module = modules[i];
 				yield return module.Initialize();
-				// Reports i / count after module i finishes. With 4 modules the values are 0,
-				// 0.25, 0.5 and 0.75. Max(1, …) guards a zero count.
-				progressionCallback(((float)i) / Mathf.Max(1, modulesLength));
+				// Reports (i + 1) / count after module i finishes. With 4 modules the values are
+				// 0.25, 0.5, 0.75 and 1. Max(1, …) guards a zero count.
+				progressionCallback(((float)i + 1) / Mathf.Max(1, modulesLength));
 			}
 		}
 	}

@@ -89,8 +89,9 @@ namespace Modules.Aircraft
 
         public void ClearRollEffect()
         {
-            // Resets every axis, not only roll.
+            // Resets every axis, not only roll, and the angle the next roll smooths from.
             transform.rotation = Quaternion.identity;
+            lastAngle = 0;
         }
 
         public void OffsetRotation(Vector3 offset)

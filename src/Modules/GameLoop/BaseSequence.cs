@@ -108,8 +108,8 @@ namespace Modules.GameLoop
       }
       isActivating = true;
 
-      // Waits a single frame only, not until loading or unloading has finished.
-      if (isLoading || isUnloading)
+      // Waits until a load or unload under way has finished.
+      while (isLoading || isUnloading)
       {
         yield return null;
       }

@@ -25,6 +25,8 @@ namespace Modules.Inputs
 
         public void SetCurrentListener(BaseInputController controller)
         {
+            // The clone it replaces is no longer used.
+            if (this.controller) Destroy(this.controller);
             this.controller = controller;
             this.controller.Init();
         }

@@ -123,7 +123,6 @@ namespace Modules.Aircraft.Controllers
 					GameStatus.SetMapState(EMapState.Complete);
 					triggeredComplete = true;
 				}
-				// The amount is per frame and is not multiplied by deltaTime here.
 				MoveAirCraft(takeOffMaxSpeed);
 				yield return null;
 				remainingTakeoffTime = takeOffAnimTime - (Time.timeSinceLevelLoad - takeoffAnimStart);
@@ -132,7 +131,8 @@ namespace Modules.Aircraft.Controllers
 
 		private void MoveAirCraft(float throttle)
 		{
-			Aircraft.MoveBy(new Vector3(0, 0,throttle));
+			// throttle is a speed in m/s, so this frame moves it by throttle × deltaTime.
+			Aircraft.MoveBy(new Vector3(0, 0,throttle * Time.deltaTime));
 		}
 
 		private float CalculateTakeoffScore(float takeoffTime, TakeoffBonusScore config)

@@ -34,8 +34,7 @@ namespace Modules.Aircraft.Controllers
             // Slows linearly and never below zero. Initial speed 5 at rate 2 stops after 2.5 s.
             currentSpeed = Mathf.Max(currentSpeed - slowDownRate * Time.deltaTime, 0);
             
-            // The amount is per frame and is not multiplied by deltaTime here.
-            Aircraft.MoveBy(new Vector3(0, 0, currentSpeed));
+            Aircraft.MoveBy(new Vector3(0, 0, currentSpeed * Time.deltaTime));
             
             if (currentSpeed <= 0)
             {

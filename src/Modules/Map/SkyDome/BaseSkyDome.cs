@@ -71,7 +71,8 @@ namespace Modules.Map.SkyDome
         }
 
         /// <summary>
-        /// Stops the updater and removes the dome, which were created outside this asset.
+        /// Stops the updater, removes the dome, which were created outside this asset, and
+        /// releases the dome's asset.
         /// </summary>
         private void OnDestroy()
         {
@@ -80,6 +81,9 @@ namespace Modules.Map.SkyDome
                 
             if(this.SkyDome)
                 Destroy(this.SkyDome.gameObject);
+
+            if (this.skyDomeAssetRequest != null)
+                this.skyDomeAssetRequest.Unload();
         }
     }
 }
