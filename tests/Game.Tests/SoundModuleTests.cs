@@ -83,5 +83,19 @@ namespace Game.Tests
 			Host.Run(1);
 			Assert.Equal(at + 1, music.time, 2);
 		}
+
+		[Fact]
+		public void APausedSoundIsKeptAndEndsWhenItsClipHasPlayed()
+		{
+			new GameBoot().ReachTitle();
+			SoundObject button = GameEngine.Module<ISoundModule>().PlaySound("SFX_Button_Generic");
+			Host.Run(0.1f);
+			button.Pause(true);
+			Host.Run(1);
+			Assert.True(button != null);
+			button.Pause(false);
+			Host.Run(1);
+			Assert.True(button == null);
+		}
 	}
 }

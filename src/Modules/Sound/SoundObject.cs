@@ -69,11 +69,13 @@ namespace Modules.Sound
 
         bool wasPauseOnAppPaused = false;
         float pauseSeekTime = 0;
+        bool isPaused = false;
         /// <summary>
         /// Throws if called before Init has created the source.
         /// </summary>
         public void Pause(bool pause)
         {
+            isPaused = pause;
             if (pause)
             {
                 source.Pause();
@@ -207,7 +209,8 @@ namespace Modules.Sound
 
         IEnumerator WaitForSoundEnd()
         {
-            while (source.isPlaying)
+            // A paused source reports not playing; only the clip's end ends the sound.
+            while (source.isPlaying || isPaused)
             {
                 yield return null;
             }
