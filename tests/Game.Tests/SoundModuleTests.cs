@@ -1,3 +1,4 @@
+using System.Collections;
 using System.Linq;
 using Modules.Sound;
 using Modules.UI;
@@ -50,13 +51,17 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void AStoppedCappedSoundMayPlayAgainOnlyOnce()
+		public void AStoppedCappedSoundOrOneDestroyedWhileLoadingMayPlayAgainOnlyOnce()
 		{
 			new GameBoot().ReachTitle();
 			ISoundModule sound = GameEngine.Module<ISoundModule>();
 
 			sound.StopSoundGroup(new Core.DataTypes.Id.SoundId("music_menu"));
 			Host.Run(2);
+			// Destroyed in the frame it was asked for, while its clip loads.
+			IEnumerator PlayAndDestroy() { yield return null; Object.Destroy(sound.PlaySound("music_menu").gameObject); }
+			GameEngine.CoroutineRunner(PlayAndDestroy());
+			Host.Run(1);
 			Assert.NotNull(sound.PlaySound("music_menu"));
 			Assert.Null(sound.PlaySound("music_menu"));
 			Host.Run(1);

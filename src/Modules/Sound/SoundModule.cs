@@ -240,6 +240,14 @@ namespace Modules.Sound
 
             yield return request;
 
+            // Destroyed with its parent while the clip loaded: release the reserved count and clip.
+            if (soundObject == null)
+            {
+                soundGroups[soundId].soundCount--;
+                request.Unload();
+                yield break;
+            }
+
             soundGroups[soundId].soundObjects.Add(soundObject);
 
             // Fade values come from the picked sub item and overwrite whatever the caller put in
