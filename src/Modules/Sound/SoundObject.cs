@@ -242,6 +242,7 @@ namespace Modules.Sound
         IEnumerator Dispose_internal(bool isInstant)
         {
             StopCoroutine("TimedPlay");
+            StopCoroutine("FadeSound");
 
             // A sound disposed before Init waits for Init so the dispose callback and unload have
             // data.
