@@ -1,4 +1,7 @@
+using System.Collections;
+using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using Core.Interface;
 using Modules.UI;
 using UnityEngine;
@@ -22,9 +25,12 @@ namespace Game.Tests
 			Assert.True(game.Logged("Trying to show a view that is already in transition. Type : SettingsScreen"));
 			Assert.True(game.RunUntilRevealed(EScreen.SettingsScreen));
 
-			ui.ShowView(EScreen.SettingsScreen, EViewLayer.Prompt);
+			bool shown = false;
+			IEnumerator Await() { yield return ui.ShowViewAsync(EScreen.SettingsScreen, EViewLayer.Prompt); shown = true; }
+			GameObject.Find("AppLauncher(Clone)").GetComponent<Core.AppLauncher>().StartCoroutine(Await());
 			Host.Run(1);
 			Assert.True(game.Logged("Trying to show an already existing screen. Type : SettingsScreen"));
+			Assert.True(shown, "awaiting a refused show never ends");
 			Assert.Single(Object.FindObjectsOfType<SettingsScreenView>());
 			Assert.True(ui.IsViewRevealed(EScreen.SettingsScreen));
 
@@ -35,6 +41,52 @@ namespace Game.Tests
 			Assert.Empty(Object.FindObjectsOfType<SettingsScreenView>());
 			Assert.True(ui.IsViewRevealed(EScreen.TitleScreenView));
 			Assert.DoesNotContain(game.Log, line => line.Contains("Exception"));
+		}
+
+		[Fact]
+		public void AMainViewLeftBehindByAnAbortedReplacementOrForcedClosedCanBeShownAgain()
+		{
+			var game = new GameBoot().ReachTitle();
+			IUIModule ui = GameBoot.UI;
+			ui.ShowView(EScreen.SettingsScreen);
+			Assert.True(game.RunUntilRevealed(EScreen.SettingsScreen));
+
+			ui.ShowView(EScreen.HowToPlayScreen);
+			Host.Step();
+			ui.CloseView(EScreen.HowToPlayScreen, new CloseViewParameters(forceTransition: true));
+			Assert.True(Host.RunUntil(() => !ui.IsTransitioning(), 5), "the replaced main view stays in transition");
+
+			ui.CloseView(EScreen.SettingsScreen, new CloseViewParameters(forceTransition: true));
+			Assert.True(Host.RunUntil(() => !ui.IsViewLoaded(EScreen.SettingsScreen), 5));
+			ui.ShowView(EScreen.SettingsScreen);
+			Assert.True(game.RunUntilRevealed(EScreen.SettingsScreen, 5), "the closed main view cannot be shown again");
+		}
+
+		[Fact]
+		public void AViewHiddenWithoutOutroTakesNoBackPressAndAReloadOverItLeavesOneVisual()
+		{
+			var game = new GameBoot().ReachTitle();
+			var ui = (UIModule)GameBoot.UI;
+			ui.CloseView(EScreen.CinematicBarsScreenView, new CloseViewParameters(skipOutro: true));
+			game.OpenSettings();
+			bool back = false;
+			ui.GetView<SettingsScreenView>(EScreen.SettingsScreen).OnBackRequested += () => back = true;
+			ui.HideView(EScreen.SettingsScreen, new HideViewParameters(skipOutro: true));
+			game.Key(KeyCode.Escape);
+			Assert.False(back, "the hidden screen takes the back press");
+
+			ui.RevealView(EScreen.SettingsScreen, new RevealViewParameters());
+			Assert.True(Host.RunUntil(() => ui.IsViewRevealed(EScreen.SettingsScreen), 5));
+			var screens = (IEnumerable<KeyValuePair<EScreen, UIModule.ScreenInstance>>)typeof(UIModule).GetField("viewDictionary", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(ui);
+			UIModule.ScreenInstance settings = screens.First(pair => pair.Key == EScreen.SettingsScreen).Value;
+			IEnumerator Reload()
+			{
+				yield return settings.Load(typeof(SettingsScreenController), null, null, GameObject.Find("Prompt"), true, null);
+				yield return settings.Reveal(false, false, "Intro", "Outro", null);
+			}
+			GameObject.Find("AppLauncher(Clone)").GetComponent<Core.AppLauncher>().StartCoroutine(Reload());
+			Host.Run(3);
+			Assert.Single(Object.FindObjectsOfType<SettingsScreenView>());
 		}
 
 		[Fact]

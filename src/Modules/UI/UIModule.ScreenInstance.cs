@@ -211,10 +211,11 @@ namespace Modules.UI
                         {
                             // The new instance becomes current before the old one plays its outro.
                             // That way the check below does not destroy the new instance when the
-                            // outro finishes.
+                            // outro finishes; the old one is destroyed here instead.
                             IScreenView outgoingInstance = instance;
                             instance = incomingInstance;
                             yield return HideAnother(outgoingInstance, outro);
+                            GameObject.Destroy(outgoingInstance.Visual);
                         }
                     }
                     // The old visual is destroyed only when it differs from the incoming one.
@@ -297,9 +298,9 @@ namespace Modules.UI
 
                 // Stores the prefab's authored root order before the loop below rewrites it.
                 // UpdateCanvasSortingOrders only re-sorts canvases that carry this component. A
-                // view revealed again gains another CanvasSortOffset, and GetComponent returns
-                // whichever one it finds first.
-                mainCanvas.gameObject.AddComponent<CanvasSortOffset>().offset = mainCanvas.sortingOrder;
+                // view revealed again keeps the one added at its first reveal.
+                if (mainCanvas.GetComponent<CanvasSortOffset>() == null)
+                    mainCanvas.gameObject.AddComponent<CanvasSortOffset>().offset = mainCanvas.sortingOrder;
 
                 Canvas[] canvases = instance.GetComponentsInChildren<Canvas>();
                 for (int i = 0; i < canvases.Length; ++i)

@@ -31,6 +31,8 @@ namespace Modules.UI
         private Dictionary<EScreen, Coroutine> innerTransitions = new Dictionary<EScreen, Coroutine>();
         private Dictionary<EScreen, Coroutine> outerTransitions = new Dictionary<EScreen, Coroutine>();
         private List<EScreen> viewsInTransition = new List<EScreen>();
+        // The view each running show replaces, so aborting the show releases that view too.
+        private Dictionary<EScreen, EScreen> replacedViews = new Dictionary<EScreen, EScreen>();
         private EScreen? mainView = null;
         
         public EScreen? MainView { get { return mainView; } }
@@ -147,6 +149,12 @@ namespace Modules.UI
                 outerTransitions.Remove(type);
             }
 
+            if (replacedViews.ContainsKey(type))
+            {
+                viewsInTransition.Remove(replacedViews[type]);
+                replacedViews.Remove(type);
+            }
+
             RemoveFromActiveViews(type);
             viewsInTransition.Remove(type);
         }
@@ -248,6 +256,7 @@ namespace Modules.UI
                     if (specialParameters.forceTransition)
                     {
                         Debug.LogWarning("Closing the Main view due to ForceTransition parameter.");
+                        mainView = null;
                     }
                     else
                     {
@@ -450,6 +459,7 @@ namespace Modules.UI
                 if (viewDictionary[type].IsLoaded() && !viewDictionary[type].IsHidden())
                 {
                     viewDictionary[type].ForceHide();
+                    RemoveFromActiveViews(type);
                 }
             }
             else
@@ -559,9 +569,8 @@ namespace Modules.UI
 
         private void RemoveFromActiveViews(EScreen type)
         {
-            // Removing at i without stepping back skips the next element, so only non-adjacent
-            // duplicates are all removed.
-            for (int i = 0; i < activeViews.Count; i++)
+            // Walks backwards so removing at i skips no element and every duplicate goes.
+            for (int i = activeViews.Count - 1; i >= 0; i--)
             {
                 if (activeViews[i].ScreenType == type)
                 {
@@ -579,9 +588,10 @@ namespace Modules.UI
         {
             bool completed = false;
             UEventHandler<EScreen>.EventHandler viewRevealHandler = null;
-            // The handler unsubscribes itself on the first reveal of any screen, not only this
-            // type. A different screen's reveal also ends the wait.
+            // The handler unsubscribes itself on the first reveal of this type; other screens'
+            // reveals are ignored.
             viewRevealHandler  = (screenToReveal) => {
+                if (screenToReveal != type) return;
                 completed = true;
                 OnViewReveal.RemoveListener(viewRevealHandler);
             };
@@ -589,10 +599,13 @@ namespace Modules.UI
 
             ShowView(type, layer, controllerInfo, viewInfo, specialParameters);
 
-            while(!completed)
+            // A show that ShowView refused, or one aborted midway, leaves the type out of
+            // transition without a reveal, which also ends the wait.
+            while(!completed && IsTransitioning(type))
             {
                 yield return null;
             }
+            OnViewReveal.RemoveListener(viewRevealHandler);
         }
         
         public void ShowView(EScreen type, EViewLayer layer = EViewLayer.Main, IScreenControllerInfo controllerInfo = null, IScreenViewInfo viewInfo = null, ShowViewParameters specialParameters = new ShowViewParameters())
@@ -690,6 +703,7 @@ namespace Modules.UI
                 // The replaced view is marked as in transition too, so no other call can close or
                 // show it midway.
                 viewsInTransition.Add(specialParameters.typeToReplace.Value);
+                replacedViews[type] = specialParameters.typeToReplace.Value;
             }
 
             // A view replacing itself always reloads, creating a fresh incoming instance while the
@@ -767,6 +781,7 @@ namespace Modules.UI
                 )
             {
                 viewsInTransition.Remove(specialParameters.typeToReplace.Value);
+                replacedViews.Remove(type);
             }
 
             // A view joins activeViews only after its intro completes, so the back button cannot
