@@ -242,6 +242,10 @@ namespace Game.Tests
 			Assert.DoesNotContain(game.Log[0], GUI.Drawn);
 			Press("All");
 			Assert.Contains(game.Log[0], GUI.Drawn);
+			Press("Pause");
+			Assert.Equal(0, Time.timeScale);
+			Press("Unpause");
+			Assert.Equal(1, Time.timeScale);
 
 			// GameObjects: a root, then its child; the typed position moves the child, in world space.
 			GameObject launcher = GameObject.Find("AppLauncher(Clone)");
@@ -252,6 +256,7 @@ namespace Game.Tests
 			Type(2, "12.5");
 			Assert.Equal(new Vector3(0, 12.5f, 0), child.position);
 			Assert.Contains("Position:  <0.00>  <12.5>  <0.00>  [Local? False]", GUI.Drawn);
+			Press("UICamera(Clone):0");
 
 			// Miscs: an unknown scene name loads nothing; a map scene's name loads it alone.
 			Press("Miscs");
@@ -266,6 +271,9 @@ namespace Game.Tests
 			Assert.Equal("map_flight", SceneManager.GetActiveScene().name);
 			Assert.NotEmpty(Object.FindObjectsOfType<Modules.Map.FlyMapInstance>());
 			Assert.False(SceneManager.GetSceneByName("titlescreen").isLoaded);
+			Press("GameObjects");
+			Assert.DoesNotContain(GUI.Drawn, line => line.StartsWith("Position:"));
+			Press("Miscs");
 
 			// Delete PlayerPrefs: the next launch plays the music at its default volume again.
 			Press("Delete PlayerPrefs");

@@ -327,7 +327,7 @@ namespace AlleTo.DebugConsole
 			stackStyle.normal.textColor = stackStyle.hover.textColor = Color.white;
 			warningStyle.fontStyle = FontStyle.Bold;
 			warningStyle.fontSize = (int)(ScreenSizeRef * guiStyleScaleFactor);
-			warningStyle.normal.textColor = normalStyle.hover.textColor = new Color(255, 100, 0);
+			warningStyle.normal.textColor = warningStyle.hover.textColor = new Color(1f, 100f / 255f, 0f);
 			normalStyle.fontStyle = FontStyle.Bold;
 			normalStyle.fontSize = (int)(ScreenSizeRef * guiStyleScaleFactor);
 			normalStyle.normal.textColor = normalStyle.hover.textColor = Color.white;
@@ -483,8 +483,12 @@ namespace AlleTo.DebugConsole
 				copyMode = !copyMode;
 			}
 
-			if (GUILayout.Button("Pause", buttonStyle))
+			if (GUILayout.Button(pause ? "Unpause" : "Pause", buttonStyle))
 			{
+				// As in the text view: pausing saves the time scale and stops time, unpausing
+				// restores it.
+				if (!pause) oldTimeScale = Time.timeScale;
+				Time.timeScale = pause ? oldTimeScale : 0;
 				pause = !pause;
 			}
 
@@ -821,6 +825,9 @@ namespace AlleTo.DebugConsole
 
 			GUILayout.EndVertical();
 
+			// Objects destroyed since they were chosen (a scene load) leave the selection, and
+			// the fields show the new last one.
+			if (parents.RemoveAll(p => p == null) > 0 && parents.Count > 0) SetText(parents[parents.Count - 1]);
 			for (int i = 0; i < parents.Count; i++)
 			{
 				int j = parents[i].transform.GetChildCount();
@@ -1024,7 +1031,7 @@ namespace AlleTo.DebugConsole
 			{
 				// Clears the Android logcat buffer; on other platforms the Java calls throw and
 				// are ignored.
-				new AndroidJavaObject("java.lang.ProcessBuilder", new object[] { "logcat -c" }).Call<AndroidJavaObject>("redirectErrorStream", new object[] { true }).Call<AndroidJavaObject>("start", new object[] { });
+				new AndroidJavaObject("java.lang.ProcessBuilder", new object[] { new string[] { "logcat", "-c" } }).Call<AndroidJavaObject>("redirectErrorStream", new object[] { true }).Call<AndroidJavaObject>("start", new object[] { });
 			}
 			catch (AndroidJavaException)
 			{
