@@ -104,6 +104,7 @@ namespace Game.Tests
 			Assert.Equal(1577836801L, ConversionUtils.ToUnixTimeStampFromDateTime(time, false));
 			Assert.Equal(time, ConversionUtils.ToDateTimeFromUnixTimeStamp(1577836801999L).ToUniversalTime());
 			Assert.Equal(-2, ConversionUtils.ToTimeStampFromDateTime(time.AddSeconds(-2.5), time));
+			Assert.Equal(0, ConversionUtils.ToTimeStampFromDateTime(time.AddTicks(150), time));
 		}
 	}
 

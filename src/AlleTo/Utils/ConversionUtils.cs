@@ -431,7 +431,9 @@ namespace AlleTo.Utils {
             TimeSpan span = (to - start);
             // The invariant culture fixes '.' as the decimal separator, which the cut below relies
             // on. Under a comma locale the fraction would stay in and long.Parse would throw.
-            string s = span.TotalSeconds.ToString(System.Globalization.CultureInfo.InvariantCulture);
+            // Fixed-point never takes the exponent form (1.5E-05), and 17 decimals are too
+            // many to round the fraction up into the next whole second.
+            string s = span.TotalSeconds.ToString("F17", System.Globalization.CultureInfo.InvariantCulture);
             // Dropping the fraction truncates toward zero: 90.75 s gives 90, and -2.5 s gives -2.
             if (s.Contains(".")) { s = s.Substring(0, s.LastIndexOf(".")); }
             return long.Parse(s);

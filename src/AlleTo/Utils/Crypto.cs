@@ -114,8 +114,9 @@ namespace AlleTo.Utils {
         public static byte[] Random(int length) {
             // A length of 0 gives an empty array; a negative length throws.
             byte[] randomBytes = new byte[length];
-            RNGCryptoServiceProvider rng = new RNGCryptoServiceProvider();
-            rng.GetBytes(randomBytes);
+            using (RNGCryptoServiceProvider rng = new RNGCryptoServiceProvider()) {
+                rng.GetBytes(randomBytes);
+            }
             return randomBytes;
         }
 
