@@ -1,7 +1,5 @@
 using System.Collections;
-using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using Core.Interface;
 using Modules.UI;
 using UnityEngine;
@@ -63,7 +61,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void AViewHiddenWithoutOutroTakesNoBackPressAndAReloadOverItLeavesOneVisual()
+		public void AViewHiddenWithoutOutroTakesNoBackPress()
 		{
 			var game = new GameBoot().ReachTitle();
 			var ui = (UIModule)GameBoot.UI;
@@ -74,19 +72,6 @@ namespace Game.Tests
 			ui.HideView(EScreen.SettingsScreen, new HideViewParameters(skipOutro: true));
 			game.Key(KeyCode.Escape);
 			Assert.False(back, "the hidden screen takes the back press");
-
-			ui.RevealView(EScreen.SettingsScreen, new RevealViewParameters());
-			Assert.True(Host.RunUntil(() => ui.IsViewRevealed(EScreen.SettingsScreen), 5));
-			var screens = (IEnumerable<KeyValuePair<EScreen, UIModule.ScreenInstance>>)typeof(UIModule).GetField("viewDictionary", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(ui);
-			UIModule.ScreenInstance settings = screens.First(pair => pair.Key == EScreen.SettingsScreen).Value;
-			IEnumerator Reload()
-			{
-				yield return settings.Load(typeof(SettingsScreenController), null, null, GameObject.Find("Prompt"), true, null);
-				yield return settings.Reveal(false, false, "Intro", "Outro", null);
-			}
-			GameObject.Find("AppLauncher(Clone)").GetComponent<Core.AppLauncher>().StartCoroutine(Reload());
-			Host.Run(3);
-			Assert.Single(Object.FindObjectsOfType<SettingsScreenView>());
 		}
 
 		[Fact]

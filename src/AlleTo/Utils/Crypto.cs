@@ -114,9 +114,8 @@ namespace AlleTo.Utils {
         public static byte[] Random(int length) {
             // A length of 0 gives an empty array; a negative length throws.
             byte[] randomBytes = new byte[length];
-            using (RNGCryptoServiceProvider rng = new RNGCryptoServiceProvider()) {
-                rng.GetBytes(randomBytes);
-            }
+            RNGCryptoServiceProvider rng = new RNGCryptoServiceProvider();
+            rng.GetBytes(randomBytes);
             return randomBytes;
         }
 
