@@ -25,7 +25,7 @@ namespace Game.Tests
 
 			bool shown = false;
 			IEnumerator Await() { yield return ui.ShowViewAsync(EScreen.SettingsScreen, EViewLayer.Prompt); shown = true; }
-			GameObject.Find("AppLauncher(Clone)").GetComponent<Core.AppLauncher>().StartCoroutine(Await());
+			GameEngine.CoroutineRunner(Await());
 			Host.Run(1);
 			Assert.True(game.Logged("Trying to show an already existing screen. Type : SettingsScreen"));
 			Assert.True(shown, "awaiting a refused show never ends");
