@@ -167,7 +167,7 @@ namespace AlleTo.Utils {
             for (int i = 0; i < value.Length; i += 2) {
                 string byteString = value.Substring(i, 2);
                 // Convert.ToByte with base 16 throws FormatException on any non-hex digit.
-                output[i / 2] = (byte)Convert.ToByte(byteString, 16);
+                output[i / 2] = Convert.ToByte(byteString, 16);
             }
             return output;
         }
@@ -457,7 +457,7 @@ namespace AlleTo.Utils {
         public static float[] ToFloatArrayFromShortArray(short[] array) {
             float[] returnArray = new float[array.Length];
             for (int i = 0; i < returnArray.Length; i++) {
-                returnArray[i] = (float)(array[i] / FLOAT_SHORT_FACTOR);
+                returnArray[i] = array[i] / FLOAT_SHORT_FACTOR;
             }
             return returnArray;
         }
@@ -471,7 +471,7 @@ namespace AlleTo.Utils {
             for (int i = 0; i < floatArray.Length; i++) {
                 // The short cast makes 0xFF 0xFF read as -1 rather than 65535. Bytes 0x00 0x40
                 // give 16384, about 0.50002.
-                floatArray[i] = (float)((short)(value[i * 2] + (value[i * 2 + 1] << 8)) / FLOAT_SHORT_FACTOR);
+                floatArray[i] = (short)(value[i * 2] + (value[i * 2 + 1] << 8)) / FLOAT_SHORT_FACTOR;
             }
 
             return floatArray;
