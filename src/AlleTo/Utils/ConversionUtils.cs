@@ -332,8 +332,8 @@ namespace AlleTo.Utils {
         ///<summary>Converts an UTF8 encoded string representation of a byte into a regular string.</summary>
         ///<param name="value">UTF8 string to convert.</param>
         public static string ToUTF8(string value) {
-            byte[] val = ToByteFromByteString(value);
-            return ToUTF8(val, 0, val.Length);
+            byte[] bytes = ToByteFromByteString(value);
+            return ToUTF8(bytes, 0, bytes.Length);
         }
 
         ///<summary>Converts a byte array into an UTF8 string.</summary>
@@ -360,14 +360,14 @@ namespace AlleTo.Utils {
             // Sums the char codes plus a position term: "AB" with factor 2 gives 65 + (66 + 2) =
             // 133. With a factor of 0 the value ignores order, so "AB" and "BA" give the same
             // result.
-            int val = 0;
+            int sum = 0;
             for (int i = 0; i < input.Length; i++) {
                 // The int sum wraps silently on overflow, and the final cast turns a negative sum
                 // into a large uint.
-                val += input[i] + (i * factor);
+                sum += input[i] + (i * factor);
             }
 
-            return (uint)val;
+            return (uint)sum;
         }
 
         ///<summary>Converts bits to a long value.</summary>
@@ -483,12 +483,12 @@ namespace AlleTo.Utils {
         /// ToShortArrayFromFloatArray.
         /// </summary>
         public static byte[] ToShortByteArrayFromFloatArray(float[] value) {
-            byte[] floatArray = new byte[value.Length * 2];
+            byte[] byteArray = new byte[value.Length * 2];
             for (int i = 0; i < value.Length; i++) {
-                BitConverter.GetBytes((short)(value[i] * FLOAT_SHORT_FACTOR)).CopyTo(floatArray, i * 2);
+                BitConverter.GetBytes((short)(value[i] * FLOAT_SHORT_FACTOR)).CopyTo(byteArray, i * 2);
             }
 
-            return floatArray;
+            return byteArray;
         }
 
         ///<summary>Converts a dBm value to its unsigned byte representation.</summary>
