@@ -682,7 +682,7 @@ namespace AlleTo.DebugConsole
 
 		private void SendMail()
 		{
-			string css = "";
+			string logText = "";
 
 			if (selected == (int)DebugMode.LOG)
 			{
@@ -695,14 +695,14 @@ namespace AlleTo.DebugConsole
 							continue;
 						}
 					}
-					css += outputs[i].Key + "\n";
-					css += stackTraces[i] + "\n\n";
+					logText += outputs[i].Key + "\n";
+					logText += stackTraces[i] + "\n\n";
 				}
 			}
 
 			// Nothing is opened unless there is log text and an address; log text is only gathered
 			// on the log tab.
-			if (!string.IsNullOrEmpty(css) && !string.IsNullOrEmpty(email))
+			if (!string.IsNullOrEmpty(logText) && !string.IsNullOrEmpty(email))
 			{
 				string deviceInfo = "DeviceModel: " + SystemInfo.deviceModel + "\nDeviceOS: " + SystemInfo.operatingSystem +
 							"\nDeviceProcessor: " + SystemInfo.processorType +
@@ -717,7 +717,7 @@ namespace AlleTo.DebugConsole
 				string subject = EscapeURL("AppDebug - " + Application.productName);
 				string appinfo = "";
 				// appinfo is empty, so the log text is what goes into the body.
-				string body = EscapeURL(deviceInfo + "\n----------------------------\n" + (string.IsNullOrEmpty(appinfo) ? css : EscapeURL(appinfo)) + "\n----------------------------\n");
+				string body = EscapeURL(deviceInfo + "\n----------------------------\n" + (string.IsNullOrEmpty(appinfo) ? logText : EscapeURL(appinfo)) + "\n----------------------------\n");
 				Application.OpenURL("mailto:" + email + "?subject=" + subject + "&body=" + body);
 			}
 		}
