@@ -55,7 +55,7 @@ namespace AlleTo.DebugConsole
 		private bool copyMode = false;
 		private string displayedString;
 
-		private LogType log;
+		private LogType logFilter;
 		private bool showAll = true;
 		private List<string> stackTraces = new List<string>();
 
@@ -421,7 +421,7 @@ namespace AlleTo.DebugConsole
 			{
 				if (!showAll)
 				{
-					if (outputs[i].Value != log)
+					if (outputs[i].Value != logFilter)
 					{
 						continue;
 					}
@@ -444,7 +444,7 @@ namespace AlleTo.DebugConsole
 			buttonStyle.hover.textColor = errorStyle.hover.textColor;
 			if (GUILayout.Button("Errors", buttonStyle))
 			{
-				log = LogType.Error;
+				logFilter = LogType.Error;
 				showAll = false;
 			}
 
@@ -453,7 +453,7 @@ namespace AlleTo.DebugConsole
 			buttonStyle.hover.textColor = warningStyle.hover.textColor;
 			if (GUILayout.Button("Warnings", buttonStyle))
 			{
-				log = LogType.Warning;
+				logFilter = LogType.Warning;
 				showAll = false;
 			}
 
@@ -462,7 +462,7 @@ namespace AlleTo.DebugConsole
 			buttonStyle.hover.textColor = normalStyle.hover.textColor;
 			if (GUILayout.Button("Normals", buttonStyle))
 			{
-				log = LogType.Log;
+				logFilter = LogType.Log;
 				showAll = false;
 			}
 
@@ -515,7 +515,7 @@ namespace AlleTo.DebugConsole
 			{
 				if (!showAll)
 				{
-					if (outputs[i].Value != log)
+					if (outputs[i].Value != logFilter)
 					{
 						continue;
 					}
@@ -534,7 +534,7 @@ namespace AlleTo.DebugConsole
 			buttonStyle.hover.textColor = errorStyle.hover.textColor;
 			if (GUILayout.Button("Errors", buttonStyle))
 			{
-				log = LogType.Error;
+				logFilter = LogType.Error;
 				showAll = false;
 			}
 
@@ -543,7 +543,7 @@ namespace AlleTo.DebugConsole
 			buttonStyle.hover.textColor = warningStyle.hover.textColor;
 			if (GUILayout.Button("Warnings", buttonStyle))
 			{
-				log = LogType.Warning;
+				logFilter = LogType.Warning;
 				showAll = false;
 			}
 
@@ -552,7 +552,7 @@ namespace AlleTo.DebugConsole
 			buttonStyle.hover.textColor = normalStyle.hover.textColor;
 			if (GUILayout.Button("Normals", buttonStyle))
 			{
-				log = LogType.Log;
+				logFilter = LogType.Log;
 				showAll = false;
 			}
 
@@ -690,7 +690,7 @@ namespace AlleTo.DebugConsole
 				{
 					if (!showAll)
 					{
-						if (outputs[i].Value != log)
+						if (outputs[i].Value != logFilter)
 						{
 							continue;
 						}
