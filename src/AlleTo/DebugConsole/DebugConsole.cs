@@ -69,8 +69,8 @@ namespace AlleTo.DebugConsole
 		private static bool activated;
 
 		private bool showStats;
-		private float timeA;
-		private int fps;
+		private float fpsSampleStart;
+		private int frameCount;
 		private int lastFPS;
 
 		private List<KeyValuePair<string, LogType>> outputs = new List<KeyValuePair<string, LogType>>();
@@ -149,7 +149,7 @@ namespace AlleTo.DebugConsole
 		private void Start()
 		{
 			ClearLog();
-			timeA = Time.timeSinceLevelLoad;
+			fpsSampleStart = Time.timeSinceLevelLoad;
 		}
 
 		private bool canActivate = true;
@@ -185,17 +185,17 @@ namespace AlleTo.DebugConsole
 
 			// The counter restarts from this frame's time, so each sample spans a little over one
 			// second of level time.
-			if (Time.timeSinceLevelLoad - timeA <= 1)
+			if (Time.timeSinceLevelLoad - fpsSampleStart <= 1)
 			{
-				fps++;
+				frameCount++;
 			}
 			else
 			{
 				// The frame that crosses the one second mark is counted here too, so 59 frames
 				// inside the window plus this one reports 60.
-				lastFPS = fps + 1;
-				timeA = Time.timeSinceLevelLoad;
-				fps = 0;
+				lastFPS = frameCount + 1;
+				fpsSampleStart = Time.timeSinceLevelLoad;
+				frameCount = 0;
 			}
 		}
 
