@@ -830,12 +830,12 @@ namespace AlleTo.DebugConsole
 			if (parents.RemoveAll(p => p == null) > 0 && parents.Count > 0) SetText(parents[parents.Count - 1]);
 			for (int i = 0; i < parents.Count; i++)
 			{
-				int j = parents[i].transform.GetChildCount();
+				int childCount = parents[i].transform.GetChildCount();
 				GUILayout.BeginVertical();
-				for (int k = 0; k < j; k++)
+				for (int k = 0; k < childCount; k++)
 				{
-					Transform g = parents[i].transform.GetChild(k);
-					if (GUILayout.Button(g.name + ":" + g.childCount, i + 1 < parents.Count && parents[i + 1] == g.gameObject ? selectionStyle : (g.gameObject.active ? buttonStyle : greyStyle)))
+					Transform child = parents[i].transform.GetChild(k);
+					if (GUILayout.Button(child.name + ":" + child.childCount, i + 1 < parents.Count && parents[i + 1] == child.gameObject ? selectionStyle : (child.gameObject.active ? buttonStyle : greyStyle)))
 					{
 						if (i + 1 < parents.Count)
 						{
@@ -843,8 +843,8 @@ namespace AlleTo.DebugConsole
 							// one.
 							parents.RemoveRange(i + 1, parents.Count - (i + 1));
 						}
-						parents.Add(g.gameObject);
-						SetText(g.gameObject);
+						parents.Add(child.gameObject);
+						SetText(child.gameObject);
 					}
 					GUILayout.Space(10);
 				}
