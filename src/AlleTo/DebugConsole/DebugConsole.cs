@@ -225,25 +225,25 @@ namespace AlleTo.DebugConsole
 			if (string.IsNullOrEmpty(stackTrace))
 			{
 				string trace = new StackTrace().ToString();
-				string[] split = trace.Split(new char[] { '\n' });
+				string[] lines = trace.Split(new char[] { '\n' });
 
-				string str = "";
+				string callerTrace = "";
 				bool read = false;
-				for (int i = 0; i < split.Length; i++)
+				for (int i = 0; i < lines.Length; i++)
 				{
 					if (!read)
 					{
-						if (split[i].Contains("Debug.Log"))
+						if (lines[i].Contains("Debug.Log"))
 						{
 							read = true;
 						}
 						continue;
 					}
-					str += split[i] + "\n";
+					callerTrace += lines[i] + "\n";
 				}
 				// If no line contained "Debug.Log", or nothing followed it, the whole trace is
 				// kept instead.
-				stackTraces.Add(string.IsNullOrEmpty(str) ? trace : str);
+				stackTraces.Add(string.IsNullOrEmpty(callerTrace) ? trace : callerTrace);
 				return;
 			}
 			stackTraces.Add(stackTrace);
