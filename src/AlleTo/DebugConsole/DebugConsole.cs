@@ -659,13 +659,12 @@ namespace AlleTo.DebugConsole
 
 			GUILayout.Label("Load Scene By Number:", normalStyle);
 
-			string sceneToLoadIntTemp = sceneToLoadInt.ToString();
 			try
 			{
 				// int.Parse throws on empty or non-numeric text, which skips the Load button for
 				// that frame and keeps the previous number; the field is refilled from that number
 				// next frame.
-				sceneToLoadInt = int.Parse(GUILayout.TextField(sceneToLoadIntTemp, textBoxStyle));
+				sceneToLoadInt = int.Parse(GUILayout.TextField(sceneToLoadInt.ToString(), textBoxStyle));
 				// The starting value -1 keeps the Load button hidden until a number is entered.
 				if(sceneToLoadInt >= 0 && GUILayout.Button("Load", buttonStyle))
 				{
