@@ -1051,13 +1051,13 @@ namespace AlleTo.DebugConsole
 				var isr = new AndroidJavaObject("java.io.InputStreamReader", new object[] { input });
 				var br = new AndroidJavaObject("java.io.BufferedReader", new object[] { isr });
 
-				string s = "";
+				string line = "";
 
 				// Reading stops at the first null or empty line, and lines are joined without
 				// separators.
-				while (!string.IsNullOrEmpty((s = br.Call<string>("readLine"))))
+				while (!string.IsNullOrEmpty((line = br.Call<string>("readLine"))))
 				{
-					logcat += s;
+					logcat += line;
 				}
 			}
 			catch (AndroidJavaException)
