@@ -55,7 +55,7 @@ namespace AlleTo.DebugConsole
 		private bool copyMode = false;
 		private string displayedString;
 
-		private LogType log;
+		private LogType logFilter;
 		private bool showAll = true;
 		private List<string> stackTraces = new List<string>();
 
@@ -69,8 +69,8 @@ namespace AlleTo.DebugConsole
 		private static bool activated;
 
 		private bool showStats;
-		private float timeA;
-		private int fps;
+		private float fpsSampleStart;
+		private int frameCount;
 		private int lastFPS;
 
 		private List<KeyValuePair<string, LogType>> outputs = new List<KeyValuePair<string, LogType>>();
@@ -149,7 +149,7 @@ namespace AlleTo.DebugConsole
 		private void Start()
 		{
 			ClearLog();
-			timeA = Time.timeSinceLevelLoad;
+			fpsSampleStart = Time.timeSinceLevelLoad;
 		}
 
 		private bool canActivate = true;
@@ -185,17 +185,17 @@ namespace AlleTo.DebugConsole
 
 			// The counter restarts from this frame's time, so each sample spans a little over one
 			// second of level time.
-			if (Time.timeSinceLevelLoad - timeA <= 1)
+			if (Time.timeSinceLevelLoad - fpsSampleStart <= 1)
 			{
-				fps++;
+				frameCount++;
 			}
 			else
 			{
 				// The frame that crosses the one second mark is counted here too, so 59 frames
 				// inside the window plus this one reports 60.
-				lastFPS = fps + 1;
-				timeA = Time.timeSinceLevelLoad;
-				fps = 0;
+				lastFPS = frameCount + 1;
+				fpsSampleStart = Time.timeSinceLevelLoad;
+				frameCount = 0;
 			}
 		}
 
@@ -225,25 +225,25 @@ namespace AlleTo.DebugConsole
 			if (string.IsNullOrEmpty(stackTrace))
 			{
 				string trace = new StackTrace().ToString();
-				string[] split = trace.Split(new char[] { '\n' });
+				string[] lines = trace.Split(new char[] { '\n' });
 
-				string str = "";
+				string callerTrace = "";
 				bool read = false;
-				for (int i = 0; i < split.Length; i++)
+				for (int i = 0; i < lines.Length; i++)
 				{
 					if (!read)
 					{
-						if (split[i].Contains("Debug.Log"))
+						if (lines[i].Contains("Debug.Log"))
 						{
 							read = true;
 						}
 						continue;
 					}
-					str += split[i] + "\n";
+					callerTrace += lines[i] + "\n";
 				}
 				// If no line contained "Debug.Log", or nothing followed it, the whole trace is
 				// kept instead.
-				stackTraces.Add(string.IsNullOrEmpty(str) ? trace : str);
+				stackTraces.Add(string.IsNullOrEmpty(callerTrace) ? trace : callerTrace);
 				return;
 			}
 			stackTraces.Add(stackTrace);
@@ -421,7 +421,7 @@ namespace AlleTo.DebugConsole
 			{
 				if (!showAll)
 				{
-					if (outputs[i].Value != log)
+					if (outputs[i].Value != logFilter)
 					{
 						continue;
 					}
@@ -444,7 +444,7 @@ namespace AlleTo.DebugConsole
 			buttonStyle.hover.textColor = errorStyle.hover.textColor;
 			if (GUILayout.Button("Errors", buttonStyle))
 			{
-				log = LogType.Error;
+				logFilter = LogType.Error;
 				showAll = false;
 			}
 
@@ -453,7 +453,7 @@ namespace AlleTo.DebugConsole
 			buttonStyle.hover.textColor = warningStyle.hover.textColor;
 			if (GUILayout.Button("Warnings", buttonStyle))
 			{
-				log = LogType.Warning;
+				logFilter = LogType.Warning;
 				showAll = false;
 			}
 
@@ -462,7 +462,7 @@ namespace AlleTo.DebugConsole
 			buttonStyle.hover.textColor = normalStyle.hover.textColor;
 			if (GUILayout.Button("Normals", buttonStyle))
 			{
-				log = LogType.Log;
+				logFilter = LogType.Log;
 				showAll = false;
 			}
 
@@ -515,7 +515,7 @@ namespace AlleTo.DebugConsole
 			{
 				if (!showAll)
 				{
-					if (outputs[i].Value != log)
+					if (outputs[i].Value != logFilter)
 					{
 						continue;
 					}
@@ -534,7 +534,7 @@ namespace AlleTo.DebugConsole
 			buttonStyle.hover.textColor = errorStyle.hover.textColor;
 			if (GUILayout.Button("Errors", buttonStyle))
 			{
-				log = LogType.Error;
+				logFilter = LogType.Error;
 				showAll = false;
 			}
 
@@ -543,7 +543,7 @@ namespace AlleTo.DebugConsole
 			buttonStyle.hover.textColor = warningStyle.hover.textColor;
 			if (GUILayout.Button("Warnings", buttonStyle))
 			{
-				log = LogType.Warning;
+				logFilter = LogType.Warning;
 				showAll = false;
 			}
 
@@ -552,7 +552,7 @@ namespace AlleTo.DebugConsole
 			buttonStyle.hover.textColor = normalStyle.hover.textColor;
 			if (GUILayout.Button("Normals", buttonStyle))
 			{
-				log = LogType.Log;
+				logFilter = LogType.Log;
 				showAll = false;
 			}
 
@@ -659,13 +659,12 @@ namespace AlleTo.DebugConsole
 
 			GUILayout.Label("Load Scene By Number:", normalStyle);
 
-			string sceneToLoadIntTemp = sceneToLoadInt.ToString();
 			try
 			{
 				// int.Parse throws on empty or non-numeric text, which skips the Load button for
 				// that frame and keeps the previous number; the field is refilled from that number
 				// next frame.
-				sceneToLoadInt = int.Parse(GUILayout.TextField(sceneToLoadIntTemp, textBoxStyle));
+				sceneToLoadInt = int.Parse(GUILayout.TextField(sceneToLoadInt.ToString(), textBoxStyle));
 				// The starting value -1 keeps the Load button hidden until a number is entered.
 				if(sceneToLoadInt >= 0 && GUILayout.Button("Load", buttonStyle))
 				{
@@ -682,7 +681,7 @@ namespace AlleTo.DebugConsole
 
 		private void SendMail()
 		{
-			string css = "";
+			string logText = "";
 
 			if (selected == (int)DebugMode.LOG)
 			{
@@ -690,19 +689,19 @@ namespace AlleTo.DebugConsole
 				{
 					if (!showAll)
 					{
-						if (outputs[i].Value != log)
+						if (outputs[i].Value != logFilter)
 						{
 							continue;
 						}
 					}
-					css += outputs[i].Key + "\n";
-					css += stackTraces[i] + "\n\n";
+					logText += outputs[i].Key + "\n";
+					logText += stackTraces[i] + "\n\n";
 				}
 			}
 
 			// Nothing is opened unless there is log text and an address; log text is only gathered
 			// on the log tab.
-			if (!string.IsNullOrEmpty(css) && !string.IsNullOrEmpty(email))
+			if (!string.IsNullOrEmpty(logText) && !string.IsNullOrEmpty(email))
 			{
 				string deviceInfo = "DeviceModel: " + SystemInfo.deviceModel + "\nDeviceOS: " + SystemInfo.operatingSystem +
 							"\nDeviceProcessor: " + SystemInfo.processorType +
@@ -717,7 +716,7 @@ namespace AlleTo.DebugConsole
 				string subject = EscapeURL("AppDebug - " + Application.productName);
 				string appinfo = "";
 				// appinfo is empty, so the log text is what goes into the body.
-				string body = EscapeURL(deviceInfo + "\n----------------------------\n" + (string.IsNullOrEmpty(appinfo) ? css : EscapeURL(appinfo)) + "\n----------------------------\n");
+				string body = EscapeURL(deviceInfo + "\n----------------------------\n" + (string.IsNullOrEmpty(appinfo) ? logText : EscapeURL(appinfo)) + "\n----------------------------\n");
 				Application.OpenURL("mailto:" + email + "?subject=" + subject + "&body=" + body);
 			}
 		}
@@ -830,12 +829,12 @@ namespace AlleTo.DebugConsole
 			if (parents.RemoveAll(p => p == null) > 0 && parents.Count > 0) SetText(parents[parents.Count - 1]);
 			for (int i = 0; i < parents.Count; i++)
 			{
-				int j = parents[i].transform.GetChildCount();
+				int childCount = parents[i].transform.GetChildCount();
 				GUILayout.BeginVertical();
-				for (int k = 0; k < j; k++)
+				for (int k = 0; k < childCount; k++)
 				{
-					Transform g = parents[i].transform.GetChild(k);
-					if (GUILayout.Button(g.name + ":" + g.childCount, i + 1 < parents.Count && parents[i + 1] == g.gameObject ? selectionStyle : (g.gameObject.active ? buttonStyle : greyStyle)))
+					Transform child = parents[i].transform.GetChild(k);
+					if (GUILayout.Button(child.name + ":" + child.childCount, i + 1 < parents.Count && parents[i + 1] == child.gameObject ? selectionStyle : (child.gameObject.active ? buttonStyle : greyStyle)))
 					{
 						if (i + 1 < parents.Count)
 						{
@@ -843,8 +842,8 @@ namespace AlleTo.DebugConsole
 							// one.
 							parents.RemoveRange(i + 1, parents.Count - (i + 1));
 						}
-						parents.Add(g.gameObject);
-						SetText(g.gameObject);
+						parents.Add(child.gameObject);
+						SetText(child.gameObject);
 					}
 					GUILayout.Space(10);
 				}
@@ -1052,13 +1051,13 @@ namespace AlleTo.DebugConsole
 				var isr = new AndroidJavaObject("java.io.InputStreamReader", new object[] { input });
 				var br = new AndroidJavaObject("java.io.BufferedReader", new object[] { isr });
 
-				string s = "";
+				string line = "";
 
 				// Reading stops at the first null or empty line, and lines are joined without
 				// separators.
-				while (!string.IsNullOrEmpty((s = br.Call<string>("readLine"))))
+				while (!string.IsNullOrEmpty((line = br.Call<string>("readLine"))))
 				{
-					logcat += s;
+					logcat += line;
 				}
 			}
 			catch (AndroidJavaException)
