@@ -376,7 +376,7 @@ namespace Modules.UI
 
         public T GetView<T>(EScreen type)
         {
-            return (T)((viewDictionary[type] as ScreenInstance).Instance as object);
+            return (T)(viewDictionary[type].Instance as object);
         }
 
         private IScreenView GetViewInstance(EScreen screenType)
@@ -694,7 +694,7 @@ namespace Modules.UI
         private IEnumerator ShowViewAsync(EScreen type, Type controllerType, EViewLayer layer, IScreenControllerInfo controllerInfo, IScreenViewInfo viewInfo, ShowViewParameters specialParameters)
         {
             viewsInTransition.Add(type);
-            ScreenInstance viewToShow = viewDictionary[type] as ScreenInstance;
+            ScreenInstance viewToShow = viewDictionary[type];
 
             if (specialParameters.typeToReplace != null
                 && type != specialParameters.typeToReplace
