@@ -217,15 +217,15 @@ namespace Modules.UI
                 .Keys
                 .ToList();
 
-            foreach (EScreen viewInstance in activeViewsToLook)
+            foreach (EScreen otherType in activeViewsToLook)
             {
-                if (GetViewInstance(viewInstance) != null
-                    && !viewDictionary[viewInstance].IsUnloaded()
+                if (GetViewInstance(otherType) != null
+                    && !viewDictionary[otherType].IsUnloaded()
                 )
                 {
                     // Any auxiliary screen that another loaded screen still lists stays open, so
                     // only screens no longer used by any other screen are closed.
-                    foreach (var auxScreen in viewDictionary[viewInstance].Config.AuxiliaryScreens)
+                    foreach (var auxScreen in viewDictionary[otherType].Config.AuxiliaryScreens)
                     {
                         auxViewsToRemove.Remove(auxScreen);
                     }
@@ -399,17 +399,17 @@ namespace Modules.UI
 
         public bool HasScreenOnLayer(EViewLayer layer, bool activeScreensOnly = true)
         {
-            Transform viewTransform;
-            layers.TryGetValue(layer, out viewTransform);
+            Transform layerTransform;
+            layers.TryGetValue(layer, out layerTransform);
 
             bool hasScreen = false;
-            if (viewTransform != null)
+            if (layerTransform != null)
             {
                 if (activeScreensOnly)
                 {
-                    for (int i = 0; i < viewTransform.childCount; i++)
+                    for (int i = 0; i < layerTransform.childCount; i++)
                     {
-                        if (viewTransform.GetChild(i).gameObject.activeSelf)
+                        if (layerTransform.GetChild(i).gameObject.activeSelf)
                         {
                             hasScreen = true;
                             break;
@@ -418,7 +418,7 @@ namespace Modules.UI
                 }
                 else
                 {
-                    hasScreen = viewTransform.childCount > 0;
+                    hasScreen = layerTransform.childCount > 0;
                 }
             }
 
@@ -514,10 +514,10 @@ namespace Modules.UI
 
             foreach (EViewLayer layer in Enum.GetValues(typeof(EViewLayer)))
             {
-                GameObject go = new GameObject(layer.ToString());
-                var component = go.AddComponent<RectTransform>();
-                go.SetParentAndAlign(parent);
-                layersDictionary.Add(layer, component);
+                GameObject layerObject = new GameObject(layer.ToString());
+                var layerTransform = layerObject.AddComponent<RectTransform>();
+                layerObject.SetParentAndAlign(parent);
+                layersDictionary.Add(layer, layerTransform);
             }
         }
 
