@@ -98,13 +98,13 @@ namespace Modules.UI
                 return instance.Visual.GetComponent<T>();
             }
 
-            public IEnumerator HideAnother(IScreenView instance, String outro)
+            public IEnumerator HideAnother(IScreenView otherInstance, String outro)
             {
                 state = (state & ~EViewState.Revealed) | EViewState.Hiding;
-                yield return instance.Outro(outro);
+                yield return otherInstance.Outro(outro);
                 state = (state & ~EViewState.Hiding) | EViewState.Hidden;
 
-                instance.Visual.GetComponent<Canvas>().enabled = false;
+                otherInstance.Visual.GetComponent<Canvas>().enabled = false;
             }
 
             public IEnumerator Hide(String outro)
@@ -286,9 +286,9 @@ namespace Modules.UI
                     return;
                 }
 
-                GameObject instance = this.instance.Visual;
+                GameObject visual = this.instance.Visual;
 
-                Canvas mainCanvas = instance.GetComponent<Canvas>();
+                Canvas mainCanvas = visual.GetComponent<Canvas>();
 
                 if(mainCanvas == null)
                 {
@@ -302,7 +302,7 @@ namespace Modules.UI
                 if (mainCanvas.GetComponent<CanvasSortOffset>() == null)
                     mainCanvas.gameObject.AddComponent<CanvasSortOffset>().offset = mainCanvas.sortingOrder;
 
-                Canvas[] canvases = instance.GetComponentsInChildren<Canvas>();
+                Canvas[] canvases = visual.GetComponentsInChildren<Canvas>();
                 for (int i = 0; i < canvases.Length; ++i)
                 {
                     canvases[i].overrideSorting = true;
@@ -318,7 +318,7 @@ namespace Modules.UI
                         canvases[i].sortingOrder = (canvases[i].sortingOrder == 0 ? parent.transform.childCount : canvases[i].sortingOrder) + UIModule.LAYER_SORTING_OFFSET * (int)layer;
                     }
                 }
-                Renderer[] renderers = instance.GetComponentsInChildren<Renderer>();
+                Renderer[] renderers = visual.GetComponentsInChildren<Renderer>();
                 for (int i = 0; i < renderers.Length; ++i)
                 {
                     renderers[i].sortingLayerName = layer.ToString();
