@@ -89,12 +89,12 @@ namespace Modules.UI
 			{
 				while (enumerator.MoveNext())
 				{
-					object obj = enumerator.Current;
+					object current = enumerator.Current;
 					if (animator == null)
 					{
 						break;
 					}
-					yield return obj;
+					yield return current;
 				}
 			}
 			finally
@@ -147,12 +147,12 @@ namespace Modules.UI
 			{
 				while (enumerator.MoveNext())
 				{
-					object obj = enumerator.Current;
+					object current = enumerator.Current;
 					if (animator == null)
 					{
 						break;
 					}
-					yield return obj;
+					yield return current;
 				}
 			}
 			finally
@@ -179,14 +179,14 @@ namespace Modules.UI
 			{
 				while (enumerator.MoveNext())
 				{
-					object obj = enumerator.Current;
+					object current = enumerator.Current;
 					// Also stops if the animator's object is deactivated, since the wait would
 					// never end there.
 					if (animator == null || !animator.gameObject.activeSelf)
 					{
 						break;
 					}
-					yield return obj;
+					yield return current;
 				}
 			}
 			finally
