@@ -16,13 +16,13 @@ namespace Modules.UI
 		{
 			List<Type> list = new List<Type> { null };
 			// The "Accessibility" assembly is left out of the scan.
-			foreach (Assembly item in from a in AppDomain.CurrentDomain.GetAssemblies()
+			foreach (Assembly assembly in from a in AppDomain.CurrentDomain.GetAssemblies()
 				where a.GetName().Name != "Accessibility"
 				select a)
 			{
 				// Types with the same simple name as the base are dropped. The flag picks either
 				// only interfaces or only non-interfaces, never both.
-				list.AddRange((from x in item.GetTypes()
+				list.AddRange((from x in assembly.GetTypes()
 					where type.IsAssignableFrom(x)
 					select x).Where((Type x) => x.Name != type.Name && x.IsInterface == catchInterfaces));
 			}
@@ -32,11 +32,11 @@ namespace Modules.UI
 		public static IList GetTypesAsStrings(Type type, bool useAssemblyQualifiedName = true, bool catchInterfaces = true)
 		{
 			List<string> list = new List<string> { null };
-			foreach (Assembly item in from a in AppDomain.CurrentDomain.GetAssemblies()
+			foreach (Assembly assembly in from a in AppDomain.CurrentDomain.GetAssemblies()
 				where a.GetName().Name != "Accessibility"
 				select a)
 			{
-				list.AddRange((from x in from x in item.GetTypes()
+				list.AddRange((from x in from x in assembly.GetTypes()
 						where type.IsAssignableFrom(x)
 						select x
 						where x.Name != type.Name && x.IsInterface == catchInterfaces
@@ -51,11 +51,11 @@ namespace Modules.UI
 		public static IList GetTypesInheritingFrom(Type baseType)
 		{
 			List<Type> list = new List<Type> { null };
-			foreach (Assembly item in from a in AppDomain.CurrentDomain.GetAssemblies()
+			foreach (Assembly assembly in from a in AppDomain.CurrentDomain.GetAssemblies()
 				where a.GetName().Name != "Accessibility"
 				select a)
 			{
-				list.AddRange((from x in item.GetTypes()
+				list.AddRange((from x in assembly.GetTypes()
 					where baseType.IsAssignableFrom(x)
 					select x).ToList());
 			}
