@@ -33,19 +33,19 @@ namespace Modules.UI
         public static void DetectRatio(Camera camera)
         {
 	        float wantedAspectRatio = camera.aspect;
-	        float difference = 1000f;
-	        EAspectRatio rationResult = EAspectRatio.AspectOthers;
+	        float closestRatio = 1000f;
+	        EAspectRatio closestAspectRatio = EAspectRatio.AspectOthers;
 
 	        foreach (var aspectRatio in aspectRatios)
 	        {
-		        if (Math.Abs(aspectRatio.Value - wantedAspectRatio) < Math.Abs(wantedAspectRatio - difference))
+		        if (Math.Abs(aspectRatio.Value - wantedAspectRatio) < Math.Abs(wantedAspectRatio - closestRatio))
 		        {
-			        difference = aspectRatio.Value;
-			        rationResult = aspectRatio.Key;
+			        closestRatio = aspectRatio.Value;
+			        closestAspectRatio = aspectRatio.Key;
 		        }
 	        }
 
-	        currentAspectRatio = rationResult;
+	        currentAspectRatio = closestAspectRatio;
         }
     }
 }
