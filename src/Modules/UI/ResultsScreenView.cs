@@ -157,10 +157,10 @@ namespace Modules.UI
 
 			for (int i = 0; i < textFields.Count; i++)
 			{
-				var tf = textFields[i];
-				tf.GetComponentInParent<Animator>().Play("ANIM-Points-Appear");
+				var textField = textFields[i];
+				textField.GetComponentInParent<Animator>().Play("ANIM-Points-Appear");
 				yield return new UnityEngine.WaitForSeconds(0.3f);
-				StartCoroutine(AnimateTexts(tf, textFieldValues[i]));
+				StartCoroutine(AnimateTexts(textField, textFieldValues[i]));
 			}
 
 			// New record: the record animation plays, then after 0.8 s the label counts up to the
@@ -173,22 +173,22 @@ namespace Modules.UI
 			}
 		}
 
-		private IEnumerator AnimateTexts(TextMeshProUGUI tf, int value)
+		private IEnumerator AnimateTexts(TextMeshProUGUI textField, int value)
 		{
 			// Throws if the label holds anything but an integer.
-			int val = int.Parse(tf.text);
+			int currentValue = int.Parse(textField.text);
 			// Tweens the local value to the target in 0.3 s; the loop below copies it into the
 			// label each frame.
-			DOTween.To(() => val, x => val = x, value, 0.3f);
+			DOTween.To(() => currentValue, x => currentValue = x, value, 0.3f);
 			SoundObject soundObj = soundModule.PlaySound(new SoundId("result.point.increase.loop"));
 			soundObjects.Add(soundObj);
 
 			// If the target is not above the start (e.g. zero points), the loop is skipped and the
 			// sound stops at once.
-			while (val < value)
+			while (currentValue < value)
 			{
 				yield return null;
-				tf.text = val.ToString();
+				textField.text = currentValue.ToString();
 			}
 			
 			// Removed before disposing so OnDestroy_Internal does not dispose it a second time.
