@@ -54,10 +54,10 @@ namespace Modules.AssetBundle
                 return null;
             }
 
-            return GameEngine.CoroutineRunner.Invoke(WrapInitilization());
+            return GameEngine.CoroutineRunner.Invoke(WrapInitialization());
         }
 
-        private System.Collections.IEnumerator WrapInitilization()
+        private System.Collections.IEnumerator WrapInitialization()
         {
             // Begin and end times let callers compare the duration with InitTimeout.
             InitBeginTime = TimeUtil.Epoch;
@@ -70,7 +70,7 @@ namespace Modules.AssetBundle
             InitEndTime = TimeUtil.Epoch;
         }
 
-        public bool HasInitilizationError { get; private set; }
+        public bool HasInitializationError { get; private set; }
         
         public long InitBeginTime { get; private set; }
         public long InitEndTime { get; private set; }
@@ -85,7 +85,7 @@ namespace Modules.AssetBundle
         /// </summary>
         public void ForceKillInitialize()
         {
-            HasInitilizationError = true;
+            HasInitializationError = true;
         }
 
         public void SetVariant(string variantName)
@@ -97,6 +97,6 @@ namespace Modules.AssetBundle
         /// <summary>
         /// No dependencies, so it can initialize before other modules.
         /// </summary>
-        public string[] Depedencies { get { return new string[] { }; } }
+        public string[] Dependencies { get { return new string[] { }; } }
     }
 }
