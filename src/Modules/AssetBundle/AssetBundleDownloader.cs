@@ -24,7 +24,7 @@ namespace Modules.AssetBundle
         {
             // Every file is requested with 5000 as its last argument.
             return new AssetBundleDownloadProcess(fileDownloader.Download(downloadFileInfos
-                .Select(a => new FileDownloadRequest(a.Source, a.Destination, a.FileSize, 5000))
+                .Select(fileInfo => new FileDownloadRequest(fileInfo.Source, fileInfo.Destination, fileInfo.FileSize, 5000))
                 .Cast<IFileDownloadRequest>()));
         }
 
@@ -54,7 +54,7 @@ namespace Modules.AssetBundle
         public bool Complete => download.Complete;
         public object Current => null;
         public bool HasError => download.DownloadResult.HasError;
-        public Exception[] Errors => download.DownloadResult.DownloadErrors.Select(a => a.Exception).ToArray();
+        public Exception[] Errors => download.DownloadResult.DownloadErrors.Select(error => error.Exception).ToArray();
         public event GameUpdateProgressionUpdate ProgressionUpdate;
 
         /// <summary>
