@@ -27,7 +27,7 @@ namespace Modules.Sound
         float externalVolumeFadeModifier = 1;
 
         Action<SoundObject> parentToContainer;
-        bool IsDisposed = false;
+        bool isDisposed = false;
 
         IAssetRequest<AudioClip> assetRequest;
         AudioSource source;
@@ -114,15 +114,15 @@ namespace Modules.Sound
             if (transform == null)
                 return;
 
-            Transform t = transform;
+            Transform soundTransform = transform;
 
-            if (t.parent != null)
+            if (soundTransform.parent != null)
             {
-                t.localPosition = soundArgs.positionOffset;
+                soundTransform.localPosition = soundArgs.positionOffset;
             }
             else
             {
-                t.position = soundArgs.positionOffset;
+                soundTransform.position = soundArgs.positionOffset;
             }
         }
 
@@ -224,10 +224,10 @@ namespace Modules.Sound
         /// </summary>
         public virtual void Dispose(bool isInstant = false)
         {
-            if (IsDisposed)
+            if (isDisposed)
                 return;
 
-            IsDisposed = true;
+            isDisposed = true;
 
             if (parentToContainer != null)
                 parentToContainer(this);
