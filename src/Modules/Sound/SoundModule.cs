@@ -85,7 +85,7 @@ namespace Modules.Sound
             soundDatabase = new Dictionary<SoundId, SoundItem>();
 
             // Merge the sound bank into one dictionary for faster sound lookup.
-            var soundEntries = banks.SelectMany(a => a.SoundBank.Sounds);
+            var soundEntries = banks.SelectMany(bank => bank.SoundBank.Sounds);
             foreach (var entry in soundEntries)
             {
                 soundDatabase.Add(entry.Id, entry.SoundItem);
@@ -152,13 +152,13 @@ namespace Modules.Sound
             SoundId soundId, SoundArguments args = null,
             Action<SoundObject> onSoundReady = null)
         {
-            var childs = parent.GetComponentsInChildren<Transform>();
+            var descendants = parent.GetComponentsInChildren<Transform>();
             Transform child = null;
 
-            foreach (var c in childs)
+            foreach (var descendant in descendants)
             {
-                if (c.gameObject.name == childName)
-                    child = c;
+                if (descendant.gameObject.name == childName)
+                    child = descendant;
             }
 
             return PlaySound(child, soundId, args, onSoundReady);
