@@ -54,8 +54,8 @@ namespace Modules.Sound
         /// </summary>
         public SoundSubItem GetRandomSound()
         {
-            var result = UnityEngine.Random.Range(0, subItems.Length);
-            return subItems[result];
+            var index = UnityEngine.Random.Range(0, subItems.Length);
+            return subItems[index];
         }
 
         /// <summary>
