@@ -26,7 +26,7 @@ namespace Modules.Sound
             animator = GetComponent<Animator>();
             // State names are hashed once here, so each state event is matched by an integer
             // compare. Several toggles may share a state, and all of them fire.
-            listeners = toggles.Select(a => new Tuple<int, SfxToggle>(Animator.StringToHash(a.StateName), a)).ToArray();
+            listeners = toggles.Select(toggle => new Tuple<int, SfxToggle>(Animator.StringToHash(toggle.StateName), toggle)).ToArray();
         }
         
         private void OnEnable()
@@ -56,7 +56,7 @@ namespace Modules.Sound
 
         private void OnStateEnter(int stateHash)
         {
-            foreach (var sfx in listeners.Where(a => a.Item1 == stateHash).Select(a => a.Item2.SoundId))
+            foreach (var sfx in listeners.Where(listener => listener.Item1 == stateHash).Select(listener => listener.Item2.SoundId))
             {
                 ToggleSfx(true, sfx);
             }
@@ -66,7 +66,7 @@ namespace Modules.Sound
         {
             // Only toggles flagged StopOnExit stop here. The others keep playing after their state
             // is left.
-            foreach (var sfx in listeners.Where(a => a.Item1 == stateHash && a.Item2.StopOnExit).Select(a => a.Item2.SoundId))
+            foreach (var sfx in listeners.Where(listener => listener.Item1 == stateHash && listener.Item2.StopOnExit).Select(listener => listener.Item2.SoundId))
             {
                 ToggleSfx(false, sfx);
             }
