@@ -78,10 +78,10 @@ namespace Modules.Scene
             yield return request;
 
             var config = request.Asset;
-            sceneDatabase = config.SceneDatabase.ToDictionary(a => a.Id, a => a.Scene);
+            sceneDatabase = config.SceneDatabase.ToDictionary(entry => entry.Id, entry => entry.Scene);
             // Every configured scene starts in None. This replaces the empty dictionary made in
             // the constructor.
-            sceneLoadState = sceneDatabase.Keys.ToDictionary(a => a, a => new SceneInfo(a));
+            sceneLoadState = sceneDatabase.Keys.ToDictionary(sceneId => sceneId, sceneId => new SceneInfo(sceneId));
             
 
             // The scene is made active only after the load finishes, because SetActive needs the
