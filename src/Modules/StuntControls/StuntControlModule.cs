@@ -51,10 +51,10 @@ namespace Modules.StuntControls
             client = new MockMessagingClient();
             // The status is posted before the running check, so even an ignored join gets a reply
             // carrying "RUNNING".
-            client.Subscribe($"seat.{seat}.start", a =>
+            client.Subscribe($"seat.{seat}.start", message =>
             {
-                Debug.Log(a);
-                var newActivePlayer = new GamePlayer(JsonConvert.DeserializeObject<Player>(a));
+                Debug.Log(message);
+                var newActivePlayer = new GamePlayer(JsonConvert.DeserializeObject<Player>(message));
                 
                 client.Post("game.status", new GameStatus()
                 {
@@ -72,9 +72,9 @@ namespace Modules.StuntControls
             
             // Cancel is always forwarded; the seat only goes back to waiting when no game is
             // running.
-            client.Subscribe($"seat.{seat}.cancel", a =>
+            client.Subscribe($"seat.{seat}.cancel", message =>
             {
-                Debug.Log(a);
+                Debug.Log(message);
                 CancelGame?.Invoke();
                 if(!gameIsRunning)
                     WaitingForPlayer = true;
