@@ -52,9 +52,9 @@ namespace Modules.Cameras
         
             // Each call replaces the previous callback, so only the latest transition can
             // complete.
-            animationComplete = s =>
+            animationComplete = completedTransition =>
             {
-                if (s == transition)
+                if (completedTransition == transition)
                 {
                     complete = true;
                 }
