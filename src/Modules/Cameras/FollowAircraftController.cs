@@ -46,12 +46,12 @@ namespace Modules.Cameras
             }
         }
 
-        private Vector2 GetRatio(Vector3 aircraftPosition, Rect b)
+        private Vector2 GetRatio(Vector3 aircraftPosition, Rect corridor)
         {
             // A zero or negative size gives ratio 0 and avoids dividing by zero; a cameraLag of 0
             // would still divide by zero.
-            float xratio = b.width > 0 ? (aircraftPosition.x - b.center.x) / (b.width * cameraLag) : 0;
-            float yratio = b.height > 0 ? (aircraftPosition.y - b.center.y) / (b.height * cameraLag) : 0;
+            float xratio = corridor.width > 0 ? (aircraftPosition.x - corridor.center.x) / (corridor.width * cameraLag) : 0;
+            float yratio = corridor.height > 0 ? (aircraftPosition.y - corridor.center.y) / (corridor.height * cameraLag) : 0;
 
             return new Vector2(xratio, yratio);
         }
