@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using Util;
 
 namespace Modules.Analytics
 {
@@ -113,7 +112,6 @@ namespace Modules.Analytics
             // Session time arrives in milliseconds; 95400 ms is 95 s, rounded to 90.
             var seconds = Mathf.Floor(sessionTime / 1000f);
             this.sessionTime = (int) Mathf.Round(seconds / 15) * 15;
-            var t = TimeUtil.FormatTime(sessionTime);
         }
 
         public override Dictionary<string, string> Arguments()
