@@ -33,11 +33,11 @@ namespace Modules.GameLoop
       {
         // Exact type match only, so subclasses of ChangeAircraft are not counted. Distances of
         // zero or less are skipped.
-        var events = Events.Where(x => x.GetType() == typeof(ChangeAircraft));
+        var changeAircraftEvents = Events.Where(x => x.GetType() == typeof(ChangeAircraft));
         var result = new List<float>();
-        foreach (var eventused in events)
+        foreach (var changeAircraftEvent in changeAircraftEvents)
         {
-          var distanceFromTrigger = (eventused as ChangeAircraft).GetDistanceFromTrigger();
+          var distanceFromTrigger = (changeAircraftEvent as ChangeAircraft).GetDistanceFromTrigger();
           if (distanceFromTrigger > 0)
           {
             result.Add(distanceFromTrigger);
