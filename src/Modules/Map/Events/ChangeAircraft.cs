@@ -30,14 +30,14 @@ namespace Modules.Map.Events
                     yield break;
                 }
             
-            var startAircraft = GameEngine.Module<IAircraftModule>().GetAircraftParameters(aircraftId);
+            var aircraftParameters = GameEngine.Module<IAircraftModule>().GetAircraftParameters(aircraftId);
             
             // Parameters are replaced before the visual so anything reading them sees the new
             // aircraft while the model is still switching.
-            gameStatus.AircraftParameters = startAircraft;
+            gameStatus.AircraftParameters = aircraftParameters;
             
             // Update Plane Visual
-            gameStatus.Aircraft.UpdateVisual(startAircraft.Prefab, positionOffset, animation);
+            gameStatus.Aircraft.UpdateVisual(aircraftParameters.Prefab, positionOffset, animation);
 
             // Track Event
             GameEngine.Module<IAnalyticsModule>().TrackEvent(new AnalyticsMilestoneReachedEvent(gameStatus.AircraftParameters.AircraftYear , gameStatus.AircraftParameters.AircraftName));
