@@ -142,7 +142,7 @@ namespace Modules.GameLoop
       gameStatus?.AircraftController?.FixedUpdate();
     }
 
-    private void CollectibleHit(object a) => CollectibleHit((TimerData)a);
+    private void CollectibleHit(object data) => CollectibleHit((TimerData)data);
     private void CollectibleHit(TimerData data)
     {
       // Hits within 0.05 s of the previous one play no extra sound. Score and time still count for
