@@ -30,7 +30,7 @@ namespace Modules.GameLoop
 
     public IGameLoopInstance ActiveInstance => gameLoopInstance;
     
-    public GameLoopModule(AssetPath configGameLoopModuleConfig) : base(configGameLoopModuleConfig)
+    public GameLoopModule(AssetPath moduleConfigPath) : base(moduleConfigPath)
     {
     }
 
