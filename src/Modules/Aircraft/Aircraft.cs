@@ -15,8 +15,8 @@ namespace Modules.Aircraft
         [SerializeField] private Transform visualContainer;
         [SerializeField] private float rollMaxModifier;
         private float rollVelocity = 0;
-        private float rollVelocity1 = 0;
-        private float rollVelocity2 = 0;
+        private float negativeRollVelocity = 0;
+        private float positiveRollVelocity = 0;
         private float lastAngle = 0;
         private float time = 0;
 
@@ -66,18 +66,18 @@ namespace Modules.Aircraft
                 time = 0;
                 if (roll < 0)
                 {
-                    angles.z = SmoothFloat.Smooth(20f, lastAngle, target, ref rollVelocity1);
+                    angles.z = SmoothFloat.Smooth(20f, lastAngle, target, ref negativeRollVelocity);
                     if (aircraftObject != null)
                     {
-                        aircraftObject.UpdateRollVelocity(rollVelocity1);
+                        aircraftObject.UpdateRollVelocity(negativeRollVelocity);
                     }
                 }
                 else
                 {
-                    angles.z = SmoothFloat.Smooth(20f, lastAngle, target, ref rollVelocity2);
+                    angles.z = SmoothFloat.Smooth(20f, lastAngle, target, ref positiveRollVelocity);
                     if (aircraftObject != null)
                     {
-                        aircraftObject.UpdateRollVelocity(rollVelocity2);
+                        aircraftObject.UpdateRollVelocity(positiveRollVelocity);
                     }
                 }
             }
