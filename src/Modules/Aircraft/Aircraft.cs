@@ -29,19 +29,19 @@ namespace Modules.Aircraft
             planeRigidbody = GetComponent<Rigidbody>();
         }
 
-        public void MoveTo(Vector3 v3)
+        public void MoveTo(Vector3 position)
         {
-            this.transform.position = v3;
+            this.transform.position = position;
         }
 
-        public void MoveBy(Vector3 v3)
+        public void MoveBy(Vector3 translation)
         {
-            this.transform.Translate(v3);
+            this.transform.Translate(translation);
         }
 
-        public void LookAt(Vector3 v3)
+        public void LookAt(Vector3 target)
         {
-            this.transform.LookAt(v3);
+            this.transform.LookAt(target);
         }
 
         /// <summary>

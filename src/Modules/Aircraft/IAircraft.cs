@@ -10,9 +10,9 @@ namespace Modules.Aircraft
 		Transform transform { get; }
 		Vector3 Position { get; }
 
-		void MoveTo(Vector3 v3);
-		void MoveBy(Vector3 v3);
-		void LookAt(Vector3 v3);
+		void MoveTo(Vector3 position);
+		void MoveBy(Vector3 translation);
+		void LookAt(Vector3 target);
 		void Roll(float roll);
 		void OffsetRotation(Vector3 offset);
 		void ClearRollEffect();
