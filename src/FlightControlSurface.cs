@@ -14,9 +14,9 @@ public class FlightControlSurface : MonoBehaviour {
         startRotation = transform.localRotation;
     }
 
-    float v1;
-    float v2;
-    float v3;
+    float xVelocity;
+    float yVelocity;
+    float zVelocity;
 
     /// <summary>
     /// Each axis is scaled by its own ratio, then x and y both feed pitch and z feeds roll; the y
@@ -35,12 +35,12 @@ public class FlightControlSurface : MonoBehaviour {
     }
 
     /// <summary>
-    /// The v1 to v3 fields carry SmoothDampAngle velocity state between frames, one per axis.
+    /// The xVelocity to zVelocity fields carry SmoothDampAngle velocity state between frames, one per axis.
     /// </summary>
     private Vector3 SmoothAngleVec3(Vector3 currentValue, Vector3 target, float smoothTime) {
-        target.x = Mathf.SmoothDampAngle(currentValue.x, target.x, ref v1, smoothTime);
-        target.y = Mathf.SmoothDampAngle(currentValue.y, target.y, ref v2, smoothTime);
-        target.z = Mathf.SmoothDampAngle(currentValue.z, target.z, ref v3, smoothTime);
+        target.x = Mathf.SmoothDampAngle(currentValue.x, target.x, ref xVelocity, smoothTime);
+        target.y = Mathf.SmoothDampAngle(currentValue.y, target.y, ref yVelocity, smoothTime);
+        target.z = Mathf.SmoothDampAngle(currentValue.z, target.z, ref zVelocity, smoothTime);
 
         return target;
     }
