@@ -46,10 +46,10 @@ namespace Modules.Aircraft.Controllers
 			
 			var currentInput = GameStatus.ReadInputs();
 			var aimPos = aimTransform.position;
-			var dist = Throttle(currentInput);
+			var speed = Throttle(currentInput);
 			// The aim point sits 10 units ahead plus a speed step. Speed 20 at 60 fps gives 10 +
 			// 20*60/60 = 30 units ahead.
-			var forwardOffset = Aircraft.Position.z + 10f + dist * 60f * Time.deltaTime;
+			var forwardOffset = Aircraft.Position.z + 10f + speed * 60f * Time.deltaTime;
 			var corridorBounds = GameStatus.CorridorBounds(forwardOffset);
 
 			// These offsets are relative to the corridor centre, added on the next lines, and
@@ -62,8 +62,8 @@ namespace Modules.Aircraft.Controllers
 			aimTransform.position = aimPos;
 			
 			Aircraft.LookAt(aimPos);
-			// The forward step is dist*180*deltaTime. Speed 20 at 60 fps gives 60 units per frame.
-			Aircraft.MoveBy(new Vector3(0, 0,dist * 180 * Time.deltaTime));
+			// The forward step is speed*180*deltaTime. Speed 20 at 60 fps gives 60 units per frame.
+			Aircraft.MoveBy(new Vector3(0, 0,speed * 180 * Time.deltaTime));
 			Aircraft.Roll(currentInput.Roll * -Parameters.RollRotationScale);
 			Aircraft.OffsetRotation(lookAtOffset);
 		}
