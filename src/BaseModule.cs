@@ -15,7 +15,7 @@ public abstract class BaseModule : IBaseModule {
     protected AssetPath moduleConfigPath;
 
     private IAssetBundleModule assetBundleModule;
-    private Coroutine initilizationRoutine;
+    private Coroutine initializationRoutine;
 
     protected BaseModule(AssetPath moduleConfigPath = null) {
         assetBundleRequests = new List<IRequest>();
@@ -44,8 +44,8 @@ public abstract class BaseModule : IBaseModule {
     /// on the returned coroutine.
     /// </summary>
     public Coroutine Initialize() {
-        initilizationRoutine = StartCoroutine(WrapInitilization());
-        return initilizationRoutine;
+        initializationRoutine = StartCoroutine(WrapInitialization());
+        return initializationRoutine;
     }
 
     protected void AddManagedRequest(IRequest request) {
@@ -66,7 +66,7 @@ public abstract class BaseModule : IBaseModule {
 
     protected abstract IEnumerator Initialize_Internal();
 
-    private IEnumerator WrapInitilization() {
+    private IEnumerator WrapInitialization() {
         InitComplete = false;
         yield return Initialize_Internal();
         InitComplete = true;
