@@ -36,7 +36,7 @@ public class FlyingHudMultiplierBar : MonoBehaviour {
         MultiplierChange(gameStatus.Scoring.ActiveMultiplier);
     }
 
-    private void MultiplierChange(object a) => MultiplierChange((ScoringSystem.MultiplierData) a);
+    private void MultiplierChange(object data) => MultiplierChange((ScoringSystem.MultiplierData) data);
 
     private void MultiplierChange(ScoringSystem.MultiplierData data) {
         multiplierText.text = data.Multiplier.ToString();
@@ -52,8 +52,7 @@ public class FlyingHudMultiplierBar : MonoBehaviour {
         }
 
         var barAmount = (float) multiplierDot / (float) multiplierDots.Length;
-        var ease      = 0.5f;
-        multiplierProgress.DOFillAmount(barAmount, ease);
+        multiplierProgress.DOFillAmount(barAmount, 0.5f);
 
         multiplierLabelAnim.SetBool("Show", data.Multiplier >= 2);
 
