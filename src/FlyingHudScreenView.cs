@@ -29,20 +29,20 @@ public class FlyingHudScreenView : ScreenView, IFlyingHudScreenView {
     private ScoringSystem.MultiplierData lastData = new ScoringSystem.MultiplierData(0, 0);
 
     protected override IEnumerator Initialize_Internal() {
-        var inf = ViewInfo as IFlyingHudScreenViewInfo;
-        GameStatus = inf.GameStatus;
+        var viewInfo = ViewInfo as IFlyingHudScreenViewInfo;
+        GameStatus = viewInfo.GameStatus;
 
         timeline.Init(GameStatus);
         multiplierBar.Init(GameStatus);
 
         // Kept in a field so OnDestroy removes this exact delegate instance.
-        onMultiplierUpdate = (a) => MultiplierChange((ScoringSystem.MultiplierData) a);
+        onMultiplierUpdate = (data) => MultiplierChange((ScoringSystem.MultiplierData) data);
         GameStatus.Events.AddListener(new EventId("multiplierUpdate"), onMultiplierUpdate);
 
         // Best-score containers are hidden when there is no high score player yet.
         var hasBestScore = GameStatus.Scoring.HighScorePlayer != Player.None;
-        foreach (var g in highScoreContainer) {
-            g.SetActive(hasBestScore);
+        foreach (var container in highScoreContainer) {
+            container.SetActive(hasBestScore);
         }
 
         highScoreNameLabel.text = "Best Score";
