@@ -31,6 +31,6 @@ public class LandingTarget : MonoBehaviour {
 
     private LandingZone GetLandingZone(Vector3 point) {
         // The first containing zone wins, so overlapping zones resolve by array order.
-        return zones.FirstOrDefault(a => a.Contains(point));
+        return zones.FirstOrDefault(zone => zone.Contains(point));
     }
 }

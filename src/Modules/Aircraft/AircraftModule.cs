@@ -29,7 +29,7 @@ namespace Modules.Aircraft
 			// Aircraft ids must be unique across the config, because ToDictionary throws on a
 			// duplicate key.
 			aircraftParameters = config.AircraftsParameter
-				.ToDictionary(a => a.Id, a => a);
+				.ToDictionary(parameters => parameters.Id, parameters => parameters);
 
 			foreach (var aircraftParameter in aircraftParameters.Values)
 			{

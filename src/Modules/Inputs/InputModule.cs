@@ -27,7 +27,7 @@ namespace Modules.Inputs
             var config = request.Asset;
             inputListener = GameEngine.AddComponent<InputListener>();
             // Controllers are keyed by Id, so a duplicate Id throws.
-            listeners = config.Controllers.ToDictionary(a => a.Id, a => a);
+            listeners = config.Controllers.ToDictionary(controller => controller.Id, controller => controller);
         }
 
         public void ChangeInput(InputId inputId)
