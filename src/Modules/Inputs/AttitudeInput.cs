@@ -26,9 +26,9 @@ namespace Modules.Inputs
             return new AttitudeInput(Mathf.Clamp(left.value, mod.Min, mod.Max));
         }
         
-        public static implicit operator float(AttitudeInput d)
+        public static implicit operator float(AttitudeInput input)
         {
-            return d.value;
+            return input.value;
         }
         
         public override string ToString()

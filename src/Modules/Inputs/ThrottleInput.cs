@@ -20,9 +20,9 @@ namespace Modules.Inputs
             return new ThrottleInput(Mathf.Clamp(left.Throttle, mod.Min, mod.Max));
         }
 
-        public static implicit operator float(ThrottleInput d)
+        public static implicit operator float(ThrottleInput input)
         {
-            return d.Throttle;
+            return input.Throttle;
         }
         
         public override string ToString()
