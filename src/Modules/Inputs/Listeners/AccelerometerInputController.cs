@@ -62,7 +62,7 @@ namespace Modules.Inputs.Listeners
 
         float RadiansToDegrees(float rad)
         {
-            return rad * 57.29578f;
+            return rad * Mathf.Rad2Deg;
         }
     }
 }
