@@ -18,8 +18,7 @@ namespace Modules.Aircraft.AnimationTrigger
 				return;
 			}
 
-			var sound = GameEngine.Module<Sound.ISoundModule>();
-			sound.PlaySound(soundId);
+			GameEngine.Module<Sound.ISoundModule>().PlaySound(soundId);
 		}
 	}
 }

@@ -22,8 +22,7 @@ namespace Modules.Aircraft.AnimationTrigger
 				return;
 			}
 
-			var sound = GameEngine.Module<Sound.ISoundModule>();
-			sound.StopSoundGroup(soundId);
+			GameEngine.Module<Sound.ISoundModule>().StopSoundGroup(soundId);
 		}
 	}
 }
