@@ -50,8 +50,7 @@ namespace Core
             animator.SetTrigger("Intro");
 
             // An empty funFacts array makes this index out of range.
-            var funFact = RandomFunFact();
-            UpdateFunFact(funFact);
+            UpdateFunFact(RandomFunFact());
         }
 
         public void LoadingComplete()
@@ -87,11 +86,11 @@ namespace Core
             funFactReady = false;
         }
 
-        private void UpdateFunFact(FunFact ff)
+        private void UpdateFunFact(FunFact funFact)
         {
-            funFactTitle.text = ff.Title;
-            funFactDescription.text = ff.Fact;
-            funFactImage.texture = ff.Image;
+            funFactTitle.text = funFact.Title;
+            funFactDescription.text = funFact.Fact;
+            funFactImage.texture = funFact.Image;
         }
 
         public void Next()
