@@ -75,7 +75,7 @@ namespace Core
             var fetchSizeProcess = AssetBundlePlugin.Instance.FetchSize(buildInfo.AssetbundleSource,
                                                                          "dev",
                                                                          gameVersion, 
-                                                                         (a) => true);
+                                                                         (bundle) => true);
             yield return fetchSizeProcess;
             
             callback(fetchSizeProcess.Size);
