@@ -41,13 +41,13 @@ namespace Core
 			// One "key=value" setting per line. Lines starting with "#" are comments. Keys are
 			// matched case-insensitively and unknown keys are ignored.
 			string[] buildInfoSettings = buildInfoFile.text.Split('\n');
-			foreach (string buildInfo in buildInfoSettings)
+			foreach (string buildInfoSetting in buildInfoSettings)
 			{
-				if (!buildInfo.StartsWith("#"))
+				if (!buildInfoSetting.StartsWith("#"))
 				{
 					// Only the text after the first "=" is kept. A line with no "=" and a known
 					// key throws on index 1.
-					string[] buildInfoParts = buildInfo.Split(new[] { '=' }, 2);
+					string[] buildInfoParts = buildInfoSetting.Split(new[] { '=' }, 2);
 					if (buildInfoKeyActions.TryGetValue(buildInfoParts[0].ToLower(), out Action<string> action))
 					{
 						action(buildInfoParts[1].Trim());
