@@ -50,7 +50,7 @@ namespace Networking
         public WebResponse(WebRequest request)
         {
             this.request = request;
-            callbacks = request.httpCodes.ToDictionary(a => a, a => new List<Action<WebResponse>>());
+            callbacks = request.httpCodes.ToDictionary(code => code, code => new List<Action<WebResponse>>());
         }
 
         public void SetResponse(UnityWebRequest response)
@@ -59,12 +59,12 @@ namespace Networking
             Json = Response?.downloadHandler?.text;
             // Response is dereferenced here, so a null response throws even though the line above
             // guards against it.
-            if (callbacks.TryGetValue(Response.responseCode, out var action))
+            if (callbacks.TryGetValue(Response.responseCode, out var listeners))
             {
-                if (action.Count == 0) Debug.LogError($"Missing listener for http code: {Response.responseCode}");
-                foreach (var a in action)
+                if (listeners.Count == 0) Debug.LogError($"Missing listener for http code: {Response.responseCode}");
+                foreach (var callback in listeners)
                 {
-                    a(this);
+                    callback(this);
                 }
             }
             else
@@ -131,8 +131,7 @@ namespace Networking
                     var bytes = Encoding.UTF8.GetBytes(json);
                     // Set after the table headers, so it replaces any Content-Type set there.
                     webrequest.SetRequestHeader("Content-Type", "application/json;charset=UTF-8");
-                    UploadHandlerRaw uploadHandler = new UploadHandlerRaw(bytes);
-                    webrequest.uploadHandler = uploadHandler;
+                    webrequest.uploadHandler = new UploadHandlerRaw(bytes);
                 }
 
                 await webrequest.SendWebRequest();
