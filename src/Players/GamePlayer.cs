@@ -34,7 +34,7 @@ namespace Players
         /// </summary>
         public static Player ToPlayerDto(this GamePlayer player, Checkpoint[] checkpoints, BonusScore[] bonusScore)
         {
-            int score = bonusScore.Sum(a => a.points);
+            int score = bonusScore.Sum(bonus => bonus.points);
             return new Player
             {
                 id = player.Id,

@@ -57,10 +57,10 @@ namespace Scoring
             Player run = player.ToPlayerDto(checkpoints, bonuses);
 
             // Equal scores share a place: the place is one more than the number of better scores.
-            int position = stored.scores.Count(a => a.score > run.score) + 1;
+            int position = stored.scores.Count(storedScore => storedScore.score > run.score) + 1;
 
             stored.scores.Add(new StoredScore { id = run.id, name = run.name, seat = run.seat, score = run.score });
-            stored.scores = stored.scores.OrderByDescending(a => a.score).ToList();
+            stored.scores = stored.scores.OrderByDescending(storedScore => storedScore.score).ToList();
 
             // A tie keeps the earlier best run.
             if (stored.best == null || run.score > stored.best.Value.score)

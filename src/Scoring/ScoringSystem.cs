@@ -58,7 +58,7 @@ namespace Scoring
             /// Each category is truncated to int before summing, so fractional points are dropped
             /// per category. For example, 2.6 and 3.7 give 5, not 6.
             /// </summary>
-            public int GetScore(params string[] scoreType) { return scoreType.Sum(a => (int)Scores[a]); }
+            public int GetScore(params string[] scoreType) { return scoreType.Sum(key => (int)Scores[key]); }
             public int GetScore() { return GetScore(TakeOff, Landing, Time, Distance, Collectible); }
         }
 
@@ -126,8 +126,8 @@ namespace Scoring
             // Stages are sorted by threshold so that LastOrDefault picks the highest stage
             // reached. If no stage matches, or the array is empty, the default stage is used,
             // which gives its default multiplier.
-            multiplierStages = multiplierStages.OrderBy(x => x.TimersCollected).ToArray();
-            currentMultiplier = multiplierStages.LastOrDefault(x => x.TimersCollected <= SuccessiveTokenCollected).Multiplier;
+            multiplierStages = multiplierStages.OrderBy(stage => stage.TimersCollected).ToArray();
+            currentMultiplier = multiplierStages.LastOrDefault(stage => stage.TimersCollected <= SuccessiveTokenCollected).Multiplier;
 
             GameStatus = gameStatus;
             // The TimerMissed listener is removed only in GameHasEnded, so a run that never ends
@@ -209,15 +209,15 @@ namespace Scoring
         public void AddToMultiplierCounter()
         {
             successiveTokenCollected = SuccessiveTokenCollected + 1;
-            var mul = multiplierStages.LastOrDefault(x => x.TimersCollected <= SuccessiveTokenCollected).Multiplier;
+            var multiplier = multiplierStages.LastOrDefault(stage => stage.TimersCollected <= SuccessiveTokenCollected).Multiplier;
             // The sound plays only when a higher stage is reached, but the event fires on every
             // token.
-            if (mul > currentMultiplier)
+            if (multiplier > currentMultiplier)
             {
                 GameEngine.Module<ISoundModule>().PlaySound(new SoundId("multiplierincrease"), null);
             }
 
-            currentMultiplier = mul;
+            currentMultiplier = multiplier;
             GameStatus.Events.Trigger(new EventId("multiplierUpdate"), new MultiplierData(successiveTokenCollected, currentMultiplier));
         }
 
@@ -226,13 +226,13 @@ namespace Scoring
             // A miss resets the streak to zero, which drops the multiplier to the lowest stage
             // whose threshold is 0 or below.
             successiveTokenCollected = 0;
-            var mul = multiplierStages.LastOrDefault(x => x.TimersCollected <= SuccessiveTokenCollected).Multiplier;
-            if (mul < currentMultiplier)
+            var multiplier = multiplierStages.LastOrDefault(stage => stage.TimersCollected <= SuccessiveTokenCollected).Multiplier;
+            if (multiplier < currentMultiplier)
             {
                 GameEngine.Module<ISoundModule>().PlaySound(new SoundId("multiplierdecrease"), null);
             }
       
-            currentMultiplier = mul;
+            currentMultiplier = multiplier;
             GameStatus.Events.Trigger(new EventId("multiplierUpdate"), new MultiplierData(successiveTokenCollected, currentMultiplier));
         }
         
@@ -256,7 +256,7 @@ namespace Scoring
             // All categories are submitted truncated to int. The leaderboard position arrives
             // asynchronously through the callback.
             yield return scorePersistence.RegisterScore(GameStatus.ActivePlayer, scoreTracker.Checkpoints.ToArray(),
-                scoreTracker.Scores.Select(a => new BonusScore { id = a.Key, points = (int) a.Value }).ToArray(),
+                scoreTracker.Scores.Select(score => new BonusScore { id = score.Key, points = (int) score.Value }).ToArray(),
                 position => { LeaderBoardPosition = position; });
             GameStatus.Events.RemoveListener(new EventId("TimerMissed"), TimerMissed);
         }
