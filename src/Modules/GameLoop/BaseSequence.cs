@@ -169,7 +169,7 @@ namespace Modules.GameLoop
 
     protected IEnumerator ExecuteEvents(IEnumerable<BaseEvent> events, GameStatus status)
     {
-      foreach (var mapEvent in events.Where(a => a.CanExecute(status)))
+      foreach (var mapEvent in events.Where(candidate => candidate.CanExecute(status)))
       {
         yield return mapEvent.Execute(status);
       }

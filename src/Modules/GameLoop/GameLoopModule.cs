@@ -108,7 +108,7 @@ namespace Modules.GameLoop
     {
       soundModule.StopSoundGroup(new SoundId("music_menu"));
       // Yields null for an unknown name. The start then proceeds with a null sequence.
-      metaGameSequence = sequences.FirstOrDefault(a => a.name == sequenceName);
+      metaGameSequence = sequences.FirstOrDefault(sequence => sequence.name == sequenceName);
       StartCoroutine(StartGame(stuntControlModule.ActivePlayer));
     }
 

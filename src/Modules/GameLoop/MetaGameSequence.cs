@@ -48,7 +48,7 @@ namespace Modules.GameLoop
     /// The sum of all sequence distances across every transition. A sequence listed in two
     /// transitions counts twice.
     /// </summary>
-    public float Distance => transitions.SelectMany(a => a.transition.Sequences).Sum(a => a.Distance);
+    public float Distance => transitions.SelectMany(transitionEvent => transitionEvent.transition.Sequences).Sum(sequence => sequence.Distance);
 
     public IEnumerator Begin(GameStatus status)
     {
@@ -70,7 +70,7 @@ namespace Modules.GameLoop
       // 1000].
       var gameSections = new List<float>();
 
-      var sequences = transitions.SelectMany(a => a.transition.Sequences).ToArray();
+      var sequences = transitions.SelectMany(transitionEvent => transitionEvent.transition.Sequences).ToArray();
       for (var i = 0; i < sequences.Length; i++)
       {
         gameSections.AddRange(sequences[i].GetChangeAircraftDistances);
@@ -110,7 +110,7 @@ namespace Modules.GameLoop
     {
       MetaGameSequence clone = Instantiate(this);
       // Transitions are deep-cloned. Instantiate alone would share them with the asset.
-      clone.transitions = transitions.Select(a => a.Clone()).ToArray();
+      clone.transitions = transitions.Select(transitionEvent => transitionEvent.Clone()).ToArray();
       clone.setupToTakeOff = setupToTakeOff.Clone();
       return clone;
     }

@@ -78,7 +78,7 @@ namespace Modules.GameLoop
       {
         return new Transition
         {
-          sequences = sequences.Select(a => a.Clone()).ToArray()
+          sequences = sequences.Select(sequence => sequence.Clone()).ToArray()
         };
       }
 

@@ -35,7 +35,7 @@ namespace Modules.Map
 
             MapModuleConfig moduleConfig = configRequest.Asset;
             // ToDictionary throws if two maps in the config share a MapId.
-            this.mapConfigurations = moduleConfig.Maps.ToDictionary(a => a.MapId, a => a);
+            this.mapConfigurations = moduleConfig.Maps.ToDictionary(map => map.MapId, map => map);
             configRequest.Unload();
         }
 
@@ -54,7 +54,7 @@ namespace Modules.Map
             
             // Rebuilt from every MapInstance in the loaded scenes, so maps preloaded earlier stay
             // in it; a repeated MapId throws.
-            this.mapInstances = Object.FindObjectsOfType<MapInstance>().ToDictionary(a => a.MapId, a => (IMapInstance)a);
+            this.mapInstances = Object.FindObjectsOfType<MapInstance>().ToDictionary(instance => instance.MapId, instance => (IMapInstance)instance);
         }
 
         public IMapInstance GetMap(MapId mapId)

@@ -27,7 +27,7 @@ namespace Modules.UI
             // Skips the assembly named "Accessibility" when scanning.
             var validAssemblies = AppDomain.CurrentDomain
                 .GetAssemblies()
-                .Where(a => a.GetName().Name != "Accessibility");
+                .Where(assembly => assembly.GetName().Name != "Accessibility");
 
             foreach (var assembly in validAssemblies)
             {
@@ -57,7 +57,7 @@ namespace Modules.UI
 
             var validAssemblies = AppDomain.CurrentDomain
                 .GetAssemblies()
-                .Where(a => a.GetName().Name != "Accessibility");
+                .Where(assembly => assembly.GetName().Name != "Accessibility");
 
             foreach (var assembly in validAssemblies)
             {
@@ -100,7 +100,7 @@ namespace Modules.UI
                 // IsAssignableFrom is true for the type itself.
                 var validAssemblies = AppDomain.CurrentDomain
                    .GetAssemblies()
-                   .Where(a => a.GetName().Name != "Accessibility");
+                   .Where(assembly => assembly.GetName().Name != "Accessibility");
 
                 //Look for screens inheriting the baseScreen type
                 foreach (var assembly in validAssemblies)

@@ -27,7 +27,7 @@ namespace Modules.GameLoop.Sequences
         {
             // Each event is cloned one by one because Instantiate alone would keep references to
             // the shared event assets.
-            BaseEvent[] clonedEvents = this.events.Select(a => a.Clone()).ToArray();
+            BaseEvent[] clonedEvents = this.events.Select(mapEvent => mapEvent.Clone()).ToArray();
             
             SequenceEvents clonedSequenceEvents = Instantiate(this);
             clonedSequenceEvents.events = clonedEvents;
